@@ -1,0 +1,7 @@
+namespace Calbevan.Communication
+{
+    public class Main
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calbevan.Communication.Defines
+{
+    public enum EnMessageParameterName
+    {
+        Feature,
+        Arguments
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calbevan.Communication.IPC
+{
+    public interface IEventArgIPCItem
+    {
+        IIPCPipeLineItem Item { get; set; }
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace Calbevan.Communication.IPC
+{
+    public interface IEventArgIPCMessage
+    {
+        object Message { get; set; }
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace Calbevan.Communication.IPC
+{
+    public interface IIPCPipeLineItem
+    {
+        void WriteMessage(IIPCMessage<object> message);
+    }
+
+}

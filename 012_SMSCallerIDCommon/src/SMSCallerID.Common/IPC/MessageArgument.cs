@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace Calbevan.Communication.IPC
+{
+    [DataContract]
+    public class MessageArgument
+    {
+        public MessageArgument()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Calbevan.Feature.Base.Communication
+{
+    public enum EnEvent
+    {
+        OnCommunicationConnect,
+        OnCommunicationDisconnect,
+        OnTest,
+        OnGetMethods,
+        OnException,
+        OnGetUSSDResponse,
+        OnGetMessage,
+        OnGetDelivery
+    }
+}

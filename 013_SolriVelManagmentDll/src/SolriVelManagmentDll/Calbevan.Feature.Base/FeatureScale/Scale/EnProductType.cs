@@ -1,0 +1,9 @@
+namespace Calbevan.Feature.Base
+{
+    public enum EnProductType
+    {
+        Weight,
+        Number,
+        Enums
+    }
+}

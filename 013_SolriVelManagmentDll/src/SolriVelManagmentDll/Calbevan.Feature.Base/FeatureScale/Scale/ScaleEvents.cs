@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+
+namespace Calbevan.Feature.Base.Scale
+{
+    public enum EnEvent
+    {
+        OnClearMemoryByNumber,
+        OnClearAllMemory,
+        OnScaleConnect,
+        OnDeliveredProductToScale,
+        OnScaleDisconnect,
+        OnGetBlankMemoryNumber,
+        OnGetDateTime,
+        OnGetFactor,
+        OnGetProduct,
+        OnTest,
+        OnGetMethods,
+        OnGetProducts,
+        OnGetWeight,
+        OnException
+    }
+
+    public delegate void OnDeliverProductToScale(ScaleProductBase products);
+    public delegate void OnGetDateTime(DateTime datetime);
+    public delegate void OnGetFactor(ScaleFactorBase factor);
+    public delegate void OnGetProducts(List<ScaleProductBase> products);
+    public delegate void OnResponse();
+    public delegate void OnResponseByMemoryNumber(int MemoryNumber);
+    public delegate void OnScaleConnect(string scalePort);
+    public delegate void OnScaleDisconnect(string scalePort);
+}

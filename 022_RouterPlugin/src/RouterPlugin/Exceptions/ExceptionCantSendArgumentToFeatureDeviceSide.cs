@@ -1,0 +1,16 @@
+using System;
+
+namespace Calbevan.Feature.Router.TraySide
+{
+    class ExceptionCantSendArgumentToFeatureDeviceSide:Exception
+    {
+        private string v;
+        private Exception ex;
+
+        public ExceptionCantSendArgumentToFeatureDeviceSide(string v, Exception ex)
+        {
+            this.v = v;
+            this.ex = ex;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Calbevan.Feature.Router
+{
+    public enum EnEvent
+    {
+        OnCallResive,
+        OnRingResive,
+        OnLineHookOff,
+        OnLineHookOn,
+    }
+}

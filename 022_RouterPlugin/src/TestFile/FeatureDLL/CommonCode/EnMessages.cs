@@ -1,0 +1,8 @@
+namespace Calbevan.Feature.Router.Messages
+{
+    public enum EnMessages
+    {
+        GetScaleValue,
+        SetGoods,
+    }
+}

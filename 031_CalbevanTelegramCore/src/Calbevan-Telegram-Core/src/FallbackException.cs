@@ -1,0 +1,8 @@
+using System;
+
+namespace FallbackExceptions
+{
+	internal class FallbackException : Exception
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using BaseExceptions;
+
+namespace PhoneFormatErrors
+{
+	internal class PhoneFormatException : BaseMessageException
+	{
+		public PhoneFormatException(string message) : base(message)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace StubExceptions
+{
+	internal class StubException : Exception
+	{
+	}
+}

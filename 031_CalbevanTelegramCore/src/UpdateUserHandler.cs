@@ -1,0 +1,33 @@
+using System;
+using System.Threading;
+using Telegram.Td;
+using Telegram.Td.Api;
+
+namespace Calbevan.Telegram.Core
+{
+    public class UpdateUserHandler : ClientResultHandler
+    {
+        public volatile AutoResetEvent GotResult;
+        public event EventHandler<EventArgTLUpdateUser> OnUserResult;
+
+
+        public UpdateUser UpdateResult { get; private set; }
+        #region IResultHandler implementaion
+
+        void ClientResultHandler.OnResult(BaseObject @object)
+        {
+            if (OnUserResult != null)
+            {
+                OnUserResult.BeginInvoke(this,
+                    new EventArgTLUpdateUser { UpdateUser = @object as UpdateUser }, delegate { }, null);
+            }
+            GotResult.Set();
+        }
+        #endregion
+        public UpdateUserHandler()
+        {
+            GotResult = new AutoResetEvent(false);
+            UpdateResult = null;
+         }
+    }
+}

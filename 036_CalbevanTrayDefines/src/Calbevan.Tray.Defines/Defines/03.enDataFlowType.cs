@@ -1,0 +1,9 @@
+namespace Calbevan.Tray.Defines
+{
+    public enum enDataFlowType
+    {
+        IPC,
+        DbLite,
+        
+    }
+}

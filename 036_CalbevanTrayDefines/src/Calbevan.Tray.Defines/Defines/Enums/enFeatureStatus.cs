@@ -1,0 +1,10 @@
+namespace Calbevan.Tray.Defines.Enums
+{
+    public enum enFeatureStatus
+    {
+        Ready,
+        HostDidntRun,
+        AssambelyDidntLoad,
+        HostNotResponding
+    }
+}

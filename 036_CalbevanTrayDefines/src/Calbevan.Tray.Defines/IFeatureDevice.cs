@@ -1,0 +1,8 @@
+namespace Calbevan.Tray
+{
+    public interface IFeatureDeviceSide
+    {
+        void init();
+        void dispose();
+    }
+}

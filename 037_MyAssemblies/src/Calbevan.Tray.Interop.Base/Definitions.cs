@@ -1,0 +1,8 @@
+namespace Calbevan.Tray.Interop.Base
+{
+	public enum CommunicationType
+	{
+		TCP,
+		wsHTTP
+	}
+}

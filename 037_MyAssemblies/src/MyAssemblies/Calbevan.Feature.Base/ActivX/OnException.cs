@@ -1,0 +1,7 @@
+using Calbevan.Feature.Base.ActivX;
+
+namespace Calbevan.Feature.Base.ActivX
+{
+	//delegate that you can attach for OnExceptions
+	public delegate void OnException(string exception);
+}

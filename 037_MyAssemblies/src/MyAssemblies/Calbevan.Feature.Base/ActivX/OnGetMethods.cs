@@ -1,0 +1,5 @@
+namespace Calbevan.Feature.Base.ActivX
+{
+	//delegate OnGetMethods
+	public delegate void OnGetMethods(MethodInfoCollection Methods);
+}

@@ -1,0 +1,92 @@
+using Calbevan.Loger;
+using Calbevan.Tray.Common;
+using Calbevan.Tray.Service.WCF;
+using System;
+using System.ServiceModel;
+using System.Threading;
+
+namespace Calbevan.Tray.Service.Provider.TrayHost
+{
+    internal class TrayHostProvider : IDisposable
+    {
+        private static TrayHostProvider localInstance;
+        private ServiceHost serviceHostScale;
+        public static TrayHostProvider GetInstance
+        {
+            get
+            {
+                if (localInstance == null)
+                {
+                    localInstance = new TrayHostProvider();
+                }
+
+                return localInstance;
+            }
+        }
+
+        private readonly string section = "TrayHostProvider";
+
+        private TrayHostProvider()
+        {
+            Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "Start");
+            try
+            {
+                Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "Create Service object");
+                serviceHostScale = new ServiceHost(typeof(CalbevanServiceDuplex), new Uri($"http://{Settings.Instance.Service.ServiceNetworkAddress}:{Settings.Instance.Service.PortHttp}"), new Uri($"net.tcp://{Settings.Instance.Service.ServiceNetworkAddress}:{Settings.Instance.Service.PortTcp}"));
+                try
+                {
+                    Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "Open Service object");
+                    serviceHostScale.Open();
+                }
+                catch (Exception ex)
+                {
+                    serviceHostScale.Abort();
+                    throw ex;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
+                throw ex;
+            }
+
+            Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "End");
+        }
+
+        internal void Stop()
+        {
+            Thread thread = new Thread(() =>
+            {
+                Log.Instance.WriteNew(LogMesssageType.Info, "Stop()", "Start");
+                try
+                {
+                    Log.Instance.WriteNew(LogMesssageType.Info, "Stop()", "Close Service");
+                    serviceHostScale.Close();
+                }
+                catch (Exception ex)
+                {
+                    Log.Instance.WriteNew(ex);
+                }
+
+                Log.Instance.WriteNew(LogMesssageType.Info, "Stop()", "End");
+            })
+            { IsBackground = false };
+
+            thread.Start();
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                serviceHostScale.Close();
+                serviceHostScale = null;
+                localInstance = null;
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
+            }
+        }
+    }
+}

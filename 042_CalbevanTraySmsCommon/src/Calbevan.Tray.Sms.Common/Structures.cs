@@ -1,0 +1,8 @@
+namespace Calbevan.Tray.Sms.Common.Utilities
+{
+    public struct SectionPair
+    {
+        public string Section;
+        public string Key;
+    }
+}

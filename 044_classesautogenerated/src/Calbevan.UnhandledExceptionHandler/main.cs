@@ -1,0 +1,8 @@
+namespace Calbevan.UnhandledExceptionHandler
+{
+    public enum enumProductType
+    {
+        Sale = 501001,
+        Sms = 131001
+    }
+}

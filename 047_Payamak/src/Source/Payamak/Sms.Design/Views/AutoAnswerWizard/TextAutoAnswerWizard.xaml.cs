@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Sms.Design.Views.AutoAnswerWizard;
+
+/// <summary>
+/// Interaction logic for TextAutoAnswerWizard.xaml
+/// </summary>
+public partial class TextAutoAnswerWizard : UserControl
+{
+	/// <summary>
+	/// Interaction logic for TextAutoAnswerWizard.xaml
+	/// </summary>
+	public TextAutoAnswerWizard()
+	{
+		InitializeComponent();
+		this.Loaded += Control_Loaded;
+	}
+
+	private void Control_Loaded(object sender, RoutedEventArgs e)
+	{
+	}
+}

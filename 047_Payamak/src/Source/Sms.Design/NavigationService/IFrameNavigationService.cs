@@ -1,0 +1,7 @@
+namespace Sms.Design.NavigationService
+{
+    public interface IFrameNavigationService : INavigationService
+    {
+        object Parameter { get; }
+    }
+}

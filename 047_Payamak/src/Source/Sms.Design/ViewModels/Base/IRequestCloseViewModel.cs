@@ -1,0 +1,9 @@
+using System;
+
+namespace Sms.Design.ViewModels.Base
+{
+    interface IRequestCloseViewModel
+    {
+        event EventHandler<EventArgs> RequestClose;
+    }
+}

@@ -1,0 +1,304 @@
+#pragma warning disable 1591
+
+namespace Sms.Design.Views {
+    
+    
+    /// <summary>
+    /// PhoneBook
+    /// </summary>
+    public partial class PhoneBook : System.Windows.Controls.UserControl, Sms.Design.DialogService.IDialogViewGuest, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private string _title;
+        
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private System.Windows.Media.ImageSource _imageHeader;
+        
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private System.EventHandler _accepted;
+        
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private System.EventHandler _closing;
+        
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private System.ComponentModel.PropertyChangedEventHandler __Binding;
+        
+        [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private bool _dialogResult;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Sms.Design.Views.PhoneBook ucPhoneBook;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Sms.Controls.MyUserControl.ContentPlaceHolder mp;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Sms.Design.Views.HeadeBar HeaderBar1;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal System.Windows.Controls.ComboBox comSearch;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Sms.Controls.MyUserControl.TextBoxBase txtSearch;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal System.Windows.Controls.CheckBox chkWithMobile;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal System.Windows.Controls.ListView grdPersonList;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal System.Windows.Controls.CheckBox chkSelectAll;
+        
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal Sms.Controls.MyUserControl.BasicButton btnOk;
+        
+        private bool _contentLoaded;
+        
+        /// <summary>
+        /// PhoneBook Constructor
+        /// </summary>
+        public PhoneBook() {
+            InitializeBase(this);
+            this.InitializeComponent();
+            this.Loaded += new System.Windows.RoutedEventHandler(this.AfterLoaded);
+        }
+        
+        private void AfterLoaded(object sender, System.Windows.RoutedEventArgs e) {
+            this.comSearch.Focus();
+        }
+        
+        /// <summary>
+        /// Title : Text of the form.
+        /// نوشته روی فرم
+        /// </summary>
+        public string Title {
+            get {
+                return this._title;
+            }
+            set {
+                this._title = value;
+                this.OnPropertyChanged("Title");
+            }
+        }
+        
+        public System.Windows.Media.ImageSource ImageHeader {
+            get {
+                return this._imageHeader;
+            }
+            set {
+                this._imageHeader = value;
+            }
+        }
+        
+        public event System.EventHandler Closing {
+            add {
+                System.EventHandler handler2;
+                System.EventHandler _closing1 = this._closing;
+                do {
+                    handler2 = _closing1;
+                    System.EventHandler handler3 = ((System.EventHandler)(System.Delegate.Combine(handler2, value)));
+                    _closing1 = System.Threading.Interlocked.CompareExchange(ref this._closing, handler3, handler2);
+                }
+                while ((_closing1 != handler2));
+            }
+            remove {
+                System.EventHandler handler2;
+                System.EventHandler _closing1 = this._closing;
+                do {
+                    handler2 = _closing1;
+                    System.EventHandler handler3 = ((System.EventHandler)(System.Delegate.Remove(handler2, value)));
+                    _closing1 = System.Threading.Interlocked.CompareExchange(ref this._closing, handler3, handler2);
+                }
+                while ((_closing1 != handler2));
+            }
+        }
+        
+        public event System.EventHandler Accepted {
+            add {
+                System.EventHandler handler2;
+                System.EventHandler _accepted1 = this._accepted;
+                do {
+                    handler2 = _accepted1;
+                    System.EventHandler handler3 = ((System.EventHandler)(System.Delegate.Combine(handler2, value)));
+                    _accepted1 = System.Threading.Interlocked.CompareExchange(ref this._accepted, handler3, handler2);
+                }
+                while ((_accepted1 != handler2));
+            }
+            remove {
+                System.EventHandler handler2;
+                System.EventHandler _accepted1 = this._accepted;
+                do {
+                    handler2 = _accepted1;
+                    System.EventHandler handler3 = ((System.EventHandler)(System.Delegate.Remove(handler2, value)));
+                    _accepted1 = System.Threading.Interlocked.CompareExchange(ref this._accepted, handler3, handler2);
+                }
+                while ((_accepted1 != handler2));
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
+            add {
+                System.ComponentModel.PropertyChangedEventHandler handler2;
+                System.ComponentModel.PropertyChangedEventHandler _binding1 = this.__Binding;
+                do {
+                    handler2 = _binding1;
+                    System.ComponentModel.PropertyChangedEventHandler handler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(handler2, value)));
+                    _binding1 = System.Threading.Interlocked.CompareExchange(ref this.__Binding, handler3, handler2);
+                }
+                while ((_binding1 != handler2));
+            }
+            remove {
+                System.ComponentModel.PropertyChangedEventHandler handler2;
+                System.ComponentModel.PropertyChangedEventHandler _binding1 = this.__Binding;
+                do {
+                    handler2 = _binding1;
+                    System.ComponentModel.PropertyChangedEventHandler handler3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(handler2, value)));
+                    _binding1 = System.Threading.Interlocked.CompareExchange(ref this.__Binding, handler3, handler2);
+                }
+                while ((_binding1 != handler2));
+            }
+        }
+        
+        public bool DialogResult {
+            get {
+                return this._dialogResult;
+            }
+            set {
+                this._dialogResult = value;
+            }
+        }
+        
+        /// <summary>
+        /// این متد که در سطح لایه
+        /// mode view
+        /// وجود دارد در وقت تایید فراخوانی می شود
+        /// </summary>
+        protected virtual void OnAccepted() {
+            System.EventHandler handler2 = this._accepted;
+            if ((handler2 != null)) {
+                handler2(this, System.EventArgs.Empty);
+            }
+        }
+        
+        /// <summary>
+        /// این متد که در سطح لایه
+        /// mode view
+        /// وجود دارد در هنگام بسته شدن فرم فراخوانی می شود
+        /// </summary>
+        protected virtual void OnClosing() {
+            System.EventHandler handler2 = this._closing;
+            if ((handler2 != null)) {
+                handler2(this, System.EventArgs.Empty);
+            }
+        }
+        
+        private void OkButtonClick(object sender, System.Windows.RoutedEventArgs e) {
+            this.OnAccepted();
+        }
+        
+        private void OnPropertyChanged(string info) {
+            System.ComponentModel.PropertyChangedEventHandler handler1 = this.__Binding;
+            if ((handler1 != null)) {
+                handler1(this, new System.ComponentModel.PropertyChangedEventArgs(info));
+            }
+        }
+        
+        private void FocusPersonList(object sender, System.Windows.RoutedEventArgs e) {
+            this.grdPersonList.Focus();
+        }
+        
+        private void chkSelectAll_Clicked(object sender, System.Windows.RoutedEventArgs e) {
+            if ((this.chkSelectAll.IsChecked == true)) {
+                this.grdPersonList.SelectAll();
+            }
+            else {
+                this.grdPersonList.UnselectAll();
+            }
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/Sms;component/phonebook/phonebook.xaml", System.UriKind.Relative);
+            
+            #line 1 "..\..\..\phonebook\PhoneBook.xaml"
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+            
+            #line default
+            #line hidden
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
+            return System.Delegate.CreateDelegate(delegateType, this, handler);
+        }
+        
+        /// <summary>
+        /// Connect
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            switch (connectionId)
+            {
+            case 1:
+            this.ucPhoneBook = ((Sms.Design.Views.PhoneBook)(target));
+            return;
+            case 2:
+            this.mp = ((Sms.Controls.MyUserControl.ContentPlaceHolder)(target));
+            return;
+            case 3:
+            this.HeaderBar1 = ((Sms.Design.Views.HeadeBar)(target));
+            return;
+            case 4:
+            this.comSearch = ((System.Windows.Controls.ComboBox)(target));
+            return;
+            case 5:
+            this.txtSearch = ((Sms.Controls.MyUserControl.TextBoxBase)(target));
+            return;
+            case 6:
+            this.chkWithMobile = ((System.Windows.Controls.CheckBox)(target));
+            return;
+            case 7:
+            this.grdPersonList = ((System.Windows.Controls.ListView)(target));
+            return;
+            case 8:
+            this.chkSelectAll = ((System.Windows.Controls.CheckBox)(target));
+            
+            #line 130 "..\..\..\phonebook\PhoneBook.xaml"
+            this.chkSelectAll.Unchecked += new System.Windows.RoutedEventHandler(this.chkSelectAll_Clicked);
+            
+            #line default
+            #line hidden
+            
+            #line 137 "..\..\..\phonebook\PhoneBook.xaml"
+            this.chkSelectAll.Checked += new System.Windows.RoutedEventHandler(this.chkSelectAll_Clicked);
+            
+            #line default
+            #line hidden
+            return;
+            case 9:
+            this.btnOk = ((Sms.Controls.MyUserControl.BasicButton)(target));
+            
+            #line 187 "..\..\..\phonebook\PhoneBook.xaml"
+            this.btnOk.Click += new System.Windows.RoutedEventHandler(this.OkButtonClick);
+            
+            #line default
+            #line hidden
+            return;
+            }
+            this._contentLoaded = true;
+        }
+    }
+}
+
+#pragma warning restore 1591

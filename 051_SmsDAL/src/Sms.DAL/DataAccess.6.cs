@@ -1,0 +1,6 @@
+namespace Sms.DAL
+{
+    public partial class DataAccess
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SrvIdCaller.Exceptions
+{
+    class ExceptionAdapterNotInstallPos : ExceptionAdapterNotInstall
+    {
+        public ExceptionAdapterNotInstallPos(string message) : base(message) { }
+    }
+}
