@@ -34,7 +34,7 @@ namespace Calbevan.Common
         {
             var dataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-            this.DbGeneralData = Path.Combine(dataPath, "CALBEVAN\\GeneralData.db");
+            this.DbGeneralData = Path.Combine(dataPath, "CALBEVAN", "GeneralData.db");
             if (!Directory.Exists(this.DbGeneralData))
             {
                 this.CreateAndSetPermissions(this.DbGeneralData);

@@ -462,13 +462,13 @@ namespace Calbevan.Common
             {
                 Log.Instance.WriteNew(LogMesssageType.Debug, "RemoveUniqueRecordByUniqueAddress(" + UniqueAddress + ")");
                 UniqueAddress = GetUniqueFormatForMacAddress(UniqueAddress);
-                this.MacIps.Collection.Delete(Query.EQ(nameof(ServiceUniqueIDPair.UniqueAddress), UniqueAddress.ToUpper()));
+                this.MacIps.Collection.DeleteMany(Query.EQ(nameof(ServiceUniqueIDPair.UniqueAddress), UniqueAddress.ToUpper()));
             }
 
             public void RemoveUniqueRecordByDestAddress(string DestAddress)
             {
                 Log.Instance.WriteNew(LogMesssageType.Debug, "RemoveUniqueRecordByDestAddress(" + DestAddress + ")");
-                this.MacIps.Collection.Delete(Query.EQ(nameof(ServiceUniqueIDPair.DestAddress), DestAddress.ToUpper()));
+                this.MacIps.Collection.DeleteMany(Query.EQ(nameof(ServiceUniqueIDPair.DestAddress), DestAddress.ToUpper()));
             }
             #endregion
 

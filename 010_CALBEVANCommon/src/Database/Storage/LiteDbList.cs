@@ -12,7 +12,7 @@ namespace Calbevan.Common.Storage
     {
         private readonly string TableName;
         private string DatabasePath;
-        public LiteCollection<T> Collection;
+        public ILiteCollection<T> Collection;
         private readonly string section = "LiteDbList";
         public LiteDatabase Db {
             get;
@@ -36,7 +36,7 @@ namespace Calbevan.Common.Storage
                 Log.Instance.WriteNew(exception);
                 throw exception;
             }
-            Db = new LiteDatabase(DatabasePath); 
+            Db = new LiteDatabase(new ConnectionString { Filename = DatabasePath, Connection = ConnectionType.Shared }); 
             Collection = Db.GetCollection<T>(TableName);
         }
        

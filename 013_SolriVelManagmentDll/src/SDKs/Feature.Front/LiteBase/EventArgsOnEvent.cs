@@ -1,6 +1,6 @@
 namespace Calbevan.Feature.Base
 {
-    using Communication.IPC;
+    using Calbevan.Communication.IPC;
     using System;
     using System.Collections.Generic;
 

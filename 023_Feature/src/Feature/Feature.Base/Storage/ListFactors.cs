@@ -14,7 +14,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
     {
         private readonly string TableName;
         private string DatabasePath;
-        public LiteCollection<ScaleFactorBase> Collection;
+        public ILiteCollection<ScaleFactorBase> Collection;
         public LiteDatabase Db { get; private set; }
         readonly string section = "ListFactors";
 
@@ -40,7 +40,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
                 throw ExceptionCantCreateDirectory;
             }
 
-            Db = new LiteDatabase(DatabasePath);
+            Db = new LiteDatabase(new ConnectionString { Filename = DatabasePath, Connection = LiteDB.ConnectionType.Shared });
             Collection = Db.GetCollection<ScaleFactorBase>(TableName);
             Collection.FindAll();
 
@@ -90,7 +90,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
         {
             try
             {
-                return Collection.Delete(Query.And(Query.EQ("ScaleMac", ScaleMac)));
+                return Collection.DeleteMany(Query.EQ("ScaleMac", ScaleMac));
             }
             catch (Exception exp)
             {
@@ -102,7 +102,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
         {
             try
             {
-                return Collection.Delete(Query.And(Query.EQ("ScaleMac", ScaleMac), Query.EQ("MemoryNumber",
+                return Collection.DeleteMany(Query.And(Query.EQ("ScaleMac", ScaleMac), Query.EQ("MemoryNumber",
                              number)));
             }
             catch (Exception exp)

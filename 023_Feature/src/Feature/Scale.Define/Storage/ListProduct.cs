@@ -13,7 +13,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
     {
         private readonly string TableName;
         private readonly string DatabasePath;
-        public LiteCollection<ScaleProductBase> Collection;
+        public ILiteCollection<ScaleProductBase> Collection;
         public LiteDatabase Db { get; private set; }
         readonly string section = "ListProducts";
 
@@ -42,7 +42,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
                 throw ExceptionCantCreateDirectory;
             }
 
-            Db = new LiteDatabase(DatabasePath);
+            Db = new LiteDatabase(new ConnectionString { Filename = DatabasePath, Connection = LiteDB.ConnectionType.Shared });
             Collection = Db.GetCollection<ScaleProductBase>(TableName);
             Collection.FindAll();
         }
@@ -77,7 +77,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
         {
             try
             {
-                return Collection.Delete(Query.And(Query.EQ("ScaleID", ScaleID)));
+                return Collection.DeleteMany(Query.EQ("ScaleID", ScaleID));
             }
             catch (Exception exp)
             {
@@ -89,7 +89,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
         {
             try
             {
-                return Collection.Delete(Query.And(Query.EQ("ScaleID", ScaleID), Query.EQ("MemoryNumber",
+                return Collection.DeleteMany(Query.And(Query.EQ("ScaleID", ScaleID), Query.EQ("MemoryNumber",
                              number)));
             }
             catch (Exception exp)
