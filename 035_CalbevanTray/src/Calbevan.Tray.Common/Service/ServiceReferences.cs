@@ -66,11 +66,11 @@ namespace Calbevan.Tray.Common.CalbevanTrayService {
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(string[]))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.Storage.Records.RecordDeviceID))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CalbevanTrayService.CommunicationSettings))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CalbevanTrayService.DeviceSettings))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CalbevanTrayService.DataMessageItem[]))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CalbevanTrayService.DataMessageItem))]
-        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CalbevanTrayService.DataCommunicationInfoItem))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.CommunicationSettings))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.DeviceSettings))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.DataMessageItem[]))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.DataMessageItem))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Calbevan.Tray.Common.DataCommunicationInfoItem))]
         object[] DynamicalMethod(System.Guid UniqueID, string Method, string[] Arguments);
     }
 

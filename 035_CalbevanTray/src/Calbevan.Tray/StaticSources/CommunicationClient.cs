@@ -3,8 +3,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.ServiceModel;
 using Calbevan.Tray.Common.Storage.Records;
-using Calbevan.Common.Storage.Records;
-using Calbevan.Feature.Providers;
 
 namespace Calbevan.Tray.Common.CalbevanTrayService
 {

@@ -32,7 +32,9 @@ namespace Calbevan.Feature
         [EnumMember]
         BaudRate_460800 = 460800,
         [EnumMember]
-        BaudRate_921600 = 921600
+        BaudRate_921600 = 921600,
+        BaudeRateCBR_9600 = BaudRate_9600,
+        BaudRate9600 = BaudRate_9600
     }
 
     [DataContract]
@@ -41,6 +43,7 @@ namespace Calbevan.Feature
         [EnumMember]
         Lan = 0,
         [EnumMember]
-        Com = 1
+        Com = 1,
+        COM = Com
     }
 }

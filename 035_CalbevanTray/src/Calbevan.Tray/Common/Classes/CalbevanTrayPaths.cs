@@ -22,39 +22,39 @@ namespace Calbevan.Tray.Common
       var pathPick = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
       this.ExecutionPathFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-      DbEventBufferFromDevice = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\BufferEventFromDevice.db");
+      DbEventBufferFromDevice = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/BufferEventFromDevice.db");
       if (!Directory.Exists(DbEventBufferFromDevice))
         CreateAndSetPermissions(DbEventBufferFromDevice);
 
-      DbEventBufferToDevice = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\BufferEventToDevice.db");
+      DbEventBufferToDevice = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/BufferEventToDevice.db");
       if (!Directory.Exists(DbEventBufferToDevice))
         CreateAndSetPermissions(DbEventBufferToDevice);
 
-      DbScaleBufferFactors = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\BufferScaleFactors.db");
+      DbScaleBufferFactors = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/BufferScaleFactors.db");
       if (!Directory.Exists(DbScaleBufferFactors))
         CreateAndSetPermissions(DbScaleBufferFactors);
 
-      DbScaleBufferProducts = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\BufferScaleProducts.db");
+      DbScaleBufferProducts = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/BufferScaleProducts.db");
       if (!Directory.Exists(DbScaleBufferProducts))
         CreateAndSetPermissions(DbScaleBufferProducts);
 
-      DbCallerIDBuffer = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\BufferCallerID.db");
+      DbCallerIDBuffer = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/BufferCallerID.db");
       if (!Directory.Exists(DbCallerIDBuffer))
         CreateAndSetPermissions(DbCallerIDBuffer);
 
-      DbProvider = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\FeatureProviders.db");
+      DbProvider = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/FeatureProviders.db");
       if (!Directory.Exists(DbProvider))
         CreateAndSetPermissions(DbProvider);
 
-      DbClientDevices = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\ClientDevices.db");
+      DbClientDevices = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/ClientDevices.db");
       if (!Directory.Exists(DbClientDevices))
         CreateAndSetPermissions(DbClientDevices);
 
-      DbCommunication = Path.Combine(pathPick, @"CALBEVAN\Calbevan.Tray\Communication.db");
+      DbCommunication = Path.Combine(pathPick, @"CALBEVAN/Calbevan.Tray/Communication.db");
       if (!Directory.Exists(DbCommunication))
         CreateAndSetPermissions(DbCommunication);
 
-      this.SettingFolder = Path.Combine(this.ExecutionPathFolder, "Settings\\");
+      this.SettingFolder = Path.Combine(this.ExecutionPathFolder, "Settings/");
       if (!Directory.Exists(this.SettingFolder))
         CreateAndSetPermissions(this.SettingFolder);
 

@@ -249,7 +249,7 @@ namespace Calbevan.Tray.Common.CalbevanTrayService
             return base.Channel.SendUSSD(UniqueID, message, timeout);
         }
         
-        public Calbevan.Tray.Common.CalbevanTrayService.DataMessageItem[] ReadMessageFromMemory(System.Guid UniqueID, int memoryNumber, int timeout)
+        public Calbevan.Tray.Common.DataMessageItem[] ReadMessageFromMemory(System.Guid UniqueID, int memoryNumber, int timeout)
         {
             return base.Channel.ReadMessageFromMemory(UniqueID, memoryNumber, timeout);
         }
@@ -259,7 +259,7 @@ namespace Calbevan.Tray.Common.CalbevanTrayService
             return base.Channel.RemoveMessageFromMemory(UniqueID, memoryNumber, timeout);
         }
         
-        public Calbevan.Tray.Common.CalbevanTrayService.DataMessageItem[] GetMessageInbox(System.Guid UniqueID, int timeout)
+        public Calbevan.Tray.Common.DataMessageItem[] GetMessageInbox(System.Guid UniqueID, int timeout)
         {
             return base.Channel.GetMessageInbox(UniqueID, timeout);
         }
@@ -269,7 +269,7 @@ namespace Calbevan.Tray.Common.CalbevanTrayService
             return base.Channel.IsCommunicationReady(UniqueID);
         }
         
-        public Calbevan.Tray.Common.CalbevanTrayService.DataCommunicationInfoItem GetCommunicationInfo(System.Guid UniqueID, string[] arquments)
+        public Calbevan.Tray.Common.DataCommunicationInfoItem GetCommunicationInfo(System.Guid UniqueID, string[] arquments)
         {
             return base.Channel.GetCommunicationInfo(UniqueID, arquments);
         }
