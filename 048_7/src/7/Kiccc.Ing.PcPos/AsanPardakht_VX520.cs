@@ -228,7 +228,7 @@ namespace Pos
 
                 ret = 0;
                 successfullyProcessed = 0;
-                dateTime = DateTime.Now.ToString("yyyyMMddhhmmss");
+                dateTime = DateTime.Now.ToString("yyyyMMddHHmmss");
                 callbackDelegate = PayResult;
                 this._messageId++;
 

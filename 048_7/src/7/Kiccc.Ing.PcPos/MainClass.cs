@@ -11,10 +11,11 @@ namespace Pos
         {
             switch (posType)
             {
-                case PosType.MellatGX8: instance = new MellatGx8Pos(serialPortOrIP, ownerWindow); break;
-                case PosType.Parsian: instance = new ParsianPos(serialPortOrIP, ownerWindow); break;
-                case PosType.Saman: instance = new SamanPos(serialPortOrIP, ownerWindow); break;
-                case PosType.Parsian1: instance = new ParsianPos1(serialPortOrIP, ownerWindow); break;
+                // No file holds these four terminal classes or shows how they talk: not supported (default, null).
+                //case PosType.MellatGX8: instance = new MellatGx8Pos(serialPortOrIP, ownerWindow); break;
+                //case PosType.Parsian: instance = new ParsianPos(serialPortOrIP, ownerWindow); break;
+                //case PosType.Saman: instance = new SamanPos(serialPortOrIP, ownerWindow); break;
+                //case PosType.Parsian1: instance = new ParsianPos1(serialPortOrIP, ownerWindow); break;
                 case PosType.Irankish_AMP: instance = new Pos.IranKish(serialPortOrIP, ownerWindow); break;
                 case PosType.AsanPardakht_VX520: instance = new Pos.AsanPardakht_VX520(serialPortOrIP, ownerWindow); break;
                 case PosType.Irankish_PAX_S800: instance = new Pos.Irankish_PAX_S800(serialPortOrIP, ownerWindow); break;

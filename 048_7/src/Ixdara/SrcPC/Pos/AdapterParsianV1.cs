@@ -98,6 +98,7 @@ namespace Pos
                     break;
             }
             parsian.GetResponse += parsian_TransactionDoneEvent;
+            parsian.PosInfoEvent += parsian_PosInfoEvent;
            
             
         }
@@ -119,7 +120,7 @@ namespace Pos
             }
             catch
             {
-                File.AppendAllText(Environment.CurrentDirectory + "\\Calbevan.Pos.Log", string.Format("[{0}]", DateTime.Now) + v + Environment.NewLine);
+                File.AppendAllText(Path.Combine(Environment.CurrentDirectory, "Calbevan.Pos.Log"), string.Format("[{0}]", DateTime.Now) + v + Environment.NewLine);
 
             }
         }
