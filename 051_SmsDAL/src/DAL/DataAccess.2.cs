@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Sms.Common.Enums;
 using Sms.DAL;
-using Sms.DomainModel.Models.SMS;
 using System.Linq;
 using Sms.Common;
-using PodModel;
 using Calbevan.Communication.I18N;
 
 

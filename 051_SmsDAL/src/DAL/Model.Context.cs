@@ -2,28 +2,21 @@ using System;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
-using Calbevan.SMS;
 
 namespace Sms.DAL
 {
     
     public class CalbevanEntities : DbContext
     {
-        public CalbevanEntities()
-            : base(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(3508))
+        public CalbevanEntities(string connectionString)
+            : base("name=CalbevanEntities")
         {
-
-            if (ModuleSettings.LiceDays == 30)
-            {
-                Database.Connection.ConnectionString = fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(3528) + DatabaseConnectionManager.DatabaseName;
-            }
-
-
+            this.Database.CommandTimeout = 0;
+            this.Database.Connection.ConnectionString = connectionString;
         }
     
 		protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            throw new UnintentionalCodeFirstException();
         }
     
         public virtual DbSet<ApplicationInfo> ApplicationInfoes { get; set; }
@@ -61,63 +54,63 @@ namespace Sms.DAL
         public virtual ObjectResult<CompareSMSTextWithMatch_Result> CompareSMSTextWithMatch(string receiveMessage, string dateNow, string mobile)
         {
             var receiveMessageParameter = receiveMessage != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4306), receiveMessage) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4306), typeof(string));
+                new ObjectParameter("ReceiveMessage", receiveMessage) :
+                new ObjectParameter("ReceiveMessage", typeof(string));
     
             var dateNowParameter = dateNow != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), dateNow) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), typeof(string));
+                new ObjectParameter("DateNow", dateNow) :
+                new ObjectParameter("DateNow", typeof(string));
     
             var mobileParameter = mobile != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4356), mobile) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4356), typeof(string));
+                new ObjectParameter("Mobile", mobile) :
+                new ObjectParameter("Mobile", typeof(string));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<CompareSMSTextWithMatch_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4372), receiveMessageParameter, dateNowParameter, mobileParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<CompareSMSTextWithMatch_Result>("CompareSMSTextWithMatch", receiveMessageParameter, dateNowParameter, mobileParameter);
         }
 
         public virtual ObjectResult<GetSMSQueueByTemplate_Result> GetSMSQueueByTemplate(Nullable<bool> sendOldMessage)
         {
             var sendOldMessageParameter = sendOldMessage.HasValue ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4422), sendOldMessage) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4422), typeof(bool));
+                new ObjectParameter("SendOldMessage", sendOldMessage) :
+                new ObjectParameter("SendOldMessage", typeof(bool));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetSMSQueueByTemplate_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4454), sendOldMessageParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetSMSQueueByTemplate_Result>("GetSMSQueueByTemplate", sendOldMessageParameter);
         }
 
         public virtual ObjectResult<spGetBirthdayReminderList_Result> spGetBirthdayReminderList(string dateNow)
         {
             var dateNowParameter = dateNow != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), dateNow) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), typeof(string));
+                new ObjectParameter("DateNow", dateNow) :
+                new ObjectParameter("DateNow", typeof(string));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetBirthdayReminderList_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4500), dateNowParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetBirthdayReminderList_Result>("spGetBirthdayReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetChequeReminderList_Result> spGetChequeReminderList(string dateNow)
         {
             var dateNowParameter = dateNow != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), dateNow) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), typeof(string));
+                new ObjectParameter("DateNow", dateNow) :
+                new ObjectParameter("DateNow", typeof(string));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetChequeReminderList_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4554), dateNowParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetChequeReminderList_Result>("spGetChequeReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetFactorReminderList_Result> spGetFactorReminderList(string dateNow)
         {
             var dateNowParameter = dateNow != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), dateNow) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), typeof(string));
+                new ObjectParameter("DateNow", dateNow) :
+                new ObjectParameter("DateNow", typeof(string));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetFactorReminderList_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4604), dateNowParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetFactorReminderList_Result>("spGetFactorReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetLoanReminderList_Result> spGetLoanReminderList(string dateNow)
         {
             var dateNowParameter = dateNow != null ?
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), dateNow) :
-                new ObjectParameter(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4338), typeof(string));
+                new ObjectParameter("DateNow", dateNow) :
+                new ObjectParameter("DateNow", typeof(string));
     
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetLoanReminderList_Result>(fSxStKlmqHyEdGRUYu.m4bpguG5abU260W8Ln.iAGT7PZUW(4654), dateNowParameter);
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetLoanReminderList_Result>("spGetLoanReminderList", dateNowParameter);
         }
     }
 }

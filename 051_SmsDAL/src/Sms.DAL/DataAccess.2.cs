@@ -5,10 +5,7 @@ using System.Linq;
 using System.Data;
 using Sms.Common;
 using System.Windows.Forms;
-using Sms.Common.Tools.RSAClass;
 using System.Net.NetworkInformation;
-using Calbevan.Loger.LogerService;
-using Calbevan.Loger.LogerCommonClass;
 
 namespace Sms.DAL
 {

@@ -10,9 +10,7 @@ using Newtonsoft.Json;
 
 using Calbevan.Communication;
 using Calbevan.Loger;
-using Calbevan.Ogp.Core.Common;
 
-using Sms.Shared.Objects;
 
 using Telegram.Td;
 

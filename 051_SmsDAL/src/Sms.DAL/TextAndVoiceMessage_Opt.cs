@@ -1,7 +1,6 @@
 using Calbevan.Loger;
 using Sms.Common;
 using Sms.Common.Lock;
-using Sms.Common.Models.Types;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Calbevan.Common;
 using System.Runtime.CompilerServices;
 using System.Data.Entity;
 using System.Globalization;

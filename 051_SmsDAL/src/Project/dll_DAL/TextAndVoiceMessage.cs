@@ -10,7 +10,7 @@ namespace Sms.DAL
 {
     public partial class TextAndVoiceMessage
     {
-        public int ReceiveMessage(WebServiceCalbevan oDordeLio, Common.ModemCalbevan oModemCalbevan, TelegramCalbevan oTelegramCalbevan, out string ErrorMessage, out string LastMessage, out string LastNumber, out bool? IsConnectWeb)
+        public int ReceiveMessage(WebServiceCalbevan oDordeLio, ModemCalbevan oModemCalbevan, TelegramCalbevan oTelegramCalbevan, out string ErrorMessage, out string LastMessage, out string LastNumber, out bool? IsConnectWeb)
         {
             Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "ReceiveTimer", "Start" });
             int countReceive = 0;
@@ -67,7 +67,7 @@ namespace Sms.DAL
             return countReceive;
         }
 
-        int SaveReceivedMessage(WebServiceCalbevan oDordeLio, Common.ModemCalbevan oModemCalbevan, string[] rMessage, string[] rMobile, string[] rsmssender, string[] rDate, Common.enumSendMessageDeviceType enumSendMessageDeviceTypeReceive, out string ErrorMessage)
+        int SaveReceivedMessage(WebServiceCalbevan oDordeLio, ModemCalbevan oModemCalbevan, string[] rMessage, string[] rMobile, string[] rsmssender, string[] rDate, enumSendMessageDeviceType enumSendMessageDeviceTypeReceive, out string ErrorMessage)
         {
             Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "SaveReceivedMessage", "Messages: " + string.Join(",", rMessage) + " Mobiles: " + string.Join(",", rMobile) + " Senders: " + string.Join(",", rsmssender) + " Dates: " + string.Join(",", rDate) + " " + ("(DeviceType: " + enumSendMessageDeviceTypeReceive) + ")" });
             ErrorMessage = "";

@@ -2,8 +2,6 @@ using Calbevan.Loger;
 using Sms.Common;
 using Sms.Common.Exceptions;
 using Sms.DAL.FenvoBex;
-using Sms.DAL.CalbevanSmsWebService;
-using SyncAndMobile.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Calbevan.Loger;
-using Sms.BO;
 using Sms.Common;
 using System;
 using System.Collections.Generic;

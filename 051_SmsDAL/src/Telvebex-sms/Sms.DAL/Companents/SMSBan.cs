@@ -1,4 +1,3 @@
-using Sms.DAL.Companents;
 using Calbevan.Loger;
 using mCore;
 using SMS_BAN;

@@ -5,8 +5,6 @@ using System.Data.Entity.Infrastructure;
 using System.Linq;
 using Sms.Common;
 using Calbevan.Loger;
-using Sms.Common.Model.Freesms;
-using Sms.Common.Replace;
 
 namespace Sms.DAL
 {
@@ -140,7 +138,7 @@ namespace Sms.DAL
             text = CommonFunc.EditCharacters(text);
             foreach (var item in list)
             {
-                text = text.Replace("AAA" + CommonFunc.EditCharacters(item.Name) + "ZZZ", CommonFunc.EditCharacters(item.ForSample));
+                text = text.Replace("[" + CommonFunc.EditCharacters(item.Name) + "]", CommonFunc.EditCharacters(item.ForSample));
             }
             return text;
         }

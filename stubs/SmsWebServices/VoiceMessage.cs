@@ -1,0 +1,65 @@
+// Stand-in for the voice-message SOAP service that the proxy Sms.DAL.FenvoBex.VoiceMessage (051 Backup/Sms.DAL/FenvoBex.cs)
+// calls; that service can't be had. Members as Sms.DAL (WebServiceCalbevan) calls them: it keeps the uploaded files and the
+// voice messages sent (in this process), each with a new id; the account never expires and has credit.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Sms.DAL.FenvoBex
+{
+    public class MessageState
+    {
+        public string Number { get; set; }
+        public long MessageId { get; set; }
+        public int State { get; set; }
+    }
+
+    public class VoiceMessage
+    {
+        private static readonly Dictionary<long, byte[]> files = new Dictionary<long, byte[]>();
+        private static long lastId;
+
+        private static bool Valid(string user, string pass)
+        {
+            return !string.IsNullOrEmpty(user) && !string.IsNullOrEmpty(pass);
+        }
+
+        /// <summary>true when the voice account has expired.</summary>
+        public bool voice_expiry_date(string Username, string Password, string NameAcc, bool Https, out DateTime date)
+        {
+            date = DateTime.Today.AddYears(1);
+            return !Valid(Username, Password);
+        }
+
+        public bool Credit_Voice_send(string Username, string Password, string NameAcc, bool Https, int CountNumber)
+        {
+            return Valid(Username, Password);
+        }
+
+        public long UploadFile(string username, string Password, string nameAcc, bool https, string Title, byte[] FileArray)
+        {
+            if (!Valid(username, Password) || FileArray == null)
+                return -1;
+            lock (files)
+            {
+                files[++lastId] = FileArray;
+                return lastId;
+            }
+        }
+
+        public long SendVoice_Message(string Username, string Password, string NameAcc, bool Https, string Title, string Numbers, int MaxTryCount,
+            int MinuteBitweenTries, string StartTime, string EndTime, long MessageId, DateTime DateSend, out MessageState[] messgestate)
+        {
+            messgestate = new MessageState[0];
+            lock (files)
+            {
+                if (!Valid(Username, Password) || !files.ContainsKey(MessageId))
+                    return -1;
+                long id = ++lastId;
+                messgestate = (Numbers ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(n => new MessageState { Number = n, MessageId = id, State = 1 }).ToArray();
+                return id;
+            }
+        }
+    }
+}
