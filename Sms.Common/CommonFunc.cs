@@ -10,7 +10,7 @@ using Calbevan.Loger;
 
 namespace Sms.Common
 {
-    public static class CommonFunc
+    public static partial class CommonFunc
     {
         private static readonly Random random = new Random();
 
