@@ -77,7 +77,7 @@ namespace Calbevan.Feature.Router.TraySide
             var stream = new IPCMessage<object>(
                 EnIPCMessageClientAndTray.ArgumentsSelect.ToString(),
                 RequestMessageID,
-                value: messageData);
+                messageData);
             writeMessageToDevice(stream);
         }
         public void SetArguments(List<object> arguments)
@@ -95,7 +95,7 @@ namespace Calbevan.Feature.Router.TraySide
         {
             DbListEventsFromDevice = new LiteDbList<DbMessageStringItem>(CalbevanTrayPaths.Instance.DbEventBufferFromDevice, DatabaseName);
             DbListEventsToDevice = new LiteDbList<DbMessageStringItem>(CalbevanTrayPaths.Instance.DbEventBufferToDevice, DatabaseName);
-            DbListEventsToDevice.Collection.Delete(LiteDB.Query.All());
+            DbListEventsToDevice.Collection.DeleteAll();
             ReaderTask = new Thread(ReadDbLite)
             {
                 IsBackground = true
@@ -164,12 +164,12 @@ namespace Calbevan.Feature.Router.TraySide
 
         void Get_Argument_Request_IPCClient_OnMessageResive(object sender, EventArgIPCMessage e)
         {
-            if (new IPCMessage<MessageParameter>(e.Message).Message == EnIPCMessageClientAndTray.GetArguments.ToString())
+            if (new IPCMessage<MessageParameter>((Dictionary<string, object>)e.Message).Message == EnIPCMessageClientAndTray.GetArguments.ToString())
             {
                 try
                 {
-                    HandshakeDone = true;
                     SetArguments(Arguments);
+                    HandshakeDone = true;
                     if (SocketToDeviceSide != null)
                     {
                         this.SocketToDeviceSide.OnMessageResive -= Get_Argument_Request_IPCClient_OnMessageResive;
@@ -190,7 +190,7 @@ namespace Calbevan.Feature.Router.TraySide
                         (
                         EnIPCMessageClientAndTray.Disconnect.ToString(),
                         0,
-                        value: errMsg
+                        errMsg
                         );
                     writeMessageToClient(errMsg);
                 }

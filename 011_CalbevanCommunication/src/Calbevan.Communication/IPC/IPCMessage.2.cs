@@ -70,6 +70,8 @@ namespace Calbevan.Communication.IPC
             ID = Convert.ToInt64(message["ID"]);
             RefID = Convert.ToInt64(message["RefID"]);
             LastPart = Convert.ToBoolean(message["LastPart"]);
+            if (!message.ContainsKey("Argument") && message.ContainsKey("ArgumentJson")) // ToString() writes the argument as ArgumentJson (LiteDB buffer flow)
+                message["Argument"] = "NULL".Equals(message["ArgumentJson"]) ? null : new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject((string)message["ArgumentJson"]);
 
             if (message["Argument"] != null)
             {

@@ -48,6 +48,24 @@ namespace Calbevan.Feature.Router.FeatureSide
 
         }
 
+        /// <summary> Hosts one feature: loads Calbevan.Feature.&lt;featureName&gt;.dll (from the host's folder, or by reference), hands its events on,
+        /// and serves it on the pipe CALBEVAN.&lt;FEATURENAME&gt;.IPC (or through the LiteDB buffer) </summary>
+        public FeatureDeviceSide(string featureName, enDataFlowType dataFlowType, bool loadFromFile)
+        {
+            DataFlowType = dataFlowType;
+            if (loadFromFile)
+                DeviceEngineLoader.Instance.LoadAssembelyFromFile(featureName);
+            else
+                DeviceEngineLoader.Instance.LoadAssembelyFromReference(featureName);
+            DeviceEngineLoader.Instance.DeviceType.GetEvent("OnEvent")?.AddEventHandler(DeviceEngineLoader.Instance.DeviceInstance, new EventHandler<EventArgsOnEvent>(FeatureDeviceSide_OnEvent));
+
+            if (DataFlowType == enDataFlowType.Router)
+                IPCServer = new IPCPipeLineServer($"CALBEVAN.{featureName.ToUpper()}.IPC", System.IO.Pipes.PipeDirection.InOut);
+            else
+                InitDbLiteReader(featureName);
+            init();
+        }
+
         #endregion
 
         #region Event Handler
@@ -90,9 +108,9 @@ namespace Calbevan.Feature.Router.FeatureSide
         private void InitDbLiteReader(string databaseName)
         {
             DbListEventsFromDevice = new LiteDbList<DbMessageStringItem>(CalbevanTrayPaths.Instance.DbEventBufferFromDevice, databaseName);
-            DbListEventsFromDevice.Collection.Delete(Query.All(Query.Ascending));
+            DbListEventsFromDevice.Collection.DeleteAll();
             DbListEventsToDevice = new LiteDbList<DbMessageStringItem>(CalbevanTrayPaths.Instance.DbEventBufferToDevice, databaseName);
-            DbListEventsToDevice.Collection.Delete(Query.All(Query.Ascending));
+            DbListEventsToDevice.Collection.DeleteAll();
             if (Requests.Count == 0)
             {
                 IPCServer_OnConnected(this, new EventArgIPCItem() { Item = null });

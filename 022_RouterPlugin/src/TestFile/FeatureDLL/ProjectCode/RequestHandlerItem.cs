@@ -86,7 +86,7 @@ namespace Calbevan.Feature.Router.FeatureSide
 
         private void SendArgumentsRequest()
         {
-            this.WriteMessageToClient( new IPCMessage<object>( EnIPCMessageClientAndTray.ArgumentsRequest.ToString() ) );
+            this.WriteMessageToClient( new IPCMessage<object>( EnIPCMessageClientAndTray.ArgumentsRequest.ToString(), 0, null ) );
         }
 
         public void WriteMessageToClient( IPCMessage<object> iPCMessage )
@@ -127,7 +127,7 @@ namespace Calbevan.Feature.Router.FeatureSide
             try
             {
                 object Result = this.WriteMessageToDevice( e.Message );
-                IPCMessage<Dictionary<String, Object>> Request = new IPCMessage<Dictionary<string, object>>( e.Message );
+                IPCMessage<Dictionary<String, Object>> Request = new IPCMessage<Dictionary<string, object>>( (Dictionary<string, object>)e.Message );
 
                 MessageParameterItem<MessageArgumentParameter<object>> Response = new MessageParameterItem<MessageArgumentParameter<object>>()
                 {

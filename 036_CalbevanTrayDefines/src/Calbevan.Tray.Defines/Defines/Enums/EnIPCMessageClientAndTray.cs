@@ -10,5 +10,15 @@ namespace Calbevan.Tray.Enums
         Exception,
         FeatureStatus,
         Event,
+        Disconnect,
+        ExceptionResponse,
+        FeatureRouterEncourage,
+        PairingTest,
+        // the device side asks with ArgumentsRequest and waits for ArgumentsResponse; the tray side waits for GetArguments and answers ArgumentsSelect
+        ArgumentsRequest = RequestArgument,
+        GetArguments = RequestArgument,
+        ArgumentsResponse = Select,
+        ArgumentsSelect = Select,
+        Events = Event,
     }
 }

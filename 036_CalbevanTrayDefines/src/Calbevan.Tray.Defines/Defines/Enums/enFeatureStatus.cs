@@ -5,6 +5,11 @@ namespace Calbevan.Tray.Defines.Enums
         Ready,
         HostDidntRun,
         AssambelyDidntLoad,
-        HostNotResponding
+        HostNotResponding,
+        // names the service (041 FeatureProviderItem.Status) uses
+        Running = Ready,
+        Opeded = HostDidntRun,
+        Clossed = AssambelyDidntLoad,
+        NotResponding = HostNotResponding,
     }
 }
