@@ -44,6 +44,8 @@ namespace Calbevan.Feature
         Lan = 0,
         [EnumMember]
         Com = 1,
-        COM = Com
+        COM = Com,
+        Network = Lan,
+        Serial = Com
     }
 }

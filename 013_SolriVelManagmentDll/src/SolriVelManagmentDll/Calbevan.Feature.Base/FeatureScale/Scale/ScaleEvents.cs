@@ -18,7 +18,17 @@ namespace Calbevan.Feature.Base.Scale
         OnGetMethods,
         OnGetProducts,
         OnGetWeight,
-        OnException
+        OnException,
+        // the names the Calmenia engine (025) sends
+        OnConnectedScale = OnScaleConnect,
+        OnDisconnected = OnScaleDisconnect,
+        OnGetScaleWeight = OnGetWeight,
+        OnProductsReaded = OnGetProducts,
+        OnProductReaded = OnGetProduct,
+        OnProductDownloaded = OnDeliveredProductToScale,
+        OnFactorReaded = OnGetFactor,
+        OnReadFirstBlankMemoryNumber = OnGetBlankMemoryNumber,
+        OnGetTheMethodes = OnGetMethods
     }
 
     public delegate void OnDeliverProductToScale(ScaleProductBase products);

@@ -16,6 +16,7 @@ namespace Calbevan.Tray.Defines.Enums.Scale
         [EnumMember]
         Calbevan,
         [EnumMember]
-        TozinAClass
+        TozinAClass,
+        CALMENIA = Calmenia
     }
 }
