@@ -57,6 +57,17 @@ namespace Sms.Common
             return Regex.IsMatch(NormalMobileNumber(mobile), @"^09\d{9}$");
         }
 
+        /// <summary>The device code of the queue and sent tables: "W" web service, "M" GSM modem, "T" Telegram.</summary>
+        public static string ConvertEnumDeviceTypeToDbDeviceType(enumSendMessageDeviceType device)
+        {
+            switch (device)
+            {
+                case enumSendMessageDeviceType.Modem: return "M";
+                case enumSendMessageDeviceType.Telegram: return "T";
+                default: return "W";
+            }
+        }
+
         public static bool IsNumber(string text)
         {
             return !string.IsNullOrEmpty(text) && text.All(char.IsDigit);

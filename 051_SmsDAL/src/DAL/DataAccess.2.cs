@@ -4,7 +4,6 @@ using System.Data;
 using Sms.DAL;
 using System.Linq;
 using Sms.Common;
-using Calbevan.Communication.I18N;
 
 
 namespace Sms.DAL
@@ -66,7 +65,7 @@ namespace Sms.DAL
             {
                 List<Message> list = mycon.Messages.Where(s => s.SendStatus == 0).ToList();
                 List<Message> givenList = list
-                                            .Where(x => x.CreateDate.ToString("yyyy-MM-dd HH:mm:ss")
+                                            .Where(x => x.InsertDate.ToString("yyyy-MM-dd HH:mm:ss")
                                             .CompareTo((DateTime.Now.AddSeconds(-30)).ToString("yyyy-MM-dd HH:mm:ss")) < 0)
                                             .ToList();
                 return list;

@@ -23,7 +23,7 @@ namespace Sms.DAL
         public static string GetFullName(int pPersonId)
         {
             string tReturn = "";
-            using (var Model = new CalbevanEntities(App.Address))
+            using (var Model = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var row = Model.PerInfs.Where(w => w.code == pPersonId).Select(s => s.fullname).FirstOrDefault();
                 if (row != null)
@@ -42,10 +42,10 @@ namespace Sms.DAL
             {
                 string[] return_value;
 
-                using (CalbevanEntities Model = new CalbevanEntities(App.Address))
+                using (CalbevanEntities Model = new CalbevanEntities(Settings.Default.CurrentConnectionString))
                 {
-                    String query = "EXEC [SMS].[sp_savefactor] @pGoodcode, @pCardcode,@Percode,@Comment,@Quantity, @Name, @RelaState";
-                    String temp = Model.Database.SqlQuery<String>(query, pGoodcode, Person.code, ComApp.Cardcode, pComment, pQuantity, Person.fullname, 0).FirstOrDefault();
+                    String query = "EXEC [SMS].[sp_savefactor] {0},{1},{2},{3},{4},{5},{6}";
+                    String temp = Model.Database.SqlQuery<String>(query, pGoodcode, Person.code, CommonFunc.MiladiToShamsi(DateTime.Now), pComment, pQuantity, Person.fullname, 0).FirstOrDefault();
 
                     string[] temp_array = temp.Split(';');
                     string _OsType = temp_array[0];

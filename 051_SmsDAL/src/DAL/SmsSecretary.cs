@@ -14,16 +14,6 @@ namespace Sms.DAL
         {
             bool flag;
             CalbevanEntities entities;
-            if (Data.Instance.IsEvrilia)
-            {
-                flag = EvriliaDataAccess.UpdateSMSSecretary(pSMSSecretaryId, pName, pKeyPersian, pKeyEnglish, pText, pTextForPerson, pRandomText, pActive, pContain, pDivToMail, pDivToMob,
-                    pOnlineService, pPhoneListType, pMessageType);
-            }
-            if (Data.Instance.IsEltato)
-            {
-                flag = EltatoDataAccess.UpdateSMSSecretary(pSMSSecretaryId, pName, pKeyPersian, pKeyEnglish, pText, pTextForPerson, pRandomText, pActive, pContain, pDivToMail, pDivToMob,
-                    pOnlineService, pPhoneListType, pMessageType);
-            }
             flag = false;
             using (entities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
@@ -33,7 +23,7 @@ namespace Sms.DAL
                 if (pKeyEnglish != null) secretarySms.KeyEnglish = pKeyEnglish;
                 if (pText != null) secretarySms.Text = pText;
                 if (pTextForPerson != null) secretarySms.TextForPerson = pTextForPerson;
-                if (pRandomText != null) secretarySms.Random = pRandomText;
+                if (pRandomText != null) secretarySms.Parameter = pRandomText;
                 secretarySms.Active = pActive;
                 secretarySms.Contain = pContain;
                 if (pDivToMail != null) secretarySms.DivToMail = pDivToMail;
@@ -51,14 +41,10 @@ namespace Sms.DAL
         {
             int id;
 
-            if (Data.Instance.IsEltato)
-            {
-                return -1;
-            }
             using (CalbevanEntities entities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 SmsSecretaryMobileList secretarySmsList = new SmsSecretaryMobileList();
-                secretarySmsList.Mobile = pMobile;
+                secretarySmsList.MobileNumber = pMobile;
                 if (pPersonId > 0)
                 {
                     secretarySmsList.PersonID = pPersonId;
@@ -75,14 +61,6 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool DeleteSecretaryMobileList(int pSmsSecretaryId)
         {
-            if (Data.Instance.IsEvrilia)
-            {
-                return EvriliaDataAccess.DeleteSecretaryMobileList(pSmsSecretaryId);
-            }
-            if (Data.Instance.IsEltato)
-            {
-                return false;
-            }
             bool flag = false;
             using (CalbevanEntities entities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
@@ -174,26 +152,13 @@ namespace Sms.DAL
         {
             bool flag = false;
 
-            if (Data.Instance.IsEvrilia)
-            {
-                return EvriliaDataAccess.DeleteSMSMatch(SMSMatchID);
-            }
 
             using (CalbevanEntities entities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 SMSMatch pSMSMatch = entities.SMSMatches.Where(p => p.ID.Equals(SMSMatchID)).FirstOrDefault();
                 if (pSMSMatch != null)
                 {
-                    if (Data.Instance.IsEltato)
-                    {
-                        EltatoDataAccess.DeleteSMSMatchList(SMSMatchID);
-                        EltatoDataAccess.DeleteSMSMatchParicipant(SMSMatchID);
-                        EltatoDataAccess.DeleteSMSMatchAnswer(SMSMatchID);
-                    }
-                    else
-                    {
-                        entities.SMSMatches.Remove(pSMSMatch);
-                    }
+                    entities.SMSMatches.Remove(pSMSMatch);
                     entities.SaveChanges();
                     flag = true;
                 }

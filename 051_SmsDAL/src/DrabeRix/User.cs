@@ -7,6 +7,8 @@ namespace Sms.DAL
             InitReminderLists(this);
         }
 
+        partial void InitReminderLists(User user);
+
         #region Properties
 
         public string Name { get; set; }

@@ -14,7 +14,7 @@ namespace Sms.DAL
         {
 
             bool result = false;
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     SMSMatchParticipant smsMatch = (from p in entity.SMSMatchParticipants
@@ -67,7 +67,7 @@ namespace Sms.DAL
             String pDeviceType)
         {
             int result = -1;
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     SMSMatch smsmatch = new SMSMatch();
@@ -80,8 +80,8 @@ namespace Sms.DAL
                     smsmatch.LotteryType = pLotteryType;
                     smsmatch.Precent = pPercent;
                     smsmatch.NumberOfWinner = pNumberOfWinner;
-                    smsmatch.TextForWinner = pTextForWinner;
-                    smsmatch.AnswerText = pAnswerText;
+                    smsmatch.SMSTextForWinner = pTextForWinner;
+                    smsmatch.AnswerSMSText = pAnswerText;
                     smsmatch.RepeatPoll = pRepeatPoll;
                     smsmatch.OnlineService = pOnlineService;
                     smsmatch.DeviceType = pDeviceType;
@@ -120,7 +120,7 @@ namespace Sms.DAL
             String pDeviceType)
         {
             bool result = false;
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     SMSMatch smsmatch = (from p in entity.SMSMatches
@@ -139,8 +139,8 @@ namespace Sms.DAL
                         smsmatch.LotteryType = pLotteryType;
                         smsmatch.Precent = pPercent;
                         smsmatch.NumberOfWinner = pNumberOfWinner;
-                        smsmatch.TextForWinner = pTextForWinner;
-                        smsmatch.AnswerText = pAnswerText;
+                        smsmatch.SMSTextForWinner = pTextForWinner;
+                        smsmatch.AnswerSMSText = pAnswerText;
                         smsmatch.RepeatPoll = pRepeatPoll;
                         smsmatch.OnlineService = pOnlineService;
                         smsmatch.DeviceType = pDeviceType;
@@ -165,13 +165,13 @@ namespace Sms.DAL
         public static int InsertSmsMatchMobileList(Int32 pSmsMatchId, Byte pType, String pMobile, Int32 pPersonId)
         {
             int result = -1;
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     SMSMatchList SMSMatchList = new SMSMatchList();
                     SMSMatchList.MatchID = pSmsMatchId;
                     SMSMatchList.Type = pType;
-                    SMSMatchList.Mobile = pMobile;
+                    SMSMatchList.MobileNumber = pMobile;
                     if (pPersonId >0)
                     SMSMatchList.PersonID = pPersonId;
 
@@ -198,13 +198,13 @@ namespace Sms.DAL
         public static int InsertSmsMatchAnswerList(Int32 pSmsMatchId,String pTitle, String pNumber,bool pCorrect)
         {
             int result = -1;
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     SMSSelectionMatch selectMatch = new SMSSelectionMatch();
                     selectMatch.MatchID = pSmsMatchId;
                     selectMatch.Title = pTitle;
-                    selectMatch.Number = pNumber;
+                    selectMatch.Text = pNumber;
                     selectMatch.Correct = pCorrect;
                     entity.SMSSelectionMatches.Add(selectMatch);
                     entity.SaveChanges();
@@ -226,7 +226,7 @@ namespace Sms.DAL
         {
             bool result = false;
 
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     var SMSSelectionMatches =
@@ -262,7 +262,7 @@ namespace Sms.DAL
         {
             bool result = false;
 
-                CalbevanEntities entity = new CalbevanEntities(Global.ServerConnectionEntity);
+                CalbevanEntities entity = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 try
                 {
                     var SMSMatchLists =

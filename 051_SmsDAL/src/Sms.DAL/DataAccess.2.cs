@@ -20,7 +20,7 @@ namespace Sms.DAL
                 objSMSQueue.SMSStatus = 0;
                 if (pErrorBit == false)
                 {
-                    objSMSQueue.SendDate = DateTime.Now.Date.ToString();
+                    objSMSQueue.InsertDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
                     objSMSQueue.SendTime = DateTime.Now.TimeOfDay.ToString().Substring(0, 8);
                 }
                 db.SaveChanges();
@@ -36,7 +36,7 @@ namespace Sms.DAL
                 List<SMSQueue> objSMSQueue = db.SMSQueues.Where(m => SmsQueueID.Contains(m.id)).ToList();
                 objSMSQueue.ForEach((c) =>
                 {
-                    c.SendDate = DateTime.Now.Date.ToString();
+                    c.InsertDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
                     c.SendTime = DateTime.Now.TimeOfDay.ToString().Substring(0, 8);
                     c.SMSStatus = 0;
                 });
@@ -53,7 +53,7 @@ namespace Sms.DAL
             {
                 List<SMSQueue> objSMSQueue = db.SMSQueues.Where(m => SmsQueueIDs.Contains(m.id)).ToList();
                 objSMSQueue.ForEach(m => m.ErrorBit = pErrorBit);
-                objSMSQueue.ForEach(m => m.SendDate = DateTime.Now.Date.ToString());
+                objSMSQueue.ForEach(m => m.InsertDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date));
                 objSMSQueue.ForEach(m => m.SendTime = DateTime.Now.TimeOfDay.ToString().Substring(0, 8));
 
                 objSMSQueue.ForEach(m => m.SMSStatus = 0);
@@ -73,7 +73,7 @@ namespace Sms.DAL
                     .OrderByDescending(m => m.InsertDate)
                     .ThenByDescending(m => m.SendTime)
                     .FirstOrDefault();
-                fromDB.DeviceType = pSendDevice == enumSendMessageDeviceType.WebService ? "WebService" : Calbevan.Communication.LogerDevice;
+                fromDB.DeviceType = CommonFunc.ConvertEnumDeviceTypeToDbDeviceType(pSendDevice);
                 db.SaveChanges();
                 flag = true;
             }
@@ -96,7 +96,7 @@ namespace Sms.DAL
                 if (VoiceSender)
                     objSMSQueue.VoiceID = pVoiceFile;
                 bool sendFromPanel = pSentTime == "" ? false : true;
-                objSMSQueue.SendDate = DateTime.Now.Date.ToString();
+                objSMSQueue.InsertDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
 
 
                 if (!sendFromPanel)
@@ -109,7 +109,7 @@ namespace Sms.DAL
 
                 objSMSQueue.ScheduleID = pScheduleId;
 
-                objSMSQueue.SetMobileNum(pMobileNum);
+                objSMSQueue.MobileNum = pMobileNum;
                 objSMSQueue.DeviceType = DeviceType;
 
 

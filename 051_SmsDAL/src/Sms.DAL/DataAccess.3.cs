@@ -23,7 +23,7 @@ namespace Sms.DAL
         public static int InsertRecivedSMS(string pMobileNum, int pPersonId, string pReceiveDate, string pReceiveTime,
             string pTextMessage, string DeviceType)
         {
-            LogHelper.WriteLog(LogMesssageType.Debug,
+            Log.Instance.WriteNew(LogMesssageType.Debug,
                 "InsertRecivedSMS(MobileNum: " + pMobileNum + ", " + string.Format("PersonId: {0}", pPersonId) +
                 ", ReceiveDate: " + pReceiveDate + ", ReceiveTime: " + pReceiveTime +
                 ", TextMessage: " + pTextMessage + ", DeviceType: " + DeviceType + ")", "start");
@@ -41,15 +41,15 @@ namespace Sms.DAL
                 {
                     RecivedSM record = new RecivedSM();
 
-                    record.MobileNo = pMobileNum;
+                    record.Mobilenum = pMobileNum;
                     if (pPersonId > 0) record.PersonID = pPersonId;
                     record.ReadStatus = false;
-                    record.ReceiveDate = pReceiveDate;
-                    record.ReceiveTime = pReceiveTime;
-                    record.TextMessage = pTextMessage;
+                    record.Reciveddate = pReceiveDate;
+                    record.Recivedtime = pReceiveTime;
+                    record.Textmessage = pTextMessage;
                     record.valid = true;
                     record.DeviceType = DeviceType;
-                    record.SMSServiceID = GetSMSServices();
+                    record.SMSServiceID = GetMaxIdSmsServiece();
 
                     context.RecivedSMS.Add(record);
                     context.SaveChanges();
@@ -59,11 +59,11 @@ namespace Sms.DAL
             }
             catch (Exception ex)
             {
-                Calbevan.Loger.LogHelper.WriteLog(LogMesssageType.Error, ex);
+                Log.Instance.WriteNew(LogMesssageType.Error, ex);
 
                 throw ex;
             }
-            LogHelper.WriteLog(LogMesssageType.Debug, "end", "");
+            Log.Instance.WriteNew(LogMesssageType.Debug, "end", "");
 
             return getReceivedSmSid;
         }

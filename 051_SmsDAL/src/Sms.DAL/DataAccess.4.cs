@@ -67,7 +67,7 @@ namespace Sms.DAL
                 sentSM.Response = pResponse;
                 calbevanEntities.SentSMS.Add(sentSM);
                 calbevanEntities.SaveChanges();
-                rc = sentSM.SentSMID;
+                rc = sentSM.RecivedSMSID;
             }
             return rc;
         }

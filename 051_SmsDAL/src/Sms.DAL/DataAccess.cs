@@ -23,7 +23,7 @@ namespace Sms.DAL
         public static string GetApplicationInfo()
         {
             string GetApplicationInfo = "";
-            using (CalbevanEntities Sub = new CalbevanEntities(WebSiteRootPath.Root()))
+            using (CalbevanEntities Sub = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 GetApplicationInfo = Sub.ApplicationInfoes.Select(x => x.Value).FirstOrDefault();
             }
@@ -37,7 +37,7 @@ namespace Sms.DAL
             bool Valid = (pMobile.Length - 10) >= 0 && (pMobile.Substring(pMobile.Length - 10, 10) == (pMobile.Length >= 10 ? pMobile.Substring(pMobile.Length - 10, 10) : pMobile));
             if (Valid)
             {
-                using (CalbevanEntities W = new CalbevanEntities(WebSiteRootPath.Root()))
+                using (CalbevanEntities W = new CalbevanEntities(Settings.Default.CurrentConnectionString))
                 {
                     PerInf = W.PerInfs.Where(s => s.Mobile.Substring(s.Mobile.Length - 10, 10) == pMobile.Substring(pMobile.Length - 10, 10)).FirstOrDefault();
                     return PerInf;
@@ -51,7 +51,7 @@ namespace Sms.DAL
         {
             PerInf PerInf = null;
 
-            using (CalbevanEntities W = new CalbevanEntities(WebSiteRootPath.Root()))
+            using (CalbevanEntities W = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 PerInf = W.PerInfs.Where(s => s.UserName.Equals(pUserName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                 return PerInf;

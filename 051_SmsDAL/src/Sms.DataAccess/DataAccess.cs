@@ -17,7 +17,7 @@ namespace Sms.DAL
         {
             bool isnull;
 
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var query = (from q in db.SMSSelectionMatches
                              where q.MatchID == pSmsMatchId &&
@@ -32,7 +32,7 @@ namespace Sms.DAL
                 }
 
                 PersianCalendar persian = new PersianCalendar();
-                query = query.Where(a => persian.GetWeekOfYear(DateTime.Now.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday) == persian.GetWeekOfYear(a.StartDate, CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday)).ToList();
+                query = query.Where(a => persian.GetWeekOfYear(DateTime.Now.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday) == persian.GetWeekOfYear(a.StartDate.ShamsiToMiladi(), CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday)).ToList();
 
                 if (query.Count == 0)
                 {
@@ -53,7 +53,7 @@ namespace Sms.DAL
 
             aDate = DateTime.Now.Date.ToString();
 
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 return db.CompareSMSTextWithMatch(pReceiveMessage, aDate, pMobile).FirstOrDefault();
             }
@@ -70,13 +70,13 @@ namespace Sms.DAL
         {
             int id = -1;
             int returnID;
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 SMSMatchParticipant smsMatch = new SMSMatchParticipant();
 
                 smsMatch.MatchID = pSmsMatchId;
-                smsMatch.Mobile = pMobileNum;
-                smsMatch.ReceiveDate = pReceiveDate;
+                smsMatch.MobileNumber = pMobileNum;
+                smsMatch.Date = pReceiveDate;
                 smsMatch.Text = pReceiveMessage;
                 smsMatch.Winner = false;
 
@@ -95,7 +95,7 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetCountOfMatchWinner(int pSmsMatchId)
         {
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 int myreturn;
                 var Count = (from p in db.SMSMatchParticipants
@@ -116,7 +116,7 @@ namespace Sms.DAL
         public static string GetCorrectAnswerOfMatch(int pSmsMatchId)
         {
             string correctAnswer = "";
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 string smsSMatch = (from s in db.SMSSelectionMatches
                                     where s.Correct == true
@@ -134,7 +134,7 @@ namespace Sms.DAL
         public static string GetAboveAnswerOfMatch(int pSmsMatchId)
         {
 
-            using (CalbevanEntities db = new CalbevanEntities(TConfigParams.ConnectionString))
+            using (CalbevanEntities db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var maxAnswer = (from p1 in db.SMSMatchParticipants
                                  where p1.MatchID == pSmsMatchId

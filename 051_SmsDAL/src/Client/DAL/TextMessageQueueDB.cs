@@ -17,14 +17,14 @@ namespace Sms.DAL
         public static int InsertSmsText(string pText)
         {
             int rResult;
-            using (var calbevanEntities = new CalbevanEntities(System.Security.SecureString_Class.UnSecureString(ServiceControl.ServiceSetting.CurrentConnectionString)))
+            using (var calbevanEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 SMSText insertedText = calbevanEntities.SMSTexts.Add(new SMSText()
                 {
                     Message = pText
                 });
                 calbevanEntities.SaveChanges();
-                rResult = insertedText.ID;
+                rResult = insertedText.id;
             }
             return rResult;
         }
@@ -37,16 +37,13 @@ namespace Sms.DAL
                 var result = from m in calbevanEntities.GetSMSQueueByTemplate(false)
                              select new TextAndVoiceMessage
                                  {
-                                     UniqueMessageKey = m.UniqueMessageKey,
-                                     ID = m.ID,
-                                     QueueID = m.QueueID,
+                                     ID = m.id,
+                                     RefrenceID = m.ReferenceID,
                                      Checked = false,
                                      MobileNum = m.MobileNum,
-                                     Name = m.Name,
-                                     LName = m.LName,
-                                     MessageText = m.MessageText,
-                                     SendOrRecieveDate = m.SendOrRecieveDate,
-                                     SendOrRecieveTime = m.SendOrRecieveTime,
+                                     MessageText = m.Message,
+                                     SendOrRecieveDate = m.InsertDate,
+                                     SendOrRecieveTime = m.SendTime,
                                      Status = m.ErrorBit,
                                      Type = m.RemType,
                                      SendDeviceType = m.DeviceType
@@ -69,16 +66,13 @@ namespace Sms.DAL
                     var result = from m in calbevanEntities.GetSMSQueueByTemplate(oSendOldMessage)
                                  select new TextAndVoiceMessage
                                      {
-                                         UniqueMessageKey = m.UniqueMessageKey,
-                                         ID = m.ID,
-                                         QueueID = m.QueueID,
+                                         ID = m.id,
+                                         RefrenceID = m.ReferenceID,
                                          Checked = false,
                                          MobileNum = m.MobileNum,
-                                         Name = m.Name,
-                                         LName = m.LName,
-                                         MessageText = m.MessageText,
-                                         SendOrRecieveDate = m.SendOrRecieveDate,
-                                         SendOrRecieveTime = m.SendOrRecieveTime,
+                                         MessageText = m.Message,
+                                         SendOrRecieveDate = m.InsertDate,
+                                         SendOrRecieveTime = m.SendTime,
                                          Status = m.ErrorBit,
                                          Type = m.RemType,
                                          SendDeviceType = m.DeviceType
@@ -101,11 +95,11 @@ namespace Sms.DAL
         {
             try
             {
-                var DateNow = DateTime.Now.Date.Subtract(MessageSetting.Instance.SMSPackageDayCount).ToString();
-                using (var calbevanEntities = new CalbevanEntities(System.Security.SecureString_Class.UnSecureString(ServiceControl.ServiceSetting.CurrentConnectionString)))
+                var DateNow = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
+                using (var calbevanEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
                 {
                     var result = calbevanEntities.SMSQueues.
-                        Where(temp => temp.InsertDate == "" || temp.InsertDate.Equals(null) || temp.InsertDate.CompareTo(DateNow) >= 0).
+                        Where(temp => temp.InsertDate == "" || temp.InsertDate.Equals(null) || temp.InsertDate.CompareTo(DateNow) < 0).
                         Where(temp => temp.ErrorBit == false).Count();
                     return result;
                 }
@@ -123,21 +117,22 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetCountMessageQueue(enumSendMessageDeviceType pSendDevice)
         {
-            using (var calbevanEntities = new CalbevanEntities(System.Security.SecureString_Class.UnSecureString(ServiceControl.ServiceSetting.CurrentConnectionString)))
+            string deviceCode = CommonFunc.ConvertEnumDeviceTypeToDbDeviceType(pSendDevice);
+            using (var calbevanEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 if (pSendDevice == enumSendMessageDeviceType.None)
                 {
                     var count = calbevanEntities.SMSQueues.
                         Where(temp => temp.ErrorBit == false &&
                             (temp.DeviceType.Equals(null) ||
-                            temp.DeviceType.ToUpper().Equals(SendDeviceType.None.ToString().ToUpper()))).Count();
+                            temp.DeviceType.ToUpper().Equals("W"))).Count();
                     return count;
                 }
                 else
                 {
                     var count1 = calbevanEntities.SMSQueues.
                         Where(temp => temp.ErrorBit == false &&
-                            temp.DeviceType.ToUpper().Equals(MessageSetting.Instance.SendDevicType.ToUpper())).Count();
+                            temp.DeviceType.ToUpper().Equals(deviceCode)).Count();
                     return count1;
                 }
             }

@@ -42,11 +42,7 @@ namespace Sms.DAL
             enumSendMessageMode Mode, int ScheduleId = 0, bool IsVoice = false, long ref_id = 0, string voicepath = "")
         {
             int res = -1;
-            string sendDeviceType = "";
-            if (SendDevice == Common.enumSendMessageDeviceType.pda)
-                sendDeviceType = Variable.enumSMSType.Pos.ToString();
-            else
-                sendDeviceType = Variable.enumSMSType.Mobile.ToString();
+            string sendDeviceType = CommonFunc.ConvertEnumDeviceTypeToDbDeviceType(SendDevice);
 
             var smsMode = (byte)Mode;
 
@@ -62,21 +58,7 @@ namespace Sms.DAL
             int ScheduleId = 0)
         {
             bool res = false;
-            string SentDevice = "";
-            switch (SendDevice)
-            {
-                case enumSendMessageDeviceType.pda:
-                    SentDevice = Variable.enumSMSType.Pos.ToString();
-                    break;
-                case enumSendMessageDeviceType.server:
-                    SentDevice = Variable.enumSMSType.Mobile.ToString();
-                    break;
-                case enumSendMessageDeviceType.Jalnotor:
-                    SentDevice = Variable.enumSMSType.Internet.ToString();
-                    break;
-                default:
-                    break;
-            }
+            string SentDevice = CommonFunc.ConvertEnumDeviceTypeToDbDeviceType(SendDevice);
             var smsMode = (byte)Mode;
             int smsTextId = DataAccess.GetSmsTextId(MessageText[0]);
             if (!(smsTextId > 0))

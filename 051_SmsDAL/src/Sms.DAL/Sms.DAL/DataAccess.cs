@@ -12,13 +12,12 @@ namespace Sms.DAL
         {
             try
             {
-                string strConnectionString = DataAccess.GetConnectionString();
-                using (var dbEntit = new CalbevanEntities(DataAccess.GetEntityConnectionString(strConnectionString)))
+                using (var dbEntit = new CalbevanEntities(Settings.Default.CurrentConnectionString))
                 {
                     char ch = '[';
                     int divNumber = 0;
 
-                    List<SMSSetting> SMSSettingList = dbEntit.SMSSettings.Where(x => x.value.Contains(div)).ToList();
+                    List<SMSSetting> SMSSettingList = dbEntit.SMSSettings.Where(x => x.value.Contains("#")).ToList();
                     foreach (var item in SMSSettingList)
                     {
                         ch = '[';
@@ -52,7 +51,7 @@ namespace Sms.DAL
 
                     }
 
-                    List<SMSTemplate> SMSTemplateList = dbEntit.SMSTemplates.Where(x => x.Text.Contains(div)).ToList();
+                    List<SMSTemplate> SMSTemplateList = dbEntit.SMSTemplates.Where(x => x.Text.Contains("#")).ToList();
 
                     foreach (var item in SMSTemplateList)
                     {
@@ -87,7 +86,7 @@ namespace Sms.DAL
 
                     }
 
-                    List<SMSText> SMSTextList = dbEntit.SMSTexts.Where(x => x.Message.Contains(div)).ToList();
+                    List<SMSText> SMSTextList = dbEntit.SMSTexts.Where(x => x.Message.Contains("#")).ToList();
 
                     foreach (var item in SMSTextList)
                     {
@@ -121,7 +120,7 @@ namespace Sms.DAL
                         item.Message = string.Join("", charArray);
 
                     }
-                    List<SMSSecretary> SMSSecretaryList = dbEntit.SMSSecretaries.Where(x => x.TextForPerson.Contains(div)).ToList();
+                    List<SMSSecretary> SMSSecretaryList = dbEntit.SMSSecretaries.Where(x => x.TextForPerson.Contains("#")).ToList();
                     foreach (var item in SMSSecretaryList)
                     {
                         ch = '[';
@@ -160,14 +159,14 @@ namespace Sms.DAL
             }
             catch (Exception ex)
             {
-                Calbevan.Loger.HLogger.Instance().Log(Calbevan.Loger.LogMesssageType.Error, new object[] { ex });
+                Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Error, new object[] { ex });
             }
 
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static User GetUserProfile(int pUserId)
         {
-            using (var dbEntit = new CalbevanEntities(DataAccess.GetEntityConnectionString(DataAccess.GetConnectionString())))
+            using (var dbEntit = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 return dbEntit.Users.Where(p => p.Id.Equals(pUserId)).FirstOrDefault();
             }
@@ -177,7 +176,7 @@ namespace Sms.DAL
         public static string GetPassword(int pPersonId)
         {
             string str = "";
-            using (var dbEntit = new CalbevanEntities(DataAccess.GetEntityConnectionString(DataAccess.GetConnectionString())))
+            using (var dbEntit = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var obj = dbEntit.PerInfs.Where(p => p.code.Equals(pPersonId)).Select(p => p.PASSWORD).FirstOrDefault();
                 if (obj != null)

@@ -118,14 +118,14 @@ namespace Sms.DAL
                 SMSSecretary smsSecretary = new SMSSecretary();
 
                 smsSecretary.PhoneListType = pPhoneListType;
-                smsSecretary.Text = pTextForPerson;
+                smsSecretary.TextForPerson = pTextForPerson;
                 smsSecretary.KeyPersian = pKeyPersian;
                 smsSecretary.KeyEnglish = pKeyEnglish;
 
-                smsSecretary.RandomText = pRandomText;
+                smsSecretary.Parameter = pRandomText;
                 smsSecretary.Active = pActive;
                 smsSecretary.Contain = pContain;
-                smsSecretary.SmsText = pText;
+                smsSecretary.Text = pText;
                 smsSecretary.DivToMail = pDivToMail;
                 smsSecretary.DivToMob = pDivToMob;
                 smsSecretary.OnlineService = pOnlineService;

@@ -37,13 +37,12 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetNormalSmsTypeInMonth()
         {
-            string[] remtype = new string[] { MessageStatusAccepted.Receive, MessageStatusAccepted.RecieveWithParent, MessageStatusAccepted.Resending,
-                MessageStatusAccepted.Sent, MessageStatusAccepted.SentToGateWay, MessageStatusAccepted.SentWithParent };
+            string[] remtype = { "0", "1", "2", "3", "6", "8" };
 
             DateTime currentMiladiDate = DateTime.Now;
-            string toDate = DateTimeUtil.ConvertToPersian(currentMiladiDate.Date).ToString();
+            string toDate = CommonFunc.MiladiToShamsi(currentMiladiDate.Date);
 
-            string fromDate = DateTimeUtil.ConvertToPersian(currentMiladiDate.AddMonths(-1).Date).ToString();
+            string fromDate = CommonFunc.MiladiToShamsi(currentMiladiDate.AddMonths(-1).Date);
 
             using (CalbevanEntities dbEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
@@ -57,10 +56,10 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetMatchSmsTypeInMonth()
         {
-            string[] remtype = new[] { MessageStatusAccepted.SentMatch };
+            string[] remtype = { "7" };
             DateTime currentMiladiDate = DateTime.Now;
-            string toDate = DateTimeUtil.ConvertToPersian(currentMiladiDate.Date).ToString();
-            string fromDate = DateTimeUtil.ConvertToPersian(currentMiladiDate.AddMonths(-1).Date).ToString();
+            string toDate = CommonFunc.MiladiToShamsi(currentMiladiDate.Date);
+            string fromDate = CommonFunc.MiladiToShamsi(currentMiladiDate.AddMonths(-1).Date);
             using (CalbevanEntities dbEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var msgsCount = (from m1 in dbEntities.FreeSMS
@@ -73,11 +72,10 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetOperationAndAutoAnswerSmsTypeInMonth()
         {
-            string[] remtype = new[] { MessageStatus.Sent,
-                    MessageStatus.SentToGateWay };
+            string[] remtype = { "5", "10" };
             DateTime thistime = DateTime.Now;
-            string toDate = DateTimeUtil.ConvertToPersian(thistime.Date).ToString();
-            string fromDate = DateTimeUtil.ConvertToPersian(thistime.AddMonths(-1).Date).ToString();
+            string toDate = CommonFunc.MiladiToShamsi(thistime.Date);
+            string fromDate = CommonFunc.MiladiToShamsi(thistime.AddMonths(-1).Date);
             using (CalbevanEntities dbEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var msgsCount = (from m1 in dbEntities.FreeSMS
@@ -90,12 +88,12 @@ namespace Sms.DAL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetSchedulingSmsTypeInMonth()
         {
-            string[] remtype = new[] { MessageStatusAccepted.Qued };
+            string[] remtype = { "4" };
 
             DateTime d = DateTime.Now;
             d = d.AddMonths(-1);
-            string fromDate = DateTimeUtil.ConvertToPersian(d.Date).ToString();
-            string toDate = DateTimeUtil.ConvertToPersian(DateTime.Now.Date).ToString();
+            string fromDate = CommonFunc.MiladiToShamsi(d.Date);
+            string toDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
             using (CalbevanEntities dbEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var msgsCount = (from m1 in dbEntities.FreeSMS

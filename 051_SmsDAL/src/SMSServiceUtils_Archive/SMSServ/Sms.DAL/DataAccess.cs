@@ -21,7 +21,7 @@ namespace Sms.DAL
             {
                 var entity = CalbevanContext.SMSQueues.Where(r => r.id.Equals(pSmsQueueId)).FirstOrDefault();
                 FreeSM ent = new FreeSM();
-                ent.SMSServiceID = (int?)GetMaxIdSmsServiece();
+                ent.SMSServiceID = (int)GetMaxIdSmsServiece();
                 if (entity != null)
                 {
                     ent.SMSTextID = entity.SMSTextID;
@@ -83,7 +83,7 @@ namespace Sms.DAL
                 context = new CalbevanEntities(Settings.Default.CurrentConnectionString);
                 FreeSM ent = new FreeSM();
 
-                ent.SMSServiceID = (int?)GetMaxIdSmsServiece();
+                ent.SMSServiceID = (int)GetMaxIdSmsServiece();
                 ent.SMSTextID = TextId;
 
                 if (pScheduleId > 0)

@@ -63,7 +63,7 @@ namespace Sms.DAL
                 if (F != null)
                 {
                     db.FreeSMS.Remove(F);
-                    db.SAVE();
+                    db.SaveChanges();
                     Result = true;
                 }
 
@@ -82,7 +82,7 @@ namespace Sms.DAL
                 if (F != null)
                 {
                     F.Delivery = pDeliveryStatus;
-                    db.SAVE();
+                    db.SaveChanges();
                     Result = true;
                 }
             }
@@ -99,14 +99,14 @@ namespace Sms.DAL
             using (var db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 FreeSM f = db.FreeSMS.Where(d => d.SMSNumber == ServiceResultId
-                                                 && d.DeviceType.ToUpper().Equals("ارسال از سایت") && d.Delivery == null)
+                                                 && d.DeviceType.ToUpper().Equals("M") && d.Delivery == null)
                     .OrderByDescending(g => g.id).FirstOrDefault();
                 if (f != null)
                 {
                     f.DeliveryTime = pDeliveryTime;
-                    f.SendTime = pSentTime;
+                    f.SentTime = pSentTime;
                     f.Delivery = pDeliveryStatus;
-                    db.SAVE();
+                    db.SaveChanges();
                     Result = true;
                 }
 

@@ -462,6 +462,8 @@ namespace Sms.DAL
 		/// </summary>
 		public Staff(){	 Construct(this); }
 
+		partial void Construct(Staff staff);
+
 		#endregion
 
 	}
