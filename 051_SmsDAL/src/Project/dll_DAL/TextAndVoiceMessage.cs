@@ -10,7 +10,7 @@ namespace Sms.DAL
 {
     public partial class TextAndVoiceMessage
     {
-        public int ReceiveMessage(WebServiceCalbevan oDordeLio, ModemCalbevan oModemCalbevan, TelegramCalbevan oTelegramCalbevan, out string ErrorMessage, out string LastMessage, out string LastNumber, out bool? IsConnectWeb)
+        public int ReceiveMessage(WebServiceCalbevan oDordeLio, ModemCalbevan oModemCalbevan, TelegramCalbevan oTelegramCalbevan, ref string ErrorMessage, ref string LastMessage, ref string LastNumber, ref bool? IsConnectWeb)
         {
             Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "ReceiveTimer", "Start" });
             int countReceive = 0;
@@ -21,7 +21,7 @@ namespace Sms.DAL
             try
             {
                 string[] rMobile = null, rMessage = null, rDate = null, rsmssender = null;
-                bool isWeb = Sender_Dbs.nSenderSettingInfo.UseWebService;
+                bool isWeb = Settings.Default.IsActiveWebServiceSms;
 
                 if (isWeb)
                 {
@@ -37,7 +37,7 @@ namespace Sms.DAL
                     }
                 }
 
-                bool isModem = Sender_Dbs.nSenderSettingInfo.UseGsmModem;
+                bool isModem = Settings.Default.ModemDevice;
                 if (isModem)
                 {
                     Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "ReceiveTimer", "1" });
@@ -92,26 +92,24 @@ namespace Sms.DAL
                     if (perInfo != null) personId = perInfo.code;
 
                     Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "SaveReceivedMessage", "Insert" });
-                    countReceive = DataAccess.InsertReceivedMessage(lMobile, personId, rsmssender[i], rDate[i], rMessage[i], enumSendMessageDeviceTypeReceive == enumSendMessageDeviceType.WebService ? "1" : "0");
+                    countReceive = DataAccess.InsertRecivedSMS(lMobile, personId, rsmssender[i], rDate[i], rMessage[i], CommonFunc.ConvertEnumDeviceTypeToDbDeviceType(enumSendMessageDeviceTypeReceive));
                     Calbevan.Loger.Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Info, new object[] { "SaveReceivedMessage", "Insert result: " + countReceive });
 
                     countAll++;
 
                     bool isFound = false;
-                    if (SecretaryLock.isFeatureAvailability(enumFeatures.Uses_Autoreply_SMS))
+                    if (Features.CheckAccess(enumFeatures.Uses_Autoreply_SMS))
                     {
                         foreach (SMSSecretary oSMSSecretary in ListSMSSecretary)
                         {
-                            isFound = IsFindStatus(oSMSSecretary, ListSmsSecretaryMobileList.Where(x => x.TableId == oSMSSecretary.Id).ToList(), rMessage[i], lMobile, personId, oSMSSecretary.TextForPerson, oSMSSecretary.AnswerType.ToString(), enumSendMessageDeviceTypeReceive);//پاسخگویی
+                            isFound = IsFindStatus(oSMSSecretary, ListSmsSecretaryMobileList.Where(x => x.SecretaryID == oSMSSecretary.ID).ToList(), rMessage[i], lMobile, personId, oSMSSecretary.KeyPersian, oSMSSecretary.KeyEnglish, enumSendMessageDeviceTypeReceive);//پاسخگویی
                         }
                     }
 
-                    ForwardReceivedMessage(rsmssender[i], rMessage[i], lMobile, personId, enumSendMessageDeviceTypeReceive);
-                    CheckOrderSmsAndSaveToQueue(rsmssender[i], rMessage[i], lMobile, countReceive, enumSendMessageDeviceTypeReceive);
 
-                    if (CommonFunc.ValidEmail(Sender_Dbs.nSenderSettingInfo.AutoSendEmail))//ارسال ایمیل
+                    if (CommonFunc.ValidEmail(Settings.Default.DivToEmail))//ارسال ایمیل
                     {
-                        SendEmail(Sender_Dbs.nSenderSettingInfo.AutoSendEmail, rMessage[i]);
+                        SendEmail(Settings.Default.DivToEmail, rMessage[i]);
                     }
                 }
                 catch (Exception ex)
@@ -120,14 +118,14 @@ namespace Sms.DAL
                 }
             }
 
-            if (CommonFunc.ValidMobileNumber(Sender_Dbs.nSenderSettingInfo.Mobile))
+            if (CommonFunc.ValidMobileNumber(Settings.Default.DivToMobile))
             {
                 personId = -1;
-                perInfo = DataAccess.ExistPersonWithMobile(Sender_Dbs.nSenderSettingInfo.Mobile);
+                perInfo = DataAccess.ExistPersonWithMobile(Settings.Default.DivToMobile);
                 if (perInfo != null) personId = perInfo.code;
 
                 SmsNumber oSmsNumber = new SmsNumber();
-                oSmsNumber.Number = Sender_Dbs.nSenderSettingInfo.Mobile;//اینباکسی ها
+                oSmsNumber.Number = Settings.Default.DivToMobile;//اینباکسی ها
                 oSmsNumber.PersonId = personId;
                 SaveMessageInQueue(oSmsNumber, rMessage, enumSendMessageDeviceTypeReceive, enumSendMessageMode.checkinbox, 0);
             }
@@ -173,7 +171,7 @@ namespace Sms.DAL
                 if (lIsFindStatus)
                 {
                     lIsFindStatus_ = false;
-                    IEnumerable<SmsSecretaryMobileList> ListSmsSecretaryMobileList_ = MobileListSmsSecretaryMobileList.Where(x => x.Mobile == rMobile);
+                    IEnumerable<SmsSecretaryMobileList> ListSmsSecretaryMobileList_ = MobileListSmsSecretaryMobileList.Where(x => x.MobileNumber == rMobile);
                     switch (oSMSSecretary.PhoneListType)
                     {
                         case 0: //white
@@ -252,15 +250,15 @@ namespace Sms.DAL
                 }
 
                 message = new System.Net.Mail.MailMessage();
-                message.From = new System.Net.Mail.MailAddress(Sender_Dbs.nSenderSettingInfo.Email, Sender_Dbs.nSenderSettingInfo.EmailFrom, Encoding.UTF8);
-                message.Subject = Sender_Dbs.nSenderSettingInfo.EmailSubject;
+                message.From = new System.Net.Mail.MailAddress(Settings.Default.EmailAddress, Settings.Default.EmailDisplayName, Encoding.UTF8);
+                message.Subject = Settings.Default.EmailSubject;
                 message.BodyEncoding = Encoding.UTF8;
                 message.IsBodyHtml = false;
 
-                smtp = new System.Net.Mail.SmtpClient(Sender_Dbs.nSenderSettingInfo.Smtp, Sender_Dbs.nSenderSettingInfo.SmtpPort);
-                smtp.EnableSsl = Sender_Dbs.nSenderSettingInfo.EnableSsl;
-                Password = CommonMethod.Decrypt(Sender_Dbs.nSenderSettingInfo.EmailPassword, true);
-                smtp.Credentials = new System.Net.NetworkCredential(Sender_Dbs.nSenderSettingInfo.Email, Password);
+                smtp = new System.Net.Mail.SmtpClient(Settings.Default.OutGoingServer, Settings.Default.EmailPort);
+                smtp.EnableSsl = Settings.Default.EmailSSL;
+                Password = CommonFunc.Decrypt(Settings.Default.EmailPass, true);
+                smtp.Credentials = new System.Net.NetworkCredential(Settings.Default.EmailAddress, Password);
 
                 message.To.Add(mailTo);
                 message.Body = stEmail;

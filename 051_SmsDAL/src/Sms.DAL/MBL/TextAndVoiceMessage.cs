@@ -42,7 +42,7 @@ namespace Sms.DAL
                     {
                         if (ReturnValue <= 0)
                         {
-                            Business.SaveToQueue.S_SaveToQueue(new SmsNumber()
+                            SaveMessageInQueueUtil(new SmsNumber()
                             {
                                 Number = NumberArray[i],
                                 PersonId = PersonIdArray[i],
@@ -53,8 +53,8 @@ namespace Sms.DAL
                         {
                             byte type = (byte)enumSendMessageMode.Voice;
                             DataAccess.InsertFreeSms(TextID, NumberArray[i], PersonIdArray[i], 0, type,
-                                VoiceId, PublicFunctions.Mobile,
-                                ReturnValue.ToString(), StaticData.Source_TxtAndVoice,
+                                VoiceId, "1",
+                                ReturnValue.ToString(), "W",
                                 SendDate.TimeOfDay.ToString().Substring(0, 8));
 
                             CountOfSendingMessage++;
@@ -67,7 +67,7 @@ namespace Sms.DAL
             {
                 for (int i = 0; i < NumberArray.Length; i++)
                 {
-                    Business.SaveToQueue.S_SaveToQueue(new SmsNumber()
+                    SaveMessageInQueueUtil(new SmsNumber()
                     {
                         Number = NumberArray[i],
                         PersonId = PersonIdArray[i],
@@ -84,8 +84,8 @@ namespace Sms.DAL
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int SendMessageFromQueue(WebServiceCalbevan oDordeLio, ModemCalbevan oModemCalbevan, TelegramCalbevan oTelegramCalbevan,
-            bool SendOldMessage, out string ErrorMessage, out string LastMessage, out string LastMobile,
-            out bool SendWithWeb, out bool SendWithGsm, out bool SendWithTelegram, out int CountOfSending)
+            bool SendOldMessage, ref string ErrorMessage, ref string LastMessage, ref string LastMobile,
+            ref bool SendWithWeb, ref bool SendWithGsm, ref bool SendWithTelegram, ref int CountOfSending)
         {
             int CountOfSendingMessage = 0;
             ErrorMessage = "";
@@ -97,24 +97,6 @@ namespace Sms.DAL
             CountOfSending = 0;
             try
             {
-                try
-                {
-                    ///برای ثبت کردن حافظه کش در بانک اطلاعاتی
-                    DataAccess.CacheAllValueSave();
-                }
-                catch (Exception ex)
-                {
-                    LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
-                }
-                try
-                {
-                    //operation save to queue
-                    OperationSaveToQueue();
-                }
-                catch (Exception ex)
-                {
-                    LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
-                }
                 List<TextAndVoiceMessage> oListMessage = DataAccess.GetMessageQueue(SendOldMessage);
                 if (oListMessage.Count == 0)
                 {
@@ -124,17 +106,17 @@ namespace Sms.DAL
                 if (ErrorMessage != "")
                     throw new Exception(ErrorMessage);
                 CountOfSending = oListMessage.Count;
-                int[] IDArray = oListMessage.Where(v => v.RefrenceID != null).Select(v => v.ID).ToArray();
-                string[] MessageArray = oListMessage.Where(v => v.RefrenceID != null).Select(v => v.MessageTxt).ToArray();
-                string[] NumberArray = oListMessage.Where(v => v.RefrenceID != null).Select(v => v.Mobile).ToArray();
+                int[] IDArray = oListMessage.Where(v => v.SendDeviceType == "W" && v.Type != (int)enumSendMessageMode.Voice).Select(v => v.ID).ToArray();
+                string[] MessageArray = oListMessage.Where(v => v.SendDeviceType == "W" && v.Type != (int)enumSendMessageMode.Voice).Select(v => v.MessageText).ToArray();
+                string[] NumberArray = oListMessage.Where(v => v.SendDeviceType == "W" && v.Type != (int)enumSendMessageMode.Voice).Select(v => v.MobileNum).ToArray();
 
-                int[] IDGsmArray = oListMessage.Where(v => v.ReferenceGsmID != null).Select(v => v.ID).ToArray();
-                string[] NumberGsmArray = oListMessage.Where(v => v.ReferenceGsmID != null).Select(v => v.Mobile).ToArray();
-                string[] MessageGsmArray = oListMessage.Where(v => v.ReferenceGsmID != null).Select(v => v.MessageTxt).ToArray();
+                int[] IDGsmArray = oListMessage.Where(v => v.SendDeviceType == "M").Select(v => v.ID).ToArray();
+                string[] NumberGsmArray = oListMessage.Where(v => v.SendDeviceType == "M").Select(v => v.MobileNum).ToArray();
+                string[] MessageGsmArray = oListMessage.Where(v => v.SendDeviceType == "M").Select(v => v.MessageText).ToArray();
 
-                int[] IDTelegramArray = oListMessage.Where(v => v.ReferenceTelegramID != null).Select(v => v.ID).ToArray();
-                object[] NumberTelegramArray = oListMessage.Where(v => v.ReferenceTelegramID != null).Select(v => (object)v.UserID).ToArray();
-                string[] MessageTelegramArray = oListMessage.Where(v => v.ReferenceTelegramID != null).Select(v => v.MessageTxt).ToArray();
+                int[] IDTelegramArray = oListMessage.Where(v => v.SendDeviceType == "T").Select(v => v.ID).ToArray();
+                object[] NumberTelegramArray = oListMessage.Where(v => v.SendDeviceType == "T").Select(v => (object)v.MobileNum).ToArray();
+                string[] MessageTelegramArray = oListMessage.Where(v => v.SendDeviceType == "T").Select(v => v.MessageText).ToArray();
 
                 string TelegramResult = "";
 
@@ -142,7 +124,7 @@ namespace Sms.DAL
 
                 try
                 {
-                    if ((MessageArray.Length > 0 || oListMessage.Where(v => v is VoiceNumberQueue).ToArray().Length > 0) && oDordeLio != null)
+                    if ((MessageArray.Length > 0 || oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray().Length > 0) && oDordeLio != null)
                     {
                         long[] ResultTextMessage = new long[MessageArray.Length];
                         MessageState[] VoiceMessageState;
@@ -159,88 +141,88 @@ namespace Sms.DAL
                                 switch (ex.LastErrorID)
                                 {
                                     case -1:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_Minus_001;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 1:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_001;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 2:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_002;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 3:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_003;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 4:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_004;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 6:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_006;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 12:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_012;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 13:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_013;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 14:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_014;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 15:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_015;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 16:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_016;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 17:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_017;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 18:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_018;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 19:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_019;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 20:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_020;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 22:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_022;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 23:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_023;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 24:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_024;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 101:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_101;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 102:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_102;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 103:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_103;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 104:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_104;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 105:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_105;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 106:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_106;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 107:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_107;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 108:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_108;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 109:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_109_In_WebService;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     case 110:
-                                        ErrorMessage = Calbevan.Senders.StaticData.Error_110;
+                                        ErrorMessage = ex.Message;
                                         break;
                                     default:
                                         ErrorMessage = "";
@@ -254,7 +236,7 @@ namespace Sms.DAL
                         }
                         catch (Exception ex)
                         {
-                            LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
+                            Log.Instance.WriteNew(LogMesssageType.Error, ex);
                             ErrorMessage = ex.Message;
                         }
                         if (ResultTextMessage != null && ResultTextMessage.Length != 0)
@@ -263,7 +245,7 @@ namespace Sms.DAL
                             {
                                 if (ResultTextMessage[i] > 0)
                                 {
-                                    DataAccess.InsertFreeSms(IDArray[i], MessageArray[i], MessageArray[i].Length.ToString(), ResultTextMessage[i].ToString(), StaticData.Source_TxtAndVoice, "", oListMessage);
+                                    DataAccess.InsertFreeSms(IDArray[i], MessageArray[i], MessageArray[i].Length.ToString(), ResultTextMessage[i].ToString(), "W", "", oListMessage);
                                     CountOfSendingMessage++;
                                     LastMessage = MessageArray[i];
                                     LastMobile = NumberArray[i];
@@ -271,33 +253,33 @@ namespace Sms.DAL
                                 }
                                 else
                                 {
-                                    Business.SaveToQueue.UpdateErrorValue(IDArray[i], true);
+                                    DataAccess.UpdateSmsQueueErrorBitOrSendAgain(IDArray[i], true);
                                 }
                             }
                         }
                         else
                         {
-                            Functions.OperationNoSendToQueue(IDArray);
+                            DataAccess.UpdateSmsQueueErrorBit(IDArray.ToList(), true);
                         }
                         long VoceResultValue = 0;
-                        for (int i = 0; i < oListMessage.Where(v => v is VoiceNumberQueue).ToArray().Length; i++)
+                        for (int i = 0; i < oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray().Length; i++)
                         {
                             VoiceMessageState = null;
-                            NumberArrays[0] = ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).ToNumbers;
-                            VoceResultValue = oDordeLio.VoiceWebServiceSendSms(out VoiceMessageState, ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).MessageTxt, NumberArrays,
-                                ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).SendTime, ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).RefrenceID.Value, out ErrorMessage);
+                            NumberArrays[0] = oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].MobileNum;
+                            VoceResultValue = oDordeLio.VoiceWebServiceSendSms(out VoiceMessageState, oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].MessageText, NumberArrays,
+                                oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].SendOrRecieveTime, oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].VoiceID.Value, out ErrorMessage);
                             if (VoceResultValue <= 0)
                             {
-                                Business.SaveToQueue.UpdateErrorValue(((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).ID, true);
+                                DataAccess.UpdateSmsQueueErrorBitOrSendAgain(oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].ID, true);
                             }
                             else
                             {
-                                DataAccess.InsertFreeSms(((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).ID, ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).MessageTxt,
-                              Calbevan.Senders.StaticData.Source_Voice, VoceResultValue.ToString(), StaticData.Source_TxtAndVoice, ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).SendTime, oListMessage);
+                                DataAccess.InsertFreeSms(oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].ID, oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].MessageText,
+                              "1", VoceResultValue.ToString(), "W", oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].SendOrRecieveTime, oListMessage);
 
                                 CountOfSendingMessage++;
-                                LastMessage = ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).MessageTxt;
-                                LastMobile = ((VoiceNumberQueue)oListMessage.Where(v => v is VoiceNumberQueue).ToArray()[i]).ToNumbers;
+                                LastMessage = oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].MessageText;
+                                LastMobile = oListMessage.Where(v => v.Type == (int)enumSendMessageMode.Voice).ToArray()[i].MobileNum;
                                 SendWithWeb = true;
                             }
                         }
@@ -305,12 +287,12 @@ namespace Sms.DAL
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
+                    Log.Instance.WriteNew(LogMesssageType.Error, ex);
                 }
                 //گسم
                 try
                 {
-                    if (MessageGsmArray.Length > 0 && oModemCalbevan != null && oModemCalbevan.IsConnected())
+                    if (MessageGsmArray.Length > 0 && oModemCalbevan != null && oModemCalbevan.IsConnected)
                     {
                         string ModemErorr;
                         for (int i = 0; i < NumberGsmArray.Length; i++)
@@ -319,7 +301,7 @@ namespace Sms.DAL
                             oModemCalbevan.SendMessage(out ModemErorr, MessageGsmArray[i], NumberGsmArray[i], true);
                             if (ModemErorr != null && ModemErorr != "")
                             {
-                                DataAccess.InsertFreeSms(IDGsmArray[i], MessageGsmArray[i], MessageGsmArray[i].Length.ToString(), ModemErorr, StaticData.Source_Gsm, "", oListMessage);
+                                DataAccess.InsertFreeSms(IDGsmArray[i], MessageGsmArray[i], MessageGsmArray[i].Length.ToString(), ModemErorr, "M", "", oListMessage);
                                 CountOfSendingMessage++;
                                 LastMessage = MessageGsmArray[i];
                                 LastMobile = NumberGsmArray[i];
@@ -327,7 +309,7 @@ namespace Sms.DAL
                             }
                             else
                             {
-                                Business.SaveToQueue.UpdateErrorValue(IDGsmArray[i], true);
+                                DataAccess.UpdateSmsQueueErrorBitOrSendAgain(IDGsmArray[i], true);
                             }
                         }
                         oModemCalbevan.Disconnect();
@@ -335,11 +317,11 @@ namespace Sms.DAL
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
+                    Log.Instance.WriteNew(LogMesssageType.Error, ex);
                 }
                 try
                 {
-                    if (MessageTelegramArray.Length > 0 && oTelegramCalbevan != null && oTelegramCalbevan.IsConnected())
+                    if (MessageTelegramArray.Length > 0 && oTelegramCalbevan != null && oTelegramCalbevan.is_ready)
                     {
                         for (int i = 0; i < NumberTelegramArray.Length; i++)
                         {
@@ -347,7 +329,7 @@ namespace Sms.DAL
                             if (TelegramResult != "")
                             {
                                 DataAccess.InsertFreeSms(IDTelegramArray[i], MessageTelegramArray[i], MessageTelegramArray[i].Length.ToString(),
-                                    TelegramResult, StaticData.Source_Telegram, "", oListMessage);
+                                    TelegramResult, "T", "", oListMessage);
 
                                 CountOfSendingMessage++;
                                 LastMessage = MessageTelegramArray[i];
@@ -356,19 +338,19 @@ namespace Sms.DAL
                             }
                             else
                             {
-                                Business.SaveToQueue.UpdateErrorValue(IDTelegramArray[i], true);
+                                DataAccess.UpdateSmsQueueErrorBitOrSendAgain(IDTelegramArray[i], true);
                             }
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
+                    Log.Instance.WriteNew(LogMesssageType.Error, ex);
                 }
             }
             catch (Exception ex)
             {
-                LoggerManager.GetLogger().Log(LogMesssageType.Error, ex);
+                Log.Instance.WriteNew(LogMesssageType.Error, ex);
             }
             finally
             {

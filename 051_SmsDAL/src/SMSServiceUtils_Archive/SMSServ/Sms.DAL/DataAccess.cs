@@ -32,9 +32,9 @@ namespace Sms.DAL
                     if (entity.PersonID > 0)
                         ent.PersonID = entity.PersonID;
                 }
-                else if (sendlist != null && sendlist.Where(r=>r.id == pSmsQueueId).Count() > 0)
+                else if (sendlist != null && sendlist.Where(r=>r.ID == pSmsQueueId).Count() > 0)
                 {
-                    var entgsl = sendlist.Where(r => r.id == pSmsQueueId).FirstOrDefault();
+                    var entgsl = sendlist.Where(r => r.ID == pSmsQueueId).FirstOrDefault();
                     ent.SMSTextID = entgsl.SMSTextID;
                     ent.MobileNum = entgsl.MobileNum;
                     ent.ScheduleID = (int?)entgsl.ScheduleID;
