@@ -89,7 +89,8 @@ namespace Calbevan.Feature.Communication.Gsm.Requires
             { IsBackground = true }.Start();
             Detail = new Requires.Detail(device)
             {
-                Mac = PortName
+                Mac = PortName,
+                Port = int.TryParse(new string(PortName.Where(char.IsDigit).ToArray()), out var port) ? port : 0
             };
         }
 
@@ -213,10 +214,15 @@ namespace Calbevan.Feature.Communication.Gsm.Requires
                 for (int index = 0; index < deviceInbox.Count; index++)
                     messages.Add(deviceInbox.Message(index));
                 foreach (mCore.Message mess in messages)
-                    yield return mess;
+                    yield return ToItem(mess, messages.IndexOf(mess));
             }
             else
-                yield return deviceInbox.Message(memoryNumber);
+                yield return ToItem(deviceInbox.Message(memoryNumber), memoryNumber);
+        }
+
+        private static DataMessageItem ToItem(mCore.Message message, int memoryNumber)
+        {
+            return new DataMessageItem { MemoryNumber = memoryNumber, PhoneNumber = message.Phone, Message = message.Text, Timestamp = message.TimeStamp };
         }
 
         /// <summary>

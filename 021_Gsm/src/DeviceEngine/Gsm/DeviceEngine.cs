@@ -7,7 +7,6 @@ using Calbevan.Feature.Base;
 using Calbevan.Feature.Exceptions;
 using Calbevan.Loger;
 using Calbevan.Feature.Communication.Gsm.Requires;
-using Calbevan.Feature.Communication.Defines;
 using Calbevan.Feature.Base.Communication;
 
 namespace Calbevan.Feature.Communication.Gsm
@@ -24,8 +23,8 @@ namespace Calbevan.Feature.Communication.Gsm
         {
             Log.Instance.WriteNew(LogMesssageType.Details, section, "Create Gsm Object");
             Adapter = new Adapter();
-            Adapter.OnDeviceConnected += Adapter_OnDisconnectDevice;
-            Adapter.OnDeviceDisconnect += Adapter_OnConnectDevice;
+            Adapter.OnDeviceConnected += Adapter_OnConnectDevice;
+            Adapter.OnDeviceDisconnect += Adapter_OnDisconnectDevice;
             Adapter.OnDeviceInfo += Adapter_OnDeviceInfo;
             Adapter.OnGetDelivery += Adapter_OnGetDelivery;
             Adapter.OnGetMessage += Adapter_OnGetMessage;
@@ -41,14 +40,15 @@ namespace Calbevan.Feature.Communication.Gsm
                 var record = Tray.Common.Classes.Tools.Device.GetUniqueID(device.Detail.Mac);
                 var param = new MessageArgumentEventItem<MessageArgumentCommunicationUSSDMessage>()
                 {
-                    Name = EnEvent.ZC_CommunicationUSSDResponse.ToString(),
+                    Name = EnEvent.OnGetUSSDResponse.ToString(),
                     Item = new MessageArgumentCommunicationUSSDMessage
                     {
                         UniqueID = record.UniqueID,
-                        Message = Message
+                        Message = Message,
+                        Status = Status
                     }
                 };
-                SendEvent(GetUnigueArray(device.Detail.Mac), param);
+                SendEvent(GetUnigueArray(record.UniqueID.ToString()), param);
             }
             catch (Exception ex) { Calbevan.Loger.Log.Instance.WriteNew(ex); }
         }
@@ -60,7 +60,7 @@ namespace Calbevan.Feature.Communication.Gsm
                 var record = Tray.Common.Classes.Tools.Device.GetUniqueID(device.Detail.Mac);
                 var param = new MessageArgumentEventItem<MessageArgumentCommunicationMessage>
                 {
-                    Name = EnEvent.ZC_CommunicationMessage.ToString(),
+                    Name = EnEvent.OnGetMessage.ToString(),
                     Item = new MessageArgumentCommunicationMessage
                     {
                         UniqueID = record.UniqueID,
@@ -72,7 +72,7 @@ namespace Calbevan.Feature.Communication.Gsm
                         TotalParts = TotalParts
                     }
                 };
-                SendEvent(GetUnigueArray(device.Detail.Mac), param);
+                SendEvent(GetUnigueArray(record.UniqueID.ToString()), param);
             }
             catch (Exception ex) { Calbevan.Loger.Log.Instance.WriteNew(ex); }
         }
@@ -84,7 +84,7 @@ namespace Calbevan.Feature.Communication.Gsm
                 var record = Tray.Common.Classes.Tools.Device.GetUniqueID(device.Detail.Mac);
                 var param = new MessageArgumentEventItem<MessageArgumentCommunicationDeliveryMessage>
                 {
-                    Name = EnEvent.ZC_CommunicationDelivery.ToString(),
+                    Name = EnEvent.OnGetDelivery.ToString(),
                     Item = new MessageArgumentCommunicationDeliveryMessage
                     {
                         UniqueID = record.UniqueID,
@@ -96,7 +96,7 @@ namespace Calbevan.Feature.Communication.Gsm
                     }
                 };
 
-                SendEvent(GetUnigueArray(device.Detail.Mac), param);
+                SendEvent(GetUnigueArray(record.UniqueID.ToString()), param);
             }
             catch (Exception ex) { Calbevan.Loger.Log.Instance.WriteNew(ex); }
         }
@@ -116,14 +116,14 @@ namespace Calbevan.Feature.Communication.Gsm
 
                 var param = new MessageArgumentEventItem<MessageArgumentCommunicationInfo>
                 {
-                    Name = EnEvent.ZC_CommunicationDisconnect.ToString(),
+                    Name = EnEvent.OnCommunicationDisconnect.ToString(),
                     Item = new MessageArgumentCommunicationInfo
                     {
                         UniqueID = record.UniqueID
                     }
                 };
 
-                SendEvent(GetUnigueArray(device.Detail.Mac), param);
+                SendEvent(GetUnigueArray(record.UniqueID.ToString()), param);
             }
             catch (Exception ex) { Calbevan.Loger.Log.Instance.WriteNew(ex); }
         }
@@ -143,13 +143,13 @@ namespace Calbevan.Feature.Communication.Gsm
                 var portRecord = Tray.Common.Classes.Tools.Device.GetUniqueID(device.Detail.Port.ToString());
                 var param = new MessageArgumentEventItem<MessageArgumentCommunicationInfo>
                 {
-                    Name = EnEvent.ZC_CommunicationConnect.ToString(),
+                    Name = EnEvent.OnCommunicationConnect.ToString(),
                     Item = new MessageArgumentCommunicationInfo
                     {
                         UniqueID = record.UniqueID
                     }
                 };
-                SendEvent(GetUnigueArray(device.Detail.Mac), param);
+                SendEvent(GetUnigueArray(record.UniqueID.ToString()), param);
             }
             catch (Exception ex) { Calbevan.Loger.Log.Instance.WriteNew(ex); }
         }
@@ -178,7 +178,7 @@ namespace Calbevan.Feature.Communication.Gsm
             var info = owner as DeviceBaseInfo;
             var param = new MessageArgumentEventItem<string>()
             {
-                Name = EnEvent.ZC_Test.ToString(),
+                Name = EnEvent.OnTest.ToString(),
                 Item = e.Item
             };
             SendEvent(info.UniqueDeviceParameters, param);
@@ -191,7 +191,7 @@ namespace Calbevan.Feature.Communication.Gsm
             var methodes = typeof(IFeatureCommunicationDevice).GetMethods();
             var param = new MessageArgumentEventItems<Base.MethodInfo>()
             {
-                Name = EnEvent.ZC_GetMethods.ToString(),
+                Name = EnEvent.OnGetMethods.ToString(),
                 Items = new List<Base.MethodInfo>()
             };
             foreach (var item in methodes)
