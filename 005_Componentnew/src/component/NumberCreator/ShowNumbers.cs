@@ -507,7 +507,7 @@ namespace componentnew.NumberCreator
         private void bgworkerCreateNumber_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             int remainder;
-            int page_count = Math.DivRem(numberTMP.Split(';').Length, 500, out remainder);
+            int page_count = Math.DivRem(numberTMP.Split(';').Length - 1, 500, out remainder);
             if (remainder > 0) page_count++;
             page_mover1.create_page(page_count);
             CreateContent();
