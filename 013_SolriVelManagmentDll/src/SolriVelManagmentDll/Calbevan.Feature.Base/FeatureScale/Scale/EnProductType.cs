@@ -4,6 +4,9 @@ namespace Calbevan.Feature.Base
     {
         Weight,
         Number,
-        Enums
+        Enums,
+        // the names the TozinAClass scale (027) uses
+        Weighable = Weight,
+        NonWeighable = Number
     }
 }

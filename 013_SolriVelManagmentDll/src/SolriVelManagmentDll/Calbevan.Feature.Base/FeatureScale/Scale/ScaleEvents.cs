@@ -28,7 +28,18 @@ namespace Calbevan.Feature.Base.Scale
         OnProductDownloaded = OnDeliveredProductToScale,
         OnFactorReaded = OnGetFactor,
         OnReadFirstBlankMemoryNumber = OnGetBlankMemoryNumber,
-        OnGetTheMethodes = OnGetMethods
+        OnGetTheMethodes = OnGetMethods,
+        // the names the Zendalor engine (002) sends
+        ONCONNECTED = OnScaleConnect,
+        ONDISCONNECTED = OnScaleDisconnect,
+        ONGETWEIGHT = OnGetWeight,
+        TEST = OnTest,
+        ONGETMETHODS = OnGetMethods,
+        // the names the TozinPos engine (029) sends
+        GetNetworkScaleConnect = OnScaleConnect,
+        GetNetworkScaleDisconnect = OnScaleDisconnect,
+        GetNetworkScaleWeight = OnGetWeight,
+        OnMethods = OnGetMethods
     }
 
     public delegate void OnDeliverProductToScale(ScaleProductBase products);
