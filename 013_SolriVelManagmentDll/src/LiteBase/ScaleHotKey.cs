@@ -29,7 +29,7 @@ namespace Calbevan.Feature.Base
 
         public ScaleHotKey(BsonValue bson)
         {
-            if (!(bson == null))
+            if (!(bson == null || bson.IsNull))
             {
                 BsonDocument document = bson.AsDocument;
                 this.Group = document["Group"].AsString;

@@ -253,7 +253,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
 
         public void ClearProductFromScaleByMemoryNumber(string MemoryNumber)
         {
-            var items = new List<PluItems>() { new PluItems { SendType = SendType.Delete, PluNo = Convert.ToInt32(MemoryNumber), DeleteFlag = DeletePLUMode.DeleteAll } };
+            var items = new List<PluItems>() { new PluItems { SendType = SendType.CLR, PluNo = Convert.ToInt32(MemoryNumber), DeleteFlag = DeletePLUMode.DeleteAll } };
             SendProducts(items);
         }
 
@@ -337,7 +337,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
 
 
                 // Remove all cach in memory
-                this.ProductStorage.Collection.Delete(item => true);
+                this.ProductStorage.Collection.DeleteMany(item => true);
                 var products = ScaleProductUtils.GetProducts(devicePLUs);
                 var dic = new Dictionary<string, IScaleProduct>(StringComparer.OrdinalIgnoreCase);
                 foreach (var p in products)
@@ -392,7 +392,19 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
 
         public void SetRealTimeClock(string year, string month, string day, string hour, string minut)
         {
-            
+            this.Device.StopGetInvoice();
+            System.Threading.Thread.Sleep(1500);
+            try
+            {
+                if (this.Device.SendDateTime(new DateTime(Convert.ToInt32(year), Convert.ToInt32(month), Convert.ToInt32(day), Convert.ToInt32(hour), Convert.ToInt32(minut), 0)) != 0)
+                {
+                    throw new ExceptionDeviceDidntResponse();
+                }
+            }
+            finally
+            {
+                this.Device.StartGetInvoice();
+            }
         }
         /// <summary>
         /// Gets detail and name of device from scale and rise OnDeviceInfo event
@@ -448,6 +460,72 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
 
         public void GetLastFactor()
         {
+        }
+
+        public int PriceDivTo
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
+        public void DeliveredFactor(string MemoryNumber)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void DisablePassword()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void EnablePassword()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void FindFirstBlankMemoryNumber(string startMemoryNumberFrom)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void GetDateTime()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void GetPassword()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void SetPassword(string password)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void GetUnReadFactorsFromScale()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void GetScaleWeight()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void SetZero()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void SetTare()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void SetCalibration()
+        {
+            throw new NotSupportedException();
         }
 
         public void GetFactor(string memoryNumber, string date)

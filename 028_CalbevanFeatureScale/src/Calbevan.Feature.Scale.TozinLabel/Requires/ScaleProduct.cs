@@ -19,10 +19,8 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
             {
                 case EnProductType.Weight:
                     return PluUnitType.Kg;
-                case EnProductType.Count:
+                case EnProductType.Number:
                     return PluUnitType.Count;
-                case EnProductType.Other:
-                    return default(PluUnitType);
                 default:
                     return default(PluUnitType);
             }
@@ -34,9 +32,9 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
                 case PluUnitType.Kg:
                     return EnProductType.Weight;
                 case PluUnitType.Count:
-                    return EnProductType.Count;
+                    return EnProductType.Number;
                 default:
-                    return EnProductType.Count;
+                    return EnProductType.Number;
             }
         }
 

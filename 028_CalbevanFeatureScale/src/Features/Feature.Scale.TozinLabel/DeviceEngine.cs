@@ -16,7 +16,6 @@ using Calbevan.Feature.Scale;
 using Calbevan.Feature.Scale.TozinLabel.Requires;
 using Calbevan.Loger;
 using Calbevan.Tray.Common.Classes;
-using Calbevan.Tray.Common.IPC;
 using MethodInfo = Calbevan.Feature.Base.MethodInfo;
 
 namespace Calbevan.Feature.Scale.TozinLabel
@@ -55,7 +54,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
             {
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItems<IScaleProduct>>()
                 {
-                    Name = EnEvent.OnGetProductFromScale.ToString(),
+                    Name = EnEvent.OnGetProducts.ToString(),
                     Item = new MessageArgumentNetworkScaleInfoItems<IScaleProduct>()
                     {
                         MacAddress = device.Detail.Mac,
@@ -78,7 +77,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
             {
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItem<IScaleProduct>>()
                 {
-                    Name = EnEvent.OnGetOneProductFromScale.ToString(),
+                    Name = EnEvent.OnGetProduct.ToString(),
                     Item =
                         new MessageArgumentNetworkScaleInfoItem<IScaleProduct>
                         {
@@ -101,7 +100,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
             {
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItem<ScaleFactorBase>>()
                 {
-                    Name = EnEvent.OnGetFactorFromScale.ToString(),
+                    Name = EnEvent.OnGetFactor.ToString(),
                     Item =
                         new MessageArgumentNetworkScaleInfoItem<ScaleFactorBase>
                         {
@@ -173,7 +172,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
 
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfo>()
                 {
-                    Name = EnEvent.OnDisconnectCalmeniaClient.ToString(),
+                    Name = EnEvent.OnScaleDisconnect.ToString(),
                     Item =
                         new MessageArgumentNetworkScaleInfo
                         {
@@ -195,7 +194,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
             {
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItem<ScaleProductBase>>()
                 {
-                    Name = EnEvent.OnDeliveredProductToDeviceClient.ToString(),
+                    Name = EnEvent.OnDeliveredProductToScale.ToString(),
                     Item =
                         new MessageArgumentNetworkScaleInfoItem<ScaleProductBase>
                         {
@@ -235,7 +234,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
                 }
                 var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfo>()
                 {
-                    Name = EnEvent.OnConnectCalmeniaClient.ToString(),
+                    Name = EnEvent.OnScaleConnect.ToString(),
                     Item =
                         new MessageArgumentNetworkScaleInfo
                         {

@@ -1,4 +1,4 @@
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Feature.Base;
 using Calbevan.Loger;
 using CyveVel;
