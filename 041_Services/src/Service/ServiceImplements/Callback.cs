@@ -2,8 +2,6 @@ using System;
 using System.ServiceModel;
 
 using Calbevan.Tray.Common;
-using Calbevan.Tray.Common.Defines;
-using Calbevan.Tray.Common.Defines.Event;
 using Calbevan.Tray.Common.Storage;
 using Calbevan.Tray.Common.Storage.Records;
 using Calbevan.Feature.Base;

@@ -35,7 +35,7 @@ namespace Calbevan.Tray.Service.Provider.Features
         private FeatureProvider()
         {
             ClearHosts();
-            var DatabasePath = Combine(GetFolderPath(SpecialFolder.CommonApplicationData), @"CALBEVAN\ServiceProvider.db");
+            var DatabasePath = Combine(GetFolderPath(SpecialFolder.CommonApplicationData), @"CALBEVAN/ServiceProvider.db");
 
             Features = new ListFeatures(DatabasePath);
         }

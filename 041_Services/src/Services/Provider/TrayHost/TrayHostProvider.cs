@@ -33,6 +33,20 @@ namespace Calbevan.Tray.Service.Provider.TrayHost
             {
                 Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "Create Service object");
                 serviceHostScale = new ServiceHost(typeof(CalbevanServiceDuplex), new Uri($"http://{Settings.Instance.Service.ServiceNetworkAddress}:{Settings.Instance.Service.PortHttp}"), new Uri($"net.tcp://{Settings.Instance.Service.ServiceNetworkAddress}:{Settings.Instance.Service.PortTcp}"));
+                // The addresses the clients dial. NetTcp without reliable session, the one duplex binding Mono has; General on it too.
+                var tcp = new NetTcpBinding(SecurityMode.None);
+                serviceHostScale.AddServiceEndpoint(typeof(IFeatureScaleClient), tcp, "NetScale");
+                serviceHostScale.AddServiceEndpoint(typeof(IFeatureCallerIDClient), tcp, "NetCallerID");
+                serviceHostScale.AddServiceEndpoint(typeof(IFeatureCommunicationClient), tcp, "NetCommunication");
+                serviceHostScale.AddServiceEndpoint(typeof(IFeatureGeneralClient), tcp, "General");
+                if (Type.GetType("Mono.Runtime") == null) // Mono has no WSDualHttpBinding: there the service is reached over NetTcp only
+                {
+                    var http = new WSDualHttpBinding(WSDualHttpSecurityMode.None);
+                    serviceHostScale.AddServiceEndpoint(typeof(IFeatureScaleClient), http, "Scale");
+                    serviceHostScale.AddServiceEndpoint(typeof(IFeatureCallerIDClient), http, "CallerID");
+                    serviceHostScale.AddServiceEndpoint(typeof(IFeatureCommunicationClient), http, "Communication");
+                    serviceHostScale.AddServiceEndpoint(typeof(IFeatureGeneralClient), http, "General");
+                }
                 try
                 {
                     Log.Instance.WriteNew(LogMesssageType.Info, "TrayHostProvider()", "Open Service object");

@@ -13,7 +13,7 @@ namespace Calbevan.Tray.Service.Provider.Features.Storage
     internal class ListFeatures
     {
         private string DatabasePath;
-        LiteCollection<FeatureProviderItem> CollectionOfFeatures;
+        ILiteCollection<FeatureProviderItem> CollectionOfFeatures;
         LiteDatabase Db;
         public List<FeatureProviderItem> Items { get; private set; }
 
@@ -67,10 +67,6 @@ namespace Calbevan.Tray.Service.Provider.Features.Storage
 
                 try
                 {
-                    // Collection for Storaged Data
-                    Db = new LiteDatabase(DatabasePath);
-                    CollectionOfFeatures = Db.GetCollection<FeatureProviderItem>(TableName);
-
                     CollectionOfFeatures.Upsert(newItem.GetHashCode(), newItem);
 
                     // Add to ListOfFeatures

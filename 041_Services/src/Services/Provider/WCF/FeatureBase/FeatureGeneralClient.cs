@@ -14,4 +14,8 @@ namespace Calbevan.Tray.Service
         [OperationContract(IsOneWay = false)]
         bool IsGeneralServiceReady();
     }
+
+    public interface IFeatureGeneralClientCallback
+    {
+    }
 }
