@@ -7,6 +7,9 @@ namespace Calbevan.Feature.Base
         Enums,
         // the names the TozinAClass scale (027) uses
         Weighable = Weight,
-        NonWeighable = Number
+        NonWeighable = Number,
+        // the names the Dalbebex scale (024) uses
+        Package = Number,
+        Other = Enums
     }
 }

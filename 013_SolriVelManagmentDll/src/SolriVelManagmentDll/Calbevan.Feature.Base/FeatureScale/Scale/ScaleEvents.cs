@@ -39,7 +39,11 @@ namespace Calbevan.Feature.Base.Scale
         GetNetworkScaleConnect = OnScaleConnect,
         GetNetworkScaleDisconnect = OnScaleDisconnect,
         GetNetworkScaleWeight = OnGetWeight,
-        OnMethods = OnGetMethods
+        OnMethods = OnGetMethods,
+        // the names the Dalbebex engine (024) sends
+        OnConnectDevice = OnScaleConnect,
+        OnDisconnectDevice = OnScaleDisconnect,
+        OnSetProduct = OnDeliveredProductToScale
     }
 
     public delegate void OnDeliverProductToScale(ScaleProductBase products);
