@@ -34,7 +34,10 @@ namespace Calbevan.Feature
         [EnumMember]
         BaudRate_921600 = 921600,
         BaudeRateCBR_9600 = BaudRate_9600,
-        BaudRate9600 = BaudRate_9600
+        BaudRate9600 = BaudRate_9600,
+        _9600 = BaudRate_9600,
+        BR9600 = BaudRate_9600,
+        Baudrate115200 = BaudRate_115200
     }
 
     [DataContract]
@@ -46,6 +49,9 @@ namespace Calbevan.Feature
         Com = 1,
         COM = Com,
         Network = Lan,
-        Serial = Com
+        Serial = Com,
+        // the Calbevan scale (026) names its serial link Socket
+        Socket = Com,
+        USB = Com
     }
 }

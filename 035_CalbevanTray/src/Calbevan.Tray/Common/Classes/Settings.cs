@@ -97,6 +97,7 @@ namespace Calbevan.Tray.Common
       this.FakeConnectToScaleReturn = false;
 
       this.ProductsForSendRange = 0;
+      this.CalbevanScalePort = 5000;
     }
     /// <summary>
     /// در صورت تیک خوردن برای تست بودن دستگاه در سرور که بود نبود دستگاه مهم نیست
@@ -114,6 +115,10 @@ namespace Calbevan.Tray.Common
     /// دیتا ارسالی به باسکول به ازا هر کالا به چند قسمت تقسیم شود
     /// </summary>
     public int ProductsForSendRange { get; set; }
+    /// <summary>
+    /// پورتی که ترازوهای کلبوان در شبکه به آن وصل می شوند
+    /// </summary>
+    public int CalbevanScalePort { get; set; }
 
   }
   [Serializable()]

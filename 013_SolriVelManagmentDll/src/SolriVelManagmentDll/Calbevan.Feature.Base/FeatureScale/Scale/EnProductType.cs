@@ -10,6 +10,9 @@ namespace Calbevan.Feature.Base
         NonWeighable = Number,
         // the names the Dalbebex scale (024) uses
         Package = Number,
-        Other = Enums
+        Other = Enums,
+        // the names the Calbevan scale (026) uses
+        Weighted = Weight,
+        Packaged = Number
     }
 }

@@ -43,7 +43,21 @@ namespace Calbevan.Feature.Base.Scale
         // the names the Dalbebex engine (024) sends
         OnConnectDevice = OnScaleConnect,
         OnDisconnectDevice = OnScaleDisconnect,
-        OnSetProduct = OnDeliveredProductToScale
+        OnSetProduct = OnDeliveredProductToScale,
+        // the names the Calbevan engine (026) sends
+        Connect = OnScaleConnect,
+        Disconnect = OnScaleDisconnect,
+        GetWeight = OnGetWeight,
+        GetProducts = OnGetProducts,
+        GetProduct = OnGetProduct,
+        GetFactor = OnGetFactor,
+        SetProduct = OnDeliveredProductToScale,
+        GetDateTime = OnGetDateTime,
+        GetFirstBlankMemoryNumber = OnGetBlankMemoryNumber,
+        ClearProductByMemoryNumber = OnClearMemoryByNumber,
+        ClearProducts = OnClearAllMemory,
+        SetCalmeniaScaleDevice = OnTest,
+        GetCalmeniaScaleDevice = OnGetMethods
     }
 
     public delegate void OnDeliverProductToScale(ScaleProductBase products);
