@@ -148,6 +148,7 @@ namespace DrabeRix
         }
         public void OnSendDataToClient(string data)
         {
+            this.Delivered = false;
             byte[] Buffer = Encoding.GetEncoding(1256).GetBytes(data);
             Client.Client.BeginSend(Buffer, 0, Buffer.Length, SocketFlags.None, new AsyncCallback(SendData), Client.Client);
         }

@@ -11,13 +11,12 @@ using Calbevan.Feature.Exceptions;
 using Calbevan.Tray.Common;
 using Calbevan.Tray.Common.Classes;
 using Calbevan.Common;
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Loger;
 using DrabeRix;
 using Calbevan.Feature.Scale.Define.Storage;
-using Calbevan.Feature.Scale.Calmenia.CalmeniaWireless;
 using System.Net;
-using ConnectionType = Calbevan.Feature.Base.Scale.ConnectionType;
+using ConnectionType = Calbevan.Feature.ConnectionType;
 #endregion
 
 
@@ -68,7 +67,7 @@ namespace Calbevan.Feature.Scale.Calmenia
             MainCulture = Thread.CurrentThread;
             Log.Instance.WriteNew(LogMesssageType.INFORM, "InitScale", "Create calmenia Object");
             DeviceList = new Dictionary<object, string>();
-            calmenia = new DrabeRix.Calmenia(connectionType == Calbevan.Feature.Base.Scale.ConnectionType.Network ? DrabeRix.ConnectionType.Network : DrabeRix.ConnectionType.Serial, 8080);
+            calmenia = new DrabeRix.Calmenia(connectionType == ConnectionType.Network ? DrabeRix.ConnectionType.Network : DrabeRix.ConnectionType.Serial, 8080);
             calmenia.OnClearAllMemory += new DrabeRix.Calmenia.OnClearAllMemoryClientDelegate(Calmenia_OnClearAllMemory);
             calmenia.OnClearMemoryByNumber += new DrabeRix.Calmenia.OnClearMemoryByNumberClientDelegate(Calmenia_OnClearMemoryByNumber);
             calmenia.OnConnectCalmeniaClient += new OnConnectCalmeniaClientDelegate(Calmenia_OnConnectCalmeniaClient);
@@ -363,7 +362,7 @@ namespace Calbevan.Feature.Scale.Calmenia
             try
             {
                 ServiceUniqueIDPair unique = IPs.Instance.GetUniqueRecordByDestAddressAll(scaleIp);
-                ScaleProduct scalePro = new ScaleProduct(product);
+                ScaleProduct scalePro = new ScaleProduct(product) { ScaleID = unique.UniqueAddress };
                 ScaleProductBase productBase = new ScaleProductBase
                 {
                     BarCode = scalePro.BarCode,
@@ -413,7 +412,7 @@ namespace Calbevan.Feature.Scale.Calmenia
                     ServiceUniqueIDPair unique;
                     try
                     {
-                        if (ConnectionType == Calbevan.Feature.Base.Scale.ConnectionType.Network)
+                        if (ConnectionType == ConnectionType.Network)
                         {
                             unique = IPs.Instance.GetUniqueRecordByDestAddressFromNetwork(scaleIp);
                         }
@@ -853,6 +852,16 @@ namespace Calbevan.Feature.Scale.Calmenia
         /// Start Calibration On Scale
         /// </summary>
         public virtual void SetCalibration(DeviceBaseInfo owner)
+        {
+            //Not support
+        }
+
+        public virtual void SetZero(DeviceBaseInfo owner)
+        {
+            //Not support
+        }
+
+        public virtual void SetTare(DeviceBaseInfo owner)
         {
             //Not support
         }

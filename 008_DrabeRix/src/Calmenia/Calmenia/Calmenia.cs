@@ -218,9 +218,11 @@ namespace DrabeRix
         public event OnGetFactorFromScaleDelegate OnGetFactorFromScale;
         private void GetFactorFromScale(string scaleName, string ScaleAddress, FactorModel factor)
         {
+            MemoryNumberReciveFactor = factor.MemoryNumber;
 
             if (OnGetFactorFromScale != null)
                 OnGetFactorFromScale(scaleName, ScaleAddress, factor);
+            Delivered = true;
         }
 
         public event OnGetProductFromScaleDelegate OnGetProductFromScale;

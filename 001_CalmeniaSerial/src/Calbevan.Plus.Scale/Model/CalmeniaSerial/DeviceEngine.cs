@@ -2,10 +2,7 @@ using System;
 using Calbevan.Communication.Defines;
 using Calbevan.Communication.IPC;
 using Calbevan.Feature.Base;
-using Calbevan.Feature.Base.Defines;
-using Calbevan.Feature.Common.DeviceEngine;
 using Calbevan.Feature.Scale.Calmenia;
-using Calbevan.Feature.Scale.Calmenia.Base;
 
 namespace Calbevan.Feature.Scale.CalmeniaSerial
 {
