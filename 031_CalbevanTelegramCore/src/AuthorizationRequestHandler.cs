@@ -155,7 +155,8 @@ namespace Calbevan.Telegram.Core
 
             var Param = new EventArgTLUpdateBaseObject();
             Param.ResultObject = @object;
-            OnDefaultResult.BeginInvoke(this, Param, delegate(IAsyncResult aRes) { }, null);
+            // In TDLib's order, on its thread: handled on pool threads, a later state could be handled before an earlier one.
+            OnDefaultResult(this, Param);
         }
 
         #endregion

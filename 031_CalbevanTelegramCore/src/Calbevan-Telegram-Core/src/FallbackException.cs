@@ -4,5 +4,8 @@ namespace FallbackExceptions
 {
 	internal class FallbackException : Exception
 	{
+		public FallbackException(string message) : base(message)
+		{
+		}
 	}
 }

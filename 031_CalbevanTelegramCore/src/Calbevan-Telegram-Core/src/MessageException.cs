@@ -4,6 +4,10 @@ namespace MessageExceptions
 {
 	internal class MessageException : Exception
 	{
+		public MessageException(string message) : base(message)
+		{
+		}
+
 		public override string Message
 		{
 			get

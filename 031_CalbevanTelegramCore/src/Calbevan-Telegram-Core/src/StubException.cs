@@ -4,5 +4,8 @@ namespace StubExceptions
 {
 	internal class StubException : Exception
 	{
+		public StubException(string message) : base(message)
+		{
+		}
 	}
 }

@@ -21,8 +21,8 @@ namespace Calbevan.Telegram.Core
     public static partial class TelegramCore
     {
         #region # Fileds #
-        static int ApiId = 0;
-        static string ApiHash = "YOUR_API_HASH";
+        public static int ApiId = 0;
+        public static string ApiHash = "YOUR_API_HASH";
         static Client client;
         static DefaultHandler defaultHandler = new DefaultHandler();
         static AuthorizationState _authorizationState;
@@ -46,8 +46,8 @@ namespace Calbevan.Telegram.Core
         public static BackgroundWorker TelegramThread { get; private set; }
         public static bool IsReady => AuthStatus == enTelegramAuthStatus.Ready && Status != enTelegramStatus.WaitingForNetwork;
 
-        static string UsersPath => string.Format("{0}\\Users.xml", workingFolder);
-        static string ChatPath => string.Format("{0}\\Chats.xml", workingFolder);
+        static string UsersPath => Path.Combine(workingFolder, "Users.xml");
+        static string ChatPath => Path.Combine(workingFolder, "Chats.xml");
 
         #endregion
         #region # Events #
@@ -161,6 +161,7 @@ namespace Calbevan.Telegram.Core
         {
             // createing client
             client = Client.Create(defaultHandler);
+            defaultHandler.OnDefaultResult -= OnDefaultHandlerResult;
             defaultHandler.OnDefaultResult += OnDefaultHandlerResult;
 
             SendTdlibParameters();
@@ -175,11 +176,12 @@ namespace Calbevan.Telegram.Core
             };
             TelegramThread.RunWorkerAsync();
 
+            _refreshWorker?.CancelAsync();
             _refreshWorker = new BackgroundWorker();
             _refreshWorker.WorkerSupportsCancellation = true;
             _refreshWorker.DoWork += (a, b) =>
             {
-                while (!b.Cancel)
+                while (!((BackgroundWorker)a).CancellationPending)
                 {
                     Thread.Sleep(5 * 1000);
                     if (Status != enTelegramStatus.WaitingForNetwork && AuthStatus == enTelegramAuthStatus.Ready)
@@ -187,6 +189,7 @@ namespace Calbevan.Telegram.Core
                 }
 
             };
+            _refreshWorker.RunWorkerAsync();
             return client;
         }
 
@@ -467,14 +470,14 @@ namespace Calbevan.Telegram.Core
 
         public static void RefreshContacts()
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => client.Send(new SearchContacts("", Int32.MaxValue), defaultHandler)));
+            BeginInvoke(new Action(() => client.Send(new SearchContacts("", Int32.MaxValue), defaultHandler)));
 
 
         }
 
         public static void RefreshChats(TLChat chat = null, int limit = 500)
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            BeginInvoke(new Action(() =>
             {
                 if (chat != null)
                 {
@@ -492,7 +495,7 @@ namespace Calbevan.Telegram.Core
         #region ## Network ##
         public static void sendMessage(long chatId, string message)
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            BeginInvoke(new Action(() =>
             {
                 if (AuthStatus != enTelegramAuthStatus.Ready)
                     throw new MessageException("Telegram in not Authorized related user" + AuthStatus.ToString());
@@ -521,7 +524,7 @@ namespace Calbevan.Telegram.Core
             try { formatedPhone = Tools.StringFormat.NormalizePhoneNumber(PhoneNumber); }
             catch (PhoneFormatException) { throw new BaseMessageException(string.Format("Format Phone Number Error. Use +[CountryCode][AreaCode][Number] format ", PhoneNumber)); }
 
-            var user = Users.Find(item => item.PhoneNumber == formatedPhone);
+            var user = Users.Find(item => item.PhoneNumber != null && item.PhoneNumber.EndsWith(formatedPhone.Substring(1)));
             if (user == null)
                 throw new StubException(string.Format("User with phone number {0} not found", PhoneNumber));
 
@@ -534,7 +537,7 @@ namespace Calbevan.Telegram.Core
 
         private static void WriteMessageClick(long e)
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            BeginInvoke(new Action(() =>
             {
                 try
                 {
@@ -552,7 +555,7 @@ namespace Calbevan.Telegram.Core
 
         private static void AddAutoWriteTimer(long e)
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            BeginInvoke(new Action(() =>
             {
                 try
                 {
@@ -609,7 +612,7 @@ namespace Calbevan.Telegram.Core
 
         public static void LogOut()
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            BeginInvoke(new Action(() =>
             {
                 {
                     _currentSession = null;
@@ -623,11 +626,11 @@ namespace Calbevan.Telegram.Core
 
         private static void DeleteSessionFiles()
         {
-            if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + "Users.xml"))
-                File.Delete(AppDomain.CurrentDomain.BaseDirectory + "Users.xml");
+            if (File.Exists(UsersPath))
+                File.Delete(UsersPath);
 
-            if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + "Chats.xml"))
-                File.Delete(AppDomain.CurrentDomain.BaseDirectory + "Chats.xml");
+            if (File.Exists(ChatPath))
+                File.Delete(ChatPath);
         }
 
         static bool isClosed = false;

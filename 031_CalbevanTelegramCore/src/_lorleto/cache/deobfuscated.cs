@@ -10,7 +10,16 @@ namespace Calbevan.Telegram.Core
         PassNeed,
         UserLoading,
         ChatLoading,
-        LoggingOut
+        LoggingOut,
+
+        // The same states under the names Sms.Tray (053) and Payamak (047) use; the last four are never reported by this core.
+        Authorized = Ready, Done = Ready,
+        WaitPhoneNumber = PhoneNeed, enterPhoneNumber = PhoneNeed, Doing = PhoneNeed,
+        WaitCode = CodeNeed, enterCode = CodeNeed, Sent = CodeNeed,
+        WaitPassword = PassNeed, WaitYouPass = PassNeed,
+        Loading = UserLoading, Init = None,
+        Error = LoggingOut + 1, ConnectionFail, WaitOtherDeviceConfirm, WaitRegistration,
+        Timeout = ConnectionFail
     }
 
     public enum enTelegramStatus
@@ -18,7 +27,12 @@ namespace Calbevan.Telegram.Core
         Connected,
         Connecting,
         Updating,
-        WaitingForNetwork
+        WaitingForNetwork,
+
+        // The same states under the names Sms.Tray (053) and Payamak (047) use; Disabled is never reported by this core.
+        Ready = Connected, Loading = Updating, connectionProgress = Connecting, failed = WaitingForNetwork,
+        Init = Connecting, Reconnect = Connecting, Disconnected = WaitingForNetwork,
+        Disabled = WaitingForNetwork + 1
     }
 
     public delegate void OnAuthorizationStateChangeEvent(EventArgTLAuthorizationState evn);
