@@ -18,7 +18,7 @@ namespace Calbevan.Feature.CallerID.Define
         private string telPhone = "";
         private string telDate = "";
         private int telRing;
-        private enLineState telState = enLineState.idle;
+        private enLineState telState = enLineState.NotInit;
         private enSaveState telSave;
 
         public int telDuration { get; private set; }
@@ -41,7 +41,7 @@ namespace Calbevan.Feature.CallerID.Define
             set
             {
                 telPhone = value;
-                TelState = enLineState.ready;
+                TelState = enLineState.HookOn;
             }
         }
         public string TelCityCode
@@ -78,7 +78,7 @@ namespace Calbevan.Feature.CallerID.Define
                     telPhone = "";
                     telDate = "";
                 }
-                TelState = enLineState.ring;
+                TelState = enLineState.Ringing;
                 telRing = value;
             }
         }
@@ -142,7 +142,7 @@ namespace Calbevan.Feature.CallerID.Define
             telPhone = "";
             telDate = "";
             telRing = 0;
-            telState = enLineState.none;
+            telState = enLineState.NotInit;
         }
 
         public void PhoneRecive(string phone)
@@ -164,19 +164,19 @@ namespace Calbevan.Feature.CallerID.Define
         }
         public void HookOff()
         {
-            TelState = enLineState.hookoff;
+            TelState = enLineState.HookOff;
         }
         public void HookOn()
         {
-            TelState = enLineState.ready;
+            TelState = enLineState.HookOn;
         }
         public void Disconnect()
         {
-            TelState = enLineState.devicedisconnect;
+            TelState = enLineState.Disconnected;
         }
         public void Connect()
         {
-            TelState = enLineState.deviceconnect;
+            TelState = enLineState.Connected;
         }
 
     }

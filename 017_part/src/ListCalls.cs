@@ -14,7 +14,7 @@ namespace Calbevan.Feature.CallerID.Define.Storage
         public LiteDatabase Db { get; private set; }
         readonly string TableName;
         readonly string DatabasePath;
-        public LiteCollection<CallerIDCallBase> Collection;
+        public ILiteCollection<CallerIDCallBase> Collection;
         readonly string section = "ListCalls";
 
         public ListCalls(string DatabasePath, enDeviceType type)
@@ -37,7 +37,7 @@ namespace Calbevan.Feature.CallerID.Define.Storage
                 Log.Instance.WriteNew(exp);
                 throw exp;
             }
-            Db = new LiteDatabase(DatabasePath);
+            Db = new LiteDatabase(new ConnectionString { Filename = DatabasePath, Connection = LiteDB.ConnectionType.Shared });
             Collection = Db.GetCollection<CallerIDCallBase>(TableName);
             Collection.FindAll();
 

@@ -29,7 +29,13 @@ namespace Calbevan.Feature.CallerID.Define
         public enum enDeviceMode
         {
             CID = 1,
-            CIDR = 2
+            CIDR = 2,
+            // names the drivers use for these two modes
+            CALLERIDONLY = CID,
+            Manual = CID,
+            Recive = CID,
+            SendRecive = CIDR,
+            ActiveAndPsive = CIDR
         }
 
         public enum enLogEventID 
@@ -53,7 +59,11 @@ namespace Calbevan.Feature.CallerID.Define
              ServiceStop,
              DatabaseInsert,
              AdapterCheck,
-             AdapterDataRecive
+             AdapterDataRecive,
+             // names the drivers log under
+             CALLERID_ADAPTER_DISCONNECTING = AdapterDisconnect,
+             CALLERID_ADAPTER_DISCONNECTED = AdapterDisconnect,
+             AdapterCreate = CreateObject
          }
 
         public enum enCategory
@@ -73,7 +83,10 @@ namespace Calbevan.Feature.CallerID.Define
             adapterTilda,
             deviceTHid,
             adapterTildaRec,
-            adapter
+            adapter,
+            // names the Danjeh drivers log under
+            IMPORTANT_EVENT = adapterDanjeh,
+            CallerID1 = adapterDanjeh
              
          }
     }

@@ -59,9 +59,9 @@ namespace Calbevan.Feature.CallerID.ObveLin
             try
             {
                 Log.Instance.WriteNew(LogMesssageType.Information, "Adapter connect");
-                fIsAvailable = true;
                 if (ThreadDeviceCheck != null)
                     InternalDisconnect();
+                fIsAvailable = true;
                 ThreadDeviceCheck = new Thread(this.CheckDevices);
                 ThreadDeviceCheck.IsBackground = true;
                 ThreadDeviceCheck.Start();
@@ -96,6 +96,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
                 catch (Exception err)
                 {
                     Log.Instance.WriteNew(err);
+                    Thread.Sleep(1000);
                 }
             }
         }

@@ -22,7 +22,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
         {
             Lines = new List<IPhoneLine>();
             SuportedMode = mode;
-            Type = enDeviceType.TechnoCaller;
+            Type = enDeviceType.ObveLin;
             this.SerialNumber = SerialNumber;
             Log.Instance.WriteNew(LogMesssageType.Information, SerialNumber, " Created");
         }
@@ -83,6 +83,9 @@ namespace Calbevan.Feature.CallerID.ObveLin
                         break;
                     case "HookOn":
                         OnHookOnRise(line);
+                        break;
+                    case "HookOff":
+                        OnHookOffRise(line);
                         break;
                     default:
                         var val2 = val[0].Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
@@ -180,7 +183,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
         public virtual void OnHookOnRise(int line)
         {
             IPhoneLine ll = GetLine(line);
-            ll.HookOff();
+            ll.HookOn();
             EventArgPhone args = new EventArgPhone(ll);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook On ");

@@ -74,7 +74,7 @@ namespace Calbevan.Feature.CallerID.Danjeh
             fDeviceNumber = deviceNumber;
             Lines = new List<IPhoneLine>();
             SuportedMode = enDeviceMode.CALLERIDONLY;
-            Type = enDeviceType.DANJEH;
+            Type = enDeviceType.Danjeh1;
             DllCls = new CallerID_ActiveX_class();
         }
 

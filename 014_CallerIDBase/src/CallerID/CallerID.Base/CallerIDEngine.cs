@@ -11,6 +11,9 @@ using System.Reflection;
 using Calbevan.Feature.CallerID.Define.Interfaces;
 using Calbevan.Feature.Exceptions;
 using Calbevan.Feature.Base.CallerID;
+using Calbevan.Feature.CallerID.Define.Storage;
+using Calbevan.Tray.Common;
+using MethodInfo = System.Reflection.MethodInfo;
 
 namespace Calbevan.Feature.CallerID.Base
 {
@@ -18,6 +21,7 @@ namespace Calbevan.Feature.CallerID.Base
     {
         Thread MainCulture;
         public ICallerIDAdapter Adapter;
+        ListCalls Calls;
         readonly string section = "DeviceEngine";
 
         public CallerIDEngine() { }
@@ -47,6 +51,7 @@ namespace Calbevan.Feature.CallerID.Base
 
         private void Instance_OnDeviceAdded(object sender, EventArgDevice e)
         {
+            Calls = Calls ?? new ListCalls(CalbevanTrayPaths.Instance.DbCallerIDBuffer, e.Device.Type);
             e.Device.OnCallerIDRecive += Device_OnCallerIDRecive;
             e.Device.OnDeviceConnected += Device_OnDeviceConnected;
             e.Device.OnDeviceDisconnected += Device_OnDeviceDisconnected;
@@ -62,7 +67,7 @@ namespace Calbevan.Feature.CallerID.Base
                 ICallerIDDevice device = (ICallerIDDevice)sender;
                 MessageArgumentEventItem<MessageArgumentCallerIDResiveRing> raw = new MessageArgumentEventItem<MessageArgumentCallerIDResiveRing>
                 {
-                    Name = EnEvent.OnRing.ToString(),
+                    Name = EnEvent.OnRingResive.ToString(),
                     Item = new MessageArgumentCallerIDResiveRing
                     {
                         SerialNumber = device.SerialNumber,
@@ -86,7 +91,7 @@ namespace Calbevan.Feature.CallerID.Base
                 ICallerIDDevice device = (ICallerIDDevice)sender;
                 MessageArgumentEventItem<MessageArgumentCallerIDLine> raw = new MessageArgumentEventItem<MessageArgumentCallerIDLine>
                 {
-                    Name = EnEvent.OnResiverOn.ToString(),
+                    Name = EnEvent.OnLineHookOn.ToString(),
                     Item = new MessageArgumentCallerIDLine
                     {
                         SerialNumber = device.SerialNumber,
@@ -108,7 +113,7 @@ namespace Calbevan.Feature.CallerID.Base
                 ICallerIDDevice device = (ICallerIDDevice)sender;
                 MessageArgumentEventItem<MessageArgumentCallerIDLine> raw = new MessageArgumentEventItem<MessageArgumentCallerIDLine>
                 {
-                    Name = EnEvent.OnResiverOff.ToString(),
+                    Name = EnEvent.OnLineHookOff.ToString(),
                     Item = new MessageArgumentCallerIDLine
                     {
                         SerialNumber = device.SerialNumber,
@@ -186,19 +191,22 @@ namespace Calbevan.Feature.CallerID.Base
             try
             {
                 ICallerIDDevice device = (ICallerIDDevice)sender;
+                DateTime date = DateTime.Now;
                 MessageArgumentEventItem<MessageArgumentCallerIDResivePhoneNumber> raw = new MessageArgumentEventItem<MessageArgumentCallerIDResivePhoneNumber>
                 {
-                    Name = EnEvent.OnCallerIDRecive.ToString(),
+                    Name = EnEvent.OnCallResive.ToString(),
                     Item = new MessageArgumentCallerIDResivePhoneNumber
                     {
                         SerialNumber = device.SerialNumber,
                         DeviceLine = e.Line.TelLocalLineNumber,
                         PhoneNumber = e.Line.TelFullPhone,
-                        CityCode = e.Line.TelCityCode
+                        CityCode = e.Line.TelCityCode,
+                        Date = date
                     }
 
                 };
                 SendEvent(GetUnigueArray(device), raw);
+                Calls?.UpsetCall(new CallerIDCallBase { SerialNumber = device.SerialNumber, DeviceLine = e.Line.TelLocalLineNumber.ToString(), PhoneNumber = e.Line.TelFullPhone, CityCode = e.Line.TelCityCode, Date = date });
             }
             catch (Exception ex)
             {
@@ -249,7 +257,7 @@ namespace Calbevan.Feature.CallerID.Base
             DeviceBaseInfo deviceownet = owner as DeviceBaseInfo;
             MessageArgumentEventItem<string> raw = new MessageArgumentEventItem<string>
             {
-                Name = EnEvent.Test.ToString(),
+                Name = EnEvent.OnTest.ToString(),
                 Item = e.Item
             };
             SendEvent(deviceownet.UniqueDeviceParameters, raw);
@@ -264,7 +272,7 @@ namespace Calbevan.Feature.CallerID.Base
 
             MessageArgumentEventItems<Feature.Base.MethodInfo> raw = new MessageArgumentEventItems<Feature.Base.MethodInfo>
             {
-                Name = EnEvent.GetMethod.ToString(),
+                Name = EnEvent.OnGetMethods.ToString(),
                 Items = new List<Feature.Base.MethodInfo>()
             };
 
@@ -297,12 +305,13 @@ namespace Calbevan.Feature.CallerID.Base
 
         public void GetSerialNumber(DeviceBaseInfo owner)
         {
+            CheckDeviceExist(owner);
             MessageArgumentEventItem<MessageArgumentCallerIDInfo> raw = new MessageArgumentEventItem<MessageArgumentCallerIDInfo>
             {
-                Name = EnEvent.GetItemPropertyValue.ToString(),
+                Name = EnEvent.OnGetSerialNumber.ToString(),
                 Item = new MessageArgumentCallerIDInfo
                 {
-                    SerialNumber = "test"
+                    SerialNumber = Adapter.Devices.First(device => owner.IsMine(new List<Object>() { device.SerialNumber })).SerialNumber
                 }
             };
 
@@ -311,6 +320,21 @@ namespace Calbevan.Feature.CallerID.Base
 
         public void Connect(object owner)
         {
+        }
+
+        /// <summary>
+        /// Sends the calls stored for the owner's device since time (DateTime ticks) as OnCallResive events.
+        /// </summary>
+        public void GetCalls(DeviceBaseInfo owner, MessageParameterItem<string> e)
+        {
+            if (Calls == null)
+                return;
+            foreach (CallerIDCallBase call in Calls.Getcalls(owner.UniqueDeviceParameters[0].ToString(), new DateTime(Convert.ToInt64(e.Item))))
+                SendEvent(owner.UniqueDeviceParameters, new MessageArgumentEventItem<MessageArgumentCallerIDResivePhoneNumber>
+                {
+                    Name = EnEvent.OnCallResive.ToString(),
+                    Item = new MessageArgumentCallerIDResivePhoneNumber { SerialNumber = call.SerialNumber, DeviceLine = Convert.ToInt32(call.DeviceLine), PhoneNumber = call.PhoneNumber, CityCode = call.CityCode, Date = call.Date }
+                });
         }
 
         #endregion

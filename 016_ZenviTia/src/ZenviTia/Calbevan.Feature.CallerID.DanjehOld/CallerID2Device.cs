@@ -31,6 +31,16 @@ namespace Calbevan.Feature.CallerID.DanjehOld
         #endregion
         CallerIDMonitor1.CallerIDMonitor DllCls;
         readonly byte fDeviceNumber;
+        public CallerID2Device(byte deviceNumber)
+        {
+            Log.Instance.WriteNew(LogMesssageType.CallerID1, "CallerID2Device", "Device Create");
+            fDeviceNumber = deviceNumber;
+            Lines = new List<IPhoneLine>();
+            SuportedMode = enDeviceMode.CALLERIDONLY;
+            Type = enDeviceType.Danjeh1;
+            DllCls = new CallerIDMonitor();
+            DllCls.CallerIDDetect += DllCls_CallerIDDetect;
+        }
         #region FIELDS
         readonly string section;
         #endregion
@@ -52,13 +62,13 @@ namespace Calbevan.Feature.CallerID.DanjehOld
                 switch (Number)
                 {
                     case "Offhook":
-                        phone.HookOn();
+                        phone.HookOff();
                         Log.Instance.WriteNew(LogMesssageType.CallerID1, SerialNumber, phone.ToString());
                         if (OnHookOff != null)
                             OnHookOff.BeginInvoke(this, new EventArgPhone(phone), null, null);
                         break;
                     case "Onhook":
-                        phone.HookOff();
+                        phone.HookOn();
                         Log.Instance.WriteNew(LogMesssageType.CallerID1, SerialNumber, phone.ToString());
                         if (OnHookOn != null)
                             OnHookOn.BeginInvoke(this, new EventArgPhone(phone), null, null);

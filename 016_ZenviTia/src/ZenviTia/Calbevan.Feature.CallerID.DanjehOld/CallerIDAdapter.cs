@@ -117,7 +117,7 @@ namespace Calbevan.Feature.CallerID.DanjehOld
                     DllClsOld.EnableOcx = false;
                 try
                 {
-                    DllClsOld = (CallerIDMonitor1.CallerIDMonitor)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("E5BE5A75-1C22-48C2-BB40-292D29F0B6AE")));
+                    DllClsOld = new CallerIDMonitor1.CallerIDMonitor(); // the coclass of CLSID E5BE5A75-1C22-48C2-BB40-292D29F0B6AE
                     InstallOk = true;
                 }
                 catch (Exception ex)

@@ -7,6 +7,7 @@ using System.Threading;
 using Calbevan.Feature.CallerID.Define.Interfaces;
 using Calbevan.Loger;
 using Calbevan.Feature.CallerID.Define.Exceptions;
+using Calbevan.Feature.Base.CallerID;
 
 namespace Calbevan.Feature.CallerID.Pos
 {
@@ -223,7 +224,7 @@ namespace Calbevan.Feature.CallerID.Pos
                     #region Hook off
                     case "F":
                         DVS.OnHookOffRise(line);
-                        if (aplt.TelSave == enSaveState.BeforRing) SaveCall(line);
+                        if (aplt.TelSave == enSaveState.AutoSave) SaveCall(line);
                         break;
                     #endregion
                     #region Hook on
@@ -269,7 +270,7 @@ namespace Calbevan.Feature.CallerID.Pos
                     #endregion
                 }
                 //OPTION SAVE
-                if (Removeline && aplt.TelSave == enSaveState.BeforRing)
+                if (Removeline && aplt.TelSave == enSaveState.AutoSave)
                     CIDR.CIDR_SaveLine(line, "", "");
             }
             #endregion

@@ -78,7 +78,7 @@ namespace Calbevan.Feature.CallerID.Pos
         public virtual void OnHookOnRise(int line) 
         {
             IPhoneLine telLine = GetLine(line);
-            telLine.HookOff();
+            telLine.HookOn();
             EventArgPhone args = new EventArgPhone(telLine);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook On ");
             if (OnHookOn != null)
@@ -113,13 +113,9 @@ namespace Calbevan.Feature.CallerID.Pos
         {
             lock (Lines)
             {
-                int PhoneCount = Lines.Count;
-                while(PhoneCount<inline)
-                {
-                    Lines.Add(new ClsPhoneLine(inline, inline));
-                    inline++;
-                }
-                return Lines.Find(item => item.TelLocalLineNumber==inline);
+                if (!IsMyLine(inline))
+                    Lines.Add(new ClsPhoneLine(inline, Lines.Count + 1));
+                return Lines.Find(item => item.TelPublicLineNumber==inline);
             }
         }
         public Boolean IsMyLine(Int32 lineNumber) { return this.Lines.Exists(phone => phone.TelPublicLineNumber == lineNumber); }
@@ -132,7 +128,7 @@ namespace Calbevan.Feature.CallerID.Pos
                 Lines.Add(new ClsPhoneLine(item,Lines.Count+1));
             }
             SuportedMode = mode;
-            Type = enDeviceType.Zx;
+            Type = enDeviceType.POS95X;
             this.SerialNumber = SerialNumber;
             isConnected = deviceConnected;
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, " Created");
@@ -156,6 +152,16 @@ namespace Calbevan.Feature.CallerID.Pos
         }
 
         public String ToStringMinimal() { return Type.ToString(); }
+
+        public void FakeRing(int line, int ring)
+        {
+            OnRingRise(line, ring);
+        }
+
+        public void FakeCallerID(int line, string call, string date)
+        {
+            OnCallerIDReciveRise(line, call, date);
+        }
 
         public void Connect()
         { }

@@ -37,6 +37,7 @@ namespace Calbevan.Feature.CallerID.TLine
             public ProcHandler()
             {
                 myHid = new TildaCIDHID.HID.HIDCallerID();
+                CreateHandle(new CreateParams { Caption = section });
             }
             protected override void WndProc(ref Message m)
             {
@@ -238,6 +239,10 @@ namespace Calbevan.Feature.CallerID.TLine
                         Int32.TryParse(calllog.Rings, out rings);
                         Device.OnRingRise(calllog.LineNumber, rings);
                     }
+                    if (calllog.sUpdateFileds.IndexOf("Hookoff") != -1)
+                        Device.OnHookOffRise(calllog.LineNumber);
+                    if (calllog.sUpdateFileds.IndexOf("Hookon") != -1)
+                        Device.OnHookOnRise(calllog.LineNumber);
                 }
             }
             catch (Exception ex)

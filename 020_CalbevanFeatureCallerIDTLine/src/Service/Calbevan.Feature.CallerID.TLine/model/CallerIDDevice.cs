@@ -148,7 +148,7 @@ namespace Calbevan.Feature.CallerID.TLine
                 try
                 {
                     IPhoneLine objPhoneEngine = getLine(line);
-                    objPhoneEngine.HookOff();
+                    objPhoneEngine.HookOn();
                     EventArgPhone e = new EventArgPhone(objPhoneEngine);
                     Log.Instance.WriteNew(LogMesssageType.Information, "OnHookOnRise", SerialNumber + line.ToString());
                     if (OnHookOn != null)
@@ -230,7 +230,7 @@ namespace Calbevan.Feature.CallerID.TLine
         {
             this.Lines = new List<IPhoneLine>();
             SuportedMode = mode;
-            Type = enDeviceType.Adapter_TLineHID;
+            Type = enDeviceType.TildaHID;
             SerialNumber = "THID" + inSerialNumber;
             this.DeviceID = inSerialNumber;
         }
