@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Calbevan.Communication.IPC;
 using Calbevan.Feature.Base.CallerID;
 using Calbevan.Feature.CallerID.Define;
@@ -57,8 +58,10 @@ namespace Calbevan.Feature.CallerID.Tests
         [Fact]
         public void Pos()
         {
-            Engines.Get<Pos.DeviceEngine>(out var events);
+            var engine = Engines.Get<Pos.DeviceEngine>(out var events);
             Boxes.Write("POS_CIDR.devices", "ZX [5051] [2Line](50~51) Connected");
+            for (int i = 0; i < 300 && !engine.GetDevices(new Owner()).Contains("POS5051"); i++)
+                Thread.Sleep(100);
             Boxes.Write("POS_CIDR.events", "51,R3", "51,C09127778899,03151233", "51,F", "51,N10D03151234");
             ExpectLineEvents(events, "POS5051", 2, "09127778899", 3);
             Assert.Equal(enLineState.HookOn, StateOf(CallerID.Pos.CallerIDAdapter.Instance.Devices.Single(d => d.SerialNumber == "POS5051"), 2));

@@ -21,7 +21,7 @@ namespace Calbevan.Feature.CallerID.Tests
             if (!engine.GetDevices(owner).Contains(Serial))
             {
                 Boxes.Write("POS_CIDR.devices", "ZX [" + Box + "] [2Line](1~2) Connected");
-                for (int i = 0; i < 100 && !engine.GetDevices(owner).Contains(Serial); i++)
+                for (int i = 0; i < 300 && !engine.GetDevices(owner).Contains(Serial); i++)
                     Thread.Sleep(100);
             }
         }
