@@ -71,9 +71,13 @@ namespace Calbevan.Feature.CallerID.Tests
         public void TLine()
         {
             Engines.Get<TLine.DeviceEngine>(out var events);
-            Boxes.Write("TildaCIDHID", "2;Rings;;;3", "2;Number-;09124445566;1402/12/24 10:30;", "2;Hookoff;;;", "2;Hookon;;;");
+            Boxes.Write("TildaCIDHID", "2;Rings;;;3", "2;Number-;09124445566;1402/12/24 10:30;", "2;Hookoff;;;");
             events.WaitFor<MessageArgumentCallerIDInfo>("OnDeviceConnect", e => e.SerialNumber == "THID1");
-            ExpectLineEvents(events, "THID1", 2, "09124445566", 3);
+            events.WaitFor<MessageArgumentCallerIDResiveRing>("OnRingResive", e => e.SerialNumber == "THID1" && e.DeviceLine == 2 && e.Rings == 3);
+            events.WaitFor<MessageArgumentCallerIDResivePhoneNumber>("OnCallResive", e => e.SerialNumber == "THID1" && e.DeviceLine == 2 && e.PhoneNumber == "09124445566");
+            events.WaitFor<MessageArgumentCallerIDLine>("OnLineHookOff", e => e.SerialNumber == "THID1" && e.DeviceLine == 2);
+            Boxes.Write("TildaCIDHID", "2;Hookon;;;");   // each report is raised on a thread of its own: hook on once hook off is seen
+            events.WaitFor<MessageArgumentCallerIDLine>("OnLineHookOn", e => e.SerialNumber == "THID1" && e.DeviceLine == 2);
             Assert.Equal(enLineState.HookOn, StateOf(CallerID.TLine.CallerIDAdapter.Instance.Devices.Single(), 2));
         }
     }
