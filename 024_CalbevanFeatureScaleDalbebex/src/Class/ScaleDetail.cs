@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using Calbevan.Feature.Base;
 using System.Net;
+using static Calbevan.Feature.Scale.Dalbebex.Requires.Dalbebex;
 
 namespace Calbevan.Feature.Scale.Dalbebex.Requires
 {

@@ -6,12 +6,8 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.IO;
 
-using Calbevan.Communication.Defines.Entities;
 using Calbevan.Loger;
 
-using ScaleAccessTray;
-using ScaleAccessTray.AClasses;
-using ScaleAccessTray.ABase;
 
 using System.Data.SqlClient;
 using System.Data.OleDb;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using Calbevan.Communication.IPC;
-using Calbevan.Feature.Base.Printer;
 using Calbevan.Feature.Exceptions;
 using Calbevan.Loger;
 using Calbevan.Feature.Base;
@@ -427,7 +426,7 @@ namespace Calbevan.Feature.Scale.Dalbebex
             try
             {
                 string iP = owner.UniqueDeviceParameters[0].ToString();
-                throw new Exception("Didnt defined method of dalbebex");
+                this.Adapter.ClearProductFromScaleByMemoryNumber(iP, e.Item.MemoryNumber.ToString());
             }
             catch (Exception ex)
             {

@@ -1,4 +1,5 @@
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
+using static Calbevan.Feature.Scale.Dalbebex.Requires.Dalbebex;
 using Calbevan.Feature.Base;
 using Calbevan.Feature.Base.Scale.Hardware;
 using Calbevan.Feature.Scale.Define.Storage;
@@ -443,7 +444,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
                 if (!_Connected)
                 {
                     _Connected = true;
-                    ServiceUniqueIDPair newDeviceInfo = IPs.Instance.GetUniqueRecordByDestAddressFromNetwork(destIP);
+                    ServiceUniqueIDPair newDeviceInfo = IPs.Instance.GetUniqueRecordByDestAddressAll(destIP);
                     IPs.Instance.CreateUniqueRecordAndSet(newDeviceInfo.DestAddress, newDeviceInfo.UniqueAddress);
                     OnDeviceConnected?.Invoke(this);
                 }
@@ -460,7 +461,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
                         {
                             asciiString = ConvertByteArrayToString(rregByteChar);
                             Log.Instance.WriteNew(LogMesssageType.Debug, asciiString);
-                            FactArgs factArgs = new FactArgs(asciiString, Detail.Mac);
+                            FactArgs factArgs = new FactArgs(asciiString, Detail.Mac, null);
                             OnFactRecevied(this, factArgs);
                         }
                         else
@@ -834,7 +835,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
         public void SetConfig(IScaleDetail detail)
         {
             ValnoRen[] myScales = new ValnoRen[] { (ValnoRen)detail.RawData };
-            DalbebexConfig config = new DalbebexConfig();
+            DalbebexConfig config = new DalbebexConfig { Date = DateTime.Now.ToString("ddMMyy"), LimitationOf = "", Ean13Ticket = "", Ean13Label = "", ScanLoadClass = "" };
             SendConfig(myScales, config, false);
         }
 
