@@ -325,7 +325,7 @@ namespace Calbevan.Feature.CallerID.Base
         /// <summary>
         /// Sends the calls stored for the owner's device since time (DateTime ticks) as OnCallResive events.
         /// </summary>
-        public void GetCalls(DeviceBaseInfo owner, MessageParameterItem<string> e)
+        public void GetCalls(DeviceBaseInfo owner, MessageParameterItem<object> e)
         {
             if (Calls == null)
                 return;
