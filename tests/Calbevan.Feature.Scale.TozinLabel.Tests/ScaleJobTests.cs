@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Calbevan.Common;
 using Calbevan.Communication.IPC;
 using Calbevan.Feature.Base;
@@ -29,10 +30,33 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
         {
             Scale.Mac = "02-" + string.Join("-", Guid.NewGuid().ToByteArray().Take(5).Select(b => b.ToString("X2")));
             DeviceID = NetworkTools.IPs.GetUniqueFormatForMacAddress(Scale.Mac);
-            NetworkTools.IPs.Instance.CreateUniqueRecordAndSet("127.0.0.1", DeviceID);
-            Host = new FeatureHostProcess("Scale.TozinLabel");
-            Requester = Host.AddRequester(DeviceID, "1", "Lan", "BaudRate9600", "1");
-            NextEvent(EnEvent.OnScaleConnect);
+            for (var attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    NetworkTools.IPs.Instance.CreateUniqueRecordAndSet("127.0.0.1", DeviceID);
+                    Host = new FeatureHostProcess("Scale.TozinLabel");
+                    Requester = Host.AddRequester(DeviceID, "1", "Lan", "BaudRate9600", "1");
+                    NextEvent(EnEvent.OnScaleConnect);
+                    return;
+                }
+                catch (Exception) when (attempt < 3)
+                {
+                    // GeneralData.db (the registry) is one file for every Calbevan process on the machine, and LiteDB's
+                    // shared mode does not lock across processes under Mono: a parallel test run may be writing it.
+                    Host?.Dispose();
+                    Thread.Sleep(1000);
+                }
+            }
+        }
+
+        public static void Retry(Action action)
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                try { action(); return; }
+                catch (Exception) when (attempt < 3) { Thread.Sleep(1000); }
+            }
         }
 
         public void Call(string method, object item = null)
@@ -135,9 +159,9 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
             // SetConfigs takes an interface (IScaleDetail) that the pipe cannot rebuild: called on an engine in this process, as the router would.
             var engine = new DeviceEngine();
             var owner = new Requester { UniqueDeviceParameters = new List<object> { f.DeviceID, "1", "Lan", "BaudRate9600", "1" } };
-            var connected = new System.Threading.ManualResetEventSlim();
+            var connected = new ManualResetEventSlim();
             engine.OnEvent += (s, e) => connected.Set();
-            engine.Connect(owner);
+            HostFixture.Retry(() => engine.Connect(owner));
             Assert.True(connected.Wait(30000));
             var detail = new Requires.ScaleDetail(new CyveVel.ScaleDetail { Name = "Counter2", StoreName = "Shop B", ID = 9 });
             engine.SetConfigs(owner, new MessageParameterItem<MessageArgumentNetworkScaleInfoItem<IScaleDetail>> { Item = new MessageArgumentNetworkScaleInfoItem<IScaleDetail> { Item = detail } });
