@@ -165,7 +165,10 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
             Assert.True(connected.Wait(30000));
             var detail = new Requires.ScaleDetail(new CyveVel.ScaleDetail { Name = "Counter2", StoreName = "Shop B", ID = 9 });
             engine.SetConfigs(owner, new MessageParameterItem<MessageArgumentNetworkScaleInfoItem<IScaleDetail>> { Item = new MessageArgumentNetworkScaleInfoItem<IScaleDetail> { Item = detail } });
-            ((Requires.Adapter)typeof(DeviceEngine).GetField("Adapter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(engine)).Stop();
+            // The engine has no stop of its own (its host process ends): stop its scale so that it reads no invoices.
+            var adapter = (Requires.Adapter)typeof(DeviceEngine).GetField("Adapter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(engine);
+            do adapter.Stop();
+            while (!f.Scale.WaitFor(() => f.Scale.Open == 1, 5));
             Assert.True(f.Scale.WaitFor(() => f.Scale.DeviceNumber == 9));
             Assert.Equal("Shop B", f.Scale.StoreName);
             Assert.Equal("Counter2", f.Scale.DeviceName);

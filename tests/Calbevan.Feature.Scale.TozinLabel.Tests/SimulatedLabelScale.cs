@@ -27,7 +27,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
         private readonly Dictionary<int, string> invoiceText = new Dictionary<int, string>();
         public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
         public string Mac = "00-1A-2B-3C-4D-5E", StoreName = "Shop", DeviceName = "Scale", Version = "LS2V3.05";
-        public int DeviceNumber = 1;
+        public int DeviceNumber = 1, Open;
         public DateTime Clock = new DateTime(2020, 1, 1);
         public string PluReply;
 
@@ -87,7 +87,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
                 TcpClient client;
                 try { client = listener.AcceptTcpClient(); }
                 catch { return; }
-                lock (sync) clients.Add(client);
+                lock (sync) { clients.Add(client); Open++; }
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
@@ -124,6 +124,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
             {
             }
             client.Close();
+            lock (sync) Open--;
         }
 
         private string Handle(string[] f, ref string block)
