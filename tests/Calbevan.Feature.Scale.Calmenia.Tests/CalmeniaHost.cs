@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -83,17 +84,34 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             Scale?.Dispose();
             Host?.Dispose();
         }
-    }
 
-    public sealed class NetworkCalmeniaHost : CalmeniaHost
-    {
-        public const int Port = 8080; // DeviceEngineBase listens here
-
-        public NetworkCalmeniaHost()
+        /// <summary> Starts the feature's host for the scale. The host's pipe is named after the feature on the whole
+        /// machine: wait while another test run has a host of it; if that run takes it first, or a start fails, again. </summary>
+        protected void Start(string feature)
         {
             try
             {
-                Start();
+                for (var attempt = 1; ; attempt++)
+                {
+                    for (var until = DateTime.Now.AddMinutes(5); OtherHostRuns(feature) && DateTime.Now < until; )
+                        Thread.Sleep(1000);
+                    bool started;
+                    try
+                    {
+                        started = TryStart();
+                    }
+                    catch (Exception) when (attempt < 3) // e.g. the IPs registry, which other test processes write at the same time
+                    {
+                        started = false;
+                    }
+                    if (started)
+                        return;
+                    Dispose();
+                    Scale = null;
+                    Host = null;
+                    if (attempt == 3)
+                        throw new TimeoutException("The scale did not connect");
+                }
             }
             catch
             {
@@ -102,7 +120,32 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             }
         }
 
-        private void Start()
+        protected abstract bool TryStart();
+
+        private static bool OtherHostRuns(string feature) =>
+            Directory.GetDirectories("/proc").Any(process =>
+            {
+                try
+                {
+                    return File.ReadAllText(Path.Combine(process, "cmdline")).Contains("Calbevan.Features.exe\0" + feature + "\0");
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            });
+    }
+
+    public sealed class NetworkCalmeniaHost : CalmeniaHost
+    {
+        public const int Port = 8080; // DeviceEngineBase listens here
+
+        public NetworkCalmeniaHost()
+        {
+            Start("Scale.Calmenia");
+        }
+
+        protected override bool TryStart()
         {
             WaitUntilPortIsFree();
             DeviceID = NetworkMac.Replace(":", "");
@@ -118,8 +161,7 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
                 {
                     Thread.Sleep(200);
                 }
-            if (Event(EnEvent.OnScaleConnect, 30000) == null)
-                throw new TimeoutException("The scale did not connect");
+            return Event(EnEvent.OnScaleConnect, 30000) != null;
         }
 
         /// <summary> Another test run on this machine may be using the port: wait for it (bounded) </summary>
@@ -148,18 +190,10 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
 
         public SerialCalmeniaHost()
         {
-            try
-            {
-                Start();
-            }
-            catch
-            {
-                Dispose();
-                throw;
-            }
+            Start("Scale.CalmeniaSerial");
         }
 
-        private void Start()
+        protected override bool TryStart()
         {
             // A serial scale's DeviceID is its COM number (the IPs registry maps it to itself) and the engine opens
             // "COM<n>" in its working folder: that name is one end of a pty pair, the simulated scale holds the other.
@@ -179,8 +213,7 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             Calbevan.Common.NetworkTools.IPs.Instance.CreateUniqueRecordAndSet(DeviceID, DeviceID);
             Host = new FeatureHostProcess("Scale.CalmeniaSerial");
             Requester = Host.AddRequester(DeviceID, "1", "Serial", "BaudRate_115200", "1");
-            if (Event(EnEvent.OnScaleConnect, 30000) == null)
-                throw new TimeoutException("The serial scale did not connect");
+            return Event(EnEvent.OnScaleConnect, 30000) != null;
         }
 
         public override void Dispose()
@@ -188,6 +221,7 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             base.Dispose();
             if (line != null && !line.HasExited)
                 line.Kill();
+            line = null;
             foreach (var link in new[] { com, peer })
                 if (link != null)
                     File.Delete(link);
