@@ -1,8 +1,8 @@
 // Test helper (not a test): starts the feature host `Calbevan.Features.exe <Feature>` from the shared bin/ as the service
 // does, and talks to it through the service's own tray side (FeatureTraySide.AddRequester → RequestHandlerItem over the
 // pipe CALBEVAN.<FEATURE>.IPC). Link it into a test project with <Compile Include="../Shared/FeatureHostProcess.cs" />
-// and a ProjectReference to 022_RouterPlugin/Calbevan.Feature.Router.csproj. One host per feature name at a time: keep
-// the tests that start the same feature in one xunit collection.
+// and a ProjectReference to 022_RouterPlugin/Calbevan.Feature.Router.csproj. The pipe name is the feature's, so hosts of
+// one feature take turns: each holds Lock(feature) (a file in the temp folder) from its start to its end, across test runs.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -28,8 +28,11 @@ namespace Calbevan.Tests
         private readonly ConcurrentDictionary<object, BlockingCollection<Dictionary<string, object>>> received =
             new ConcurrentDictionary<object, BlockingCollection<Dictionary<string, object>>>();
 
+        private readonly IDisposable featureLock;
+
         public FeatureHostProcess(string featureName)
         {
+            featureLock = Lock(featureName);
             Tray = new FeatureTraySide(featureName);
             Tray.OnMessageResive += (sender, e) =>
             {
@@ -92,6 +95,48 @@ namespace Calbevan.Tests
             catch (InvalidOperationException)
             {
             }
+            featureLock.Dispose();
+        }
+
+        /// <summary> Waits until no other test on this machine runs a host of this feature, and holds it until disposed </summary>
+        public static IDisposable Lock(string featureName)
+        {
+            var path = Path.Combine(Path.GetTempPath(), "Calbevan.Tests." + featureName.ToUpper() + ".lock");
+            for (var until = DateTime.Now.AddMinutes(10); ; Thread.Sleep(200))
+            {
+                try
+                {
+                    var file = new FileStream(path, FileMode.CreateNew);
+                    var pid = System.Text.Encoding.ASCII.GetBytes(Process.GetCurrentProcess().Id.ToString());
+                    file.Write(pid, 0, pid.Length);
+                    file.Flush();
+                    return new FileLock(path, file);
+                }
+                catch (IOException)
+                {
+                    if (DateTime.Now > until)
+                        throw new TimeoutException("Another test holds " + path);
+                    try
+                    {
+                        Process.GetProcessById(int.Parse(File.ReadAllText(path)));
+                    }
+                    catch (ArgumentException)
+                    {
+                        File.Delete(path); // its holder has ended
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+        }
+
+        private sealed class FileLock : IDisposable
+        {
+            private readonly string path;
+            private readonly FileStream file;
+            public FileLock(string path, FileStream file) { this.path = path; this.file = file; }
+            public void Dispose() { file.Dispose(); File.Delete(path); }
         }
 
         private static string FindBin()

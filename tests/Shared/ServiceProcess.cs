@@ -1,6 +1,7 @@
 // Test helper (not a test): runs the service Calbevan.Tray.Service.exe from the shared bin/ under mono-service (as README
 // says) on free ports of 127.0.0.1, written to bin/Settings/SettingService.json, and stops it with SIGTERM, which runs
-// ServiceMain.OnStop. Link it with ../Shared/FeatureHostProcess.cs (BinFolder); one service at a time.
+// ServiceMain.OnStop. Link it with ../Shared/FeatureHostProcess.cs (BinFolder). The service's data folder is the machine's
+// (CommonApplicationData/CALBEVAN), so services take turns: each holds FeatureHostProcess.Lock("Calbevan.Tray.Service").
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -15,6 +16,7 @@ namespace Calbevan.Tests
     {
         public int PortTcp { get; }
         public Process Service { get; private set; }
+        private readonly IDisposable serviceLock = FeatureHostProcess.Lock("Calbevan.Tray.Service");
 
         public ServiceProcess()
         {
@@ -66,7 +68,11 @@ namespace Calbevan.Tests
 
         public static NetTcpBinding Binding => new NetTcpBinding(SecurityMode.None);
 
-        public void Dispose() => Stop();
+        public void Dispose()
+        {
+            Stop();
+            serviceLock.Dispose();
+        }
 
         private static int FreePort()
         {

@@ -42,6 +42,12 @@ namespace Calbevan.Tray.Common
     {
 
     }
+    [OnDeserializing]
+    private void OnDeserializing(StreamingContext context)
+    {
+      // settings a WCF client sends (ConnectToCommunication) arrive without a constructor run
+      values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+    }
     public bool Equals(Dictionary<string, object> other)
     {
       foreach (var item in other)

@@ -133,7 +133,7 @@ namespace Calbevan.Tray.Service.WCF
         {
             try
             {
-                var message = new IPCMessage<object>((Dictionary<string, object>)value);
+                var message = value as IPCMessage<object> ?? new IPCMessage<object>((Dictionary<string, object>)value); // the tray side's own status events come unserialised
                 var argument = Value(message.Argument, "Item") as Dictionary<string, object>;
                 string name;
                 if (message.Message == EnIPCMessageClientAndTray.ExceptionResponse.ToString())
@@ -384,8 +384,10 @@ namespace Calbevan.Tray.Service.WCF
 
         public void ConnectToCommunication(CommunicationSettings deviceSetting)
         {
+            // the feature's arguments: [UniqueID, baud rate, port (the DeviceID)]
             Connect(deviceSetting, "Communication." + deviceSetting.DeviceModel,
-                new List<object> { deviceSetting.DeviceID, deviceSetting.ConnectionType.ToString(), deviceSetting.BaudRate.ToString() }, Callback<IFeatureCommunicationClientCallback>());
+                new List<object> { Tools.Device.GetUniqueID(deviceSetting.DeviceID).UniqueID.ToString(), ((int)deviceSetting.BaudRate).ToString(), deviceSetting.DeviceID },
+                Callback<IFeatureCommunicationClientCallback>());
         }
 
         public void InitCommunication(string connectionString) => InitCommunicationInternal(connectionString);

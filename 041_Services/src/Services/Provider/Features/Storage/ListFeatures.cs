@@ -34,7 +34,7 @@ namespace Calbevan.Tray.Service.Provider.Features.Storage
                 Log.Instance.WriteNew(newEx);
                 throw newEx;
             }
-            Db = new LiteDatabase(DatabasePath);
+            Db = new LiteDatabase(new ConnectionString { Filename = DatabasePath, Connection = ConnectionType.Shared }); // as LiteDbList: each write reaches the file
             CollectionOfFeatures = Db.GetCollection<FeatureProviderItem>(TableName);
 
             var collection = CollectionOfFeatures.FindAll();
