@@ -1,6 +1,7 @@
 // The enums of the Payamak programs (no first-commit file holds them): members as their callers in 047, 050, 051 and
 // 053 name them. Byte values are the ones stored in the database: SMSQueue/FreeSMS.RemType (the FreeSMS counters of
-// 043 DataAccess read 0-3,6,8 as normal, 4 scheduled, 5 and 10 auto-answer and operation, 7 match), SMSSetting.id.
+// 043 DataAccess read 0-3,6,8 as normal, 4 scheduled, 5 and 10 auto-answer and operation, 7 match; the operation, order
+// and voice numbers are those of 042's enumSendMessageMode, which the service writes to the same tables), SMSSetting.id.
 namespace Sms.Common
 {
     public enum enumSendMessageDeviceType
@@ -28,7 +29,12 @@ namespace Sms.Common
         checkinbox = 8,
         Operation = 10,
         GetEndMonthForcheck = 11,
-        RequestMessage = 12,
+        FactorSale = 201,
+        FactorBuy = 204,
+        FactorReturnBuy = 205,
+        FactorReceipt = 206,
+        FactorExpence = 207,
+        RequestMessage = 240,
         Voice = 241,
     }
 

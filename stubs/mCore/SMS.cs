@@ -4,6 +4,7 @@
 // SMS centre; the modem's +CMTI, +CDS and +CUSD indications raise NewMessageReceived, NewDeliveryReport and NewUSSDReceived.
 // With Encoding.Unicode the character set is UCS2: phone numbers, texts and USSD strings travel as hex.
 // Sending is done at once (the queue flag is kept); a pseudo-terminal, which has no modem lines, is opened as a plain file.
+// ISMS is the interface Sms.DAL (051 ModemCalbevan) drives the same object through.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +15,34 @@ using System.Threading;
 
 namespace mCore
 {
-    public class SMS
+    public interface ISMS
+    {
+        event SMS.NewDeliveryReportEventHandler NewDeliveryReport;
+        event SMS.NewUSSDReceivedEventhandler NewUSSDReceived;
+        string Port { get; set; }
+        BaudRate BaudRate { get; set; }
+        DataBits DataBits { get; set; }
+        StopBits StopBits { get; set; }
+        Parity Parity { get; set; }
+        FlowControl FlowControl { get; set; }
+        Encoding Encoding { get; set; }
+        LongMessage LongMessage { get; set; }
+        bool DeliveryReport { get; set; }
+        bool NewMessageIndication { get; set; }
+        bool NewMessageConcatenate { get; set; }
+        bool AutoDeleteNewMessage { get; set; }
+        bool NewUSSDIndication { get; set; }
+        bool IsConnected { get; }
+        string SMSC { get; }
+        Queue Queue();
+        bool Connect();
+        bool Disconnect();
+        string SendSMS(string phone, string text, bool alert);
+        void SendUSSD(string code);
+        Inbox inbox();
+    }
+
+    public class SMS : ISMS
     {
         public delegate void NewMessageReceivedEventHandler(object sender, NewMessageReceivedEventArgs e);
         public delegate void NewDeliveryReportEventHandler(object sender, NewDeliveryReportEventArgs e);
@@ -36,6 +64,7 @@ namespace mCore
         public bool NewMessageConcatenate { get; set; }
         public bool AutoDeleteNewMessage { get; set; }
         public bool NewUSSDIndication { get; set; }
+        public LongMessage LongMessage { get; set; }
         public bool IsConnected { get; private set; }
 
         private readonly Queue queue = new Queue();
@@ -43,6 +72,7 @@ namespace mCore
         private readonly List<string> replies = new List<string>();
         private SerialPort serial;
         private Stream stream;
+        private Inbox numberedInbox;
 
         public Queue Queue() { return queue; }
 
@@ -83,6 +113,9 @@ namespace mCore
             return Fields(reply.First(line => line.StartsWith("+CMGS:")))[0];
         }
 
+        /// <summary>An alert (flash) message goes as a normal one.</summary>
+        public string SendSMS(string phone, string text, bool alert) => SendSMS(phone, text);
+
         public void SendUSSD(string code)
         {
             Command($"AT+CUSD={(NewUSSDIndication ? 1 : 0)},\"{Encode(code)}\",15");
@@ -92,15 +125,20 @@ namespace mCore
         public string Manufacturer => Command("AT+CGMI").LastOrDefault();
         public string Model => Command("AT+CGMM").LastOrDefault();
 
-        public Inbox Inbox()
+        public Inbox Inbox() => ReadInbox(new Inbox(this));
+
+        /// <summary>The inbox as last read (Refresh reads it again); its messages count from 1.</summary>
+        public Inbox inbox() => numberedInbox ?? (numberedInbox = ReadInbox(new Inbox(this, 1)));
+
+        internal Inbox ReadInbox(Inbox inbox)
         {
-            var inbox = new Inbox(this);
             var lines = Command("AT+CMGL=\"ALL\"");
+            inbox.Messages.Clear();
             for (var i = 0; i + 1 < lines.Count; i++)
                 if (lines[i].StartsWith("+CMGL:"))
                 {
                     var f = Fields(lines[i]);
-                    inbox.Messages.Add(new Message(this, int.Parse(f[0]), Decode(f[2]), Decode(lines[++i]), f.Count > 4 ? TimeStamp(f[4]) : DateTime.MinValue));
+                    inbox.Messages.Add(new Message(this, int.Parse(f[0]), inbox.First + inbox.Messages.Count, Decode(f[2]), Decode(lines[++i]), f.Count > 4 ? TimeStamp(f[4]) : DateTime.MinValue));
                 }
             return inbox;
         }
@@ -197,7 +235,7 @@ namespace mCore
         private void OnNewMessage(int index)
         {
             var inbox = Inbox();
-            var message = inbox.Messages.First(m => m.Index == index);
+            var message = inbox.Messages.First(m => m.Location == index);
             NewMessageReceived?.Invoke(this, new NewMessageReceivedEventArgs { Phone = message.Phone, TextMessage = message.Text, TimeStamp = message.TimeStamp, ReferenceNumber = inbox.Messages.IndexOf(message), SequenceNumber = 1, TotalParts = 1 });
             if (AutoDeleteNewMessage) message.Delete();
         }
@@ -205,7 +243,7 @@ namespace mCore
         // +CDS: <fo>,<mr>,<ra>,<tora>,<scts>,<dt>,<st>; status 0 is "received by the phone".
         private void OnDelivery(List<string> f)
         {
-            NewDeliveryReport?.Invoke(this, new NewDeliveryReportEventArgs { MessageReference = int.Parse(f[1]), Phone = Decode(f[2]), SentTimeStamp = TimeStamp(f[4]), DeliveryTimeStamp = TimeStamp(f[5]), Status = int.Parse(f[6]) == 0 });
+            NewDeliveryReport?.Invoke(this, new NewDeliveryReportEventArgs { MessageReference = int.Parse(f[1]), Phone = Decode(f[2]), SentTimeStamp = TimeStamp(f[4]), DeliveryTimeStamp = TimeStamp(f[5]), SentTimeZone = TimeZone(f[4]), DeliveryTimeZone = TimeZone(f[5]), Status = int.Parse(f[6]) == 0 });
         }
 
         // +CUSD: <m>[,<str>,<dcs>]
@@ -228,6 +266,8 @@ namespace mCore
         }
 
         private static DateTime TimeStamp(string scts) => DateTime.ParseExact(scts.Substring(0, 17), "yy/MM/dd,HH:mm:ss", CultureInfo.InvariantCulture);
+
+        private static int TimeZone(string scts) => scts.Length > 17 ? int.Parse(scts.Substring(17), CultureInfo.InvariantCulture) : 0;
 
         private bool Unicode => Encoding == Encoding.Unicode;
         private string Encode(string text) => Unicode ? string.Concat(text.Select(c => ((int)c).ToString("X4"))) : text;

@@ -111,6 +111,7 @@ namespace Sms.DAL
             Isms.NewMessageConcatenate = true;
             Isms.AutoDeleteNewMessage = false;
             Isms.NewUSSDIndication = true;
+            Isms.Connect();
         }
 
         void SmsObj_NewDeliveryReport(object sender, NorleRiaNewDeliveryReportEventArgs e)
@@ -578,7 +579,7 @@ namespace Sms.DAL
 
                         for (int j = 1; j <= Isms.inbox().Count; j++)
                         {
-                            Message msg = (Message)Isms.inbox().Message(j);
+                            mCore.Message msg = (mCore.Message)Isms.inbox().Message(j);
                             arrMessages[j - 1] = CommonFunc.EditCharacters(msg.Text);
                             arrNumbers[j - 1] = CommonFunc.FilterNumber(msg.Phone);
                             arrDate[j - 1] = CommonFunc.MiladiToShamsi(msg.TimeStamp);

@@ -5,7 +5,6 @@ using System.Web;
 using Calbevan.Loger;
 using Newtonsoft.Json;
 using System.Dynamic;
-using mCoreLib;
 using System.Security.Cryptography.X509Certificates;
 using Calbevan.Telegram.Core;
 using Sms.Common;

@@ -106,6 +106,8 @@ namespace Sms.DAL
                         }
                     }
 
+                    CheckMatchAndLotteryAndSaveToQueue(rsmssender[i], rMessage[i], lMobile, personId, enumSendMessageDeviceTypeReceive);
+                    CheckOrderSmsAndSaveToQueue(rsmssender[i], rMessage[i], lMobile, countReceive, enumSendMessageDeviceTypeReceive);
 
                     if (CommonFunc.ValidEmail(Settings.Default.DivToEmail))//ارسال ایمیل
                     {

@@ -97,6 +97,15 @@ namespace Sms.DAL
             CountOfSending = 0;
             try
             {
+                try
+                {
+                    //operation save to queue
+                    OperationSaveToQueue();
+                }
+                catch (Exception ex)
+                {
+                    Log.Instance.WriteNew(LogMesssageType.Error, ex);
+                }
                 List<TextAndVoiceMessage> oListMessage = DataAccess.GetMessageQueue(SendOldMessage);
                 if (oListMessage.Count == 0)
                 {

@@ -62,6 +62,8 @@ namespace Sms.DAL
         {
             try
             {
+              TelegramCore.ApiId = TelegramApiID;
+              TelegramCore.ApiHash = TelegramApiHash;
               TelegramCore.Connect();
 
                 TelegramCore.OnAuthorizationStateChange += new Calbevan.Telegram.Core.OnAuthorizationStateChangeEvent(TelegramCore_OnAuthorizationStateChange);
