@@ -219,6 +219,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
         {
             Date = header[(int)FactorArrayIndexName.Date].ToString();
             Number = header[(int)FactorArrayIndexName.Factornumber].ToString();
+            MemoryNumber = Number;
             ScaleName = header[(int)FactorArrayIndexName.ScaleID].ToString();
             Time = header[(int)FactorArrayIndexName.Time].ToString();
         }

@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 
 namespace SolriVel
 {
-    public class SolriVel
+    public partial class SolriVel
     {
         #region Protocol Enums
         private enum NewProtocolCommandNumber

@@ -6,7 +6,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
     using Loger;
     using Log = Loger;
     using Tray.Defines.Enums.Scale;
-    using Common.NetworkTools;
+    using static Common.NetworkTools;
     using Exceptions;
     using System;
     using System.Collections.Generic;
@@ -20,7 +20,6 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
     using EnProductType = Base.EnProductType;
     using Tray.Common;
     using NewDLL;
-    using Define.DAO;
 
 
 
@@ -426,7 +425,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
             }
 
             Device = new NewSolriVel(
-                isOnLAn: false,
+                Network: false,
                 "", 0, //⇐ LAN
                 "COM" + ScaleID.ToString(),
                 (int)Baudrate,
@@ -525,7 +524,11 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                                 var factor = new ScaleFactor();
                                 for (int i = 0; i < (result.Count / numberOfColumn); i++)
                                 {
-                                    var header = new object[8];
+                                    var row = i * numberOfColumn;
+                                    var weighed = (byte)result[row] == 0;
+                                    var header = new object[] { result[row + 3], result[row + 2], Detail.Mac, result[row + 1], result[row + 4], weighed ? "خیر" : "آری", result[row + 5],
+                                        weighed ? ((uint)result[row + 6] / 1000.0).ToString() : "0", ((uint)result[row + 5] * (weighed ? (uint)result[row + 6] / 1000.0 : (uint)result[row + 6])).ToString(),
+                                        ScaleID, weighed ? 0 : (uint)result[row + 6], i, "" };
 
                                     str = "  وزنی  = " + (byte)result[i * numberOfColumn] + " , ";
                                     str += "  حافظه  = " + (ushort)result[i * numberOfColumn + 1] + " , ";
@@ -558,7 +561,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                                 var ProductTypeName = result[5].ToString();
                                 int UnitPrice = Convert.ToInt32(result[3]);
 
-                                OnDeliveredProductToDevice?.Invoke(this, new ScaleProduct()
+                                OnGetOneProductFromScale?.Invoke(this, new ScaleProduct()
                                 {
                                     MemoryNumber = Number.ToString(),
                                     BarCode = BarCode,
@@ -1188,7 +1191,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                             byte ProductTypeId = Convert.ToByte(result[9].ToString());
                             string DiscountGroupId = result[10].ToString();
 
-                            OnDeliveredProductToDevice?.Invoke(this, new ScaleProduct()
+                            OnGetOneProductFromScale?.Invoke(this, new ScaleProduct()
                             {
                                 MemoryNumber = MemoryNumber,
                                 BarCode = ProductBarCode,
@@ -1761,16 +1764,17 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
         private bool ReceiveSale_ReceiveHandler(List<object[]> result)
         {
             bool isAppended = false;
+            var mine = result.FindAll(row => Convert.ToInt32(row[(int)FactorArrayIndexName.ScaleID]) == ScaleID);
             try
             {
-                RiseInvoice(ref result);
+                RiseInvoice(ref mine);
                 isAppended = true;
             }
             catch (Exception ex)
             {
                 Log.Log.Instance.WriteNew(ex);
             }
-            result.Clear();
+            result.RemoveAll(mine.Contains);
             return isAppended;
         }
 

@@ -1,5 +1,4 @@
 using Calbevan.Feature.Base.Scale.Hardware;
-using Calbevan.Feature.Base.Tray.Defrine;
 using Calbevan.Feature.Exceptions;
 using Calbevan.Loger;
 using System;
@@ -48,7 +47,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
         public Adapter()
         {
             Devices = new List<IScaleDevice>();
-            Device = new NewDLL.NewSolriVel(true, "0.0.0.0", 5000, "", 0, false);
+            Device = new NewDLL.NewSolriVel(true, "0.0.0.0", global::Calbevan.Tray.Common.Settings.Instance.ServiceScale.CalbevanScalePort, "", 0, false);
             Device.FindScaleEvent += Device_FindScaleEvent;
             Device.FindIPEvent += Device_FindIPEvent;
             Device.ReceiveSalePacketEvent += Device_ReceiveSalePacketEvent;
@@ -107,7 +106,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
             }
             if (newDevice == null)
             {
-                newDevice = new ScaleDevicePlus(Device, Convert.ToInt32(IPAddress.Parse(Device.solriVels[Id].addressIP).GetAddressBytes()[3]), ConnectionType.Socket, 1);
+                newDevice = new ScaleDevicePlus(Device, Convert.ToInt32(IPAddress.Parse(Device.solriVels[Id].addressIP).GetAddressBytes()[3]), 0, 1);
                 newDevice.OnDeviceDisconnect += SC_DeviceDisconected;
                 newDevice.OnClearAllMemory += SC_OnClearAllMemory;
                 newDevice.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;

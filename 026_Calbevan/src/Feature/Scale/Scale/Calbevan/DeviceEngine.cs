@@ -9,12 +9,8 @@ using Calbevan.Communication.IPC;
 using Calbevan.Feature.Base;
 using Calbevan.Feature.Base.Scale;
 using Calbevan.Feature.Base.Scale.Hardware;
-using Calbevan.Feature.Base.Scale.Version0;
-using Calbevan.Feature.Base.Scale.Version1;
 using Calbevan.Feature.Exceptions;
 using Calbevan.Feature.Scale.Calbevan.Requires;
-using Calbevan.Feature.Scale.Calmenia;
-using Calbevan.Feature.Scale.Calmenia.POS;
 using Calbevan.Loger;
 using Calbevan.Tray.Common;
 using Calbevan.Tray.Common.Classes;
@@ -588,6 +584,18 @@ namespace Calbevan.Feature.Scale.Calbevan
             Log.Instance.WriteNew(LogMesssageType.Debug, "SetTare()", "Request Done");
             var device = owner.UniqueDeviceParameters[0].ToString();
             Adapter.SetTare(device);
+        }
+
+        public void SetZero(DeviceBaseInfo owner)
+        {
+            Log.Instance.WriteNew(LogMesssageType.Debug, "SetZero()", "Request Done");
+            Adapter.SetZero(owner.UniqueDeviceParameters[0].ToString());
+        }
+
+        public void SetCalibration(DeviceBaseInfo owner)
+        {
+            Log.Instance.WriteNew(LogMesssageType.Debug, "SetCalibration()", "Request Done");
+            Adapter.SetCalibration(owner.UniqueDeviceParameters[0].ToString());
         }
 
         public bool IsDeviceReady(DeviceBaseInfo owner)
