@@ -122,9 +122,9 @@ namespace Calbevan.Tray
                 return;
             }
 
-            StartServices();
-
             startTrayUI();
+
+            StartServices();
         }
 
         private void StartServices()
