@@ -21,21 +21,26 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
     /// <summary>One simulated scale on the port the engine dials, and the feature host serving Scale.TozinLabel connected to it.</summary>
     public sealed class HostFixture : IDisposable
     {
-        public readonly SimulatedLabelScale Scale = new SimulatedLabelScale(33581);
+        public readonly SimulatedLabelScale Scale;
         public readonly FeatureHostProcess Host;
         public readonly RequestHandlerItem Requester;
         public readonly string DeviceID;
 
         public HostFixture()
         {
-            Scale.Mac = "02-" + string.Join("-", Guid.NewGuid().ToByteArray().Take(5).Select(b => b.ToString("X2")));
-            DeviceID = NetworkTools.IPs.GetUniqueFormatForMacAddress(Scale.Mac);
             for (var attempt = 1; ; attempt++)
             {
                 try
                 {
-                    NetworkTools.IPs.Instance.CreateUniqueRecordAndSet("127.0.0.1", DeviceID);
+                    // The host takes the machine-wide turn of Scale.TozinLabel (its pipe, and the scale's port) first.
                     Host = new FeatureHostProcess("Scale.TozinLabel");
+                    if (Scale == null)
+                    {
+                        Scale = new SimulatedLabelScale(33581);
+                        Scale.Mac = "02-" + string.Join("-", Guid.NewGuid().ToByteArray().Take(5).Select(b => b.ToString("X2")));
+                        DeviceID = NetworkTools.IPs.GetUniqueFormatForMacAddress(Scale.Mac);
+                    }
+                    NetworkTools.IPs.Instance.CreateUniqueRecordAndSet("127.0.0.1", DeviceID);
                     Requester = Host.AddRequester(DeviceID, "1", "Lan", "BaudRate9600", "1");
                     NextEvent(EnEvent.OnScaleConnect);
                     return;
@@ -81,8 +86,8 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
 
         public void Dispose()
         {
-            Host.Dispose();
             Scale.Dispose();
+            Host.Dispose();
         }
     }
 
