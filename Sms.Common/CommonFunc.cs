@@ -68,6 +68,39 @@ namespace Sms.Common
             }
         }
 
+        /// <summary>"HH:mm", the time of a scheduled message.</summary>
+        public static string GetHourAndMinuteNormalStringFormat(int hour, int minute)
+        {
+            return hour.ToString("00") + ":" + minute.ToString("00");
+        }
+
+        public static int GetHour(string time)
+        {
+            return int.Parse(time.Split(':')[0]);
+        }
+
+        public static int GetMinute(string time)
+        {
+            return int.Parse(time.Split(':')[1]);
+        }
+
+        /// <summary>The price of one SMS part from the settings (FASMSCost), when the gateway is not asked.</summary>
+        public static int GetCostOfUnitMessageOffline()
+        {
+            int cost;
+            int.TryParse(Settings.Default.FASMSCost, out cost);
+            return cost;
+        }
+
+        /// <summary>A number from "from" to "to", both included.</summary>
+        public static long GetLongRandom(long from, long to, Random random)
+        {
+            byte[] bytes = new byte[8];
+            random.NextBytes(bytes);
+            ulong range = (ulong)(to - from) + 1;
+            return range == 0 ? from + BitConverter.ToInt64(bytes, 0) : from + (long)(BitConverter.ToUInt64(bytes, 0) % range);
+        }
+
         public static bool IsNumber(string text)
         {
             return !string.IsNullOrEmpty(text) && text.All(char.IsDigit);

@@ -2,6 +2,7 @@
 // (accounts, reminders, e-mail, request keys) are loaded from and saved to the SMSSetting table by
 // Sms.DAL.DataAccess.LoadSmsSetting/SaveSmsSetting; the session values (connection string, user, states) are per user.
 using System.Configuration;
+using Calbevan.Telegram.Core;
 
 namespace Sms.Common
 {
@@ -20,7 +21,9 @@ namespace Sms.Common
         [UserScopedSetting, DefaultSettingValue("False")] public bool CurrentConnectionWeb { get { return (bool)this["CurrentConnectionWeb"]; } set { this["CurrentConnectionWeb"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string ChargeOfSimcard { get { return (string)this["ChargeOfSimcard"]; } set { this["ChargeOfSimcard"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string LineOfSimcard { get { return (string)this["LineOfSimcard"]; } set { this["LineOfSimcard"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("0")] public byte RefreshMainPage { get { return (byte)this["RefreshMainPage"]; } set { this["RefreshMainPage"] = value; } }
+        [UserScopedSetting, DefaultSettingValue("0")] public byte RefreshMainPage { get { return (byte)this["RefreshMainPage"]; } set { this["RefreshMainPage"] = value; CommonEvents.MainPageRefreshNeed(value); } }
+        [UserScopedSetting, DefaultSettingValue("Disabled")] public enTelegramStatus CurrentConnectionTelegram { get { return (enTelegramStatus)this["CurrentConnectionTelegram"]; } set { this["CurrentConnectionTelegram"] = value; } }
+        [UserScopedSetting, DefaultSettingValue("None")] public enTelegramAuthStatus CurrentAuthTelegram { get { return (enTelegramAuthStatus)this["CurrentAuthTelegram"]; } set { this["CurrentAuthTelegram"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string FASMSCost { get { return (string)this["FASMSCost"]; } set { this["FASMSCost"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")] public string ENSMSCost { get { return (string)this["ENSMSCost"]; } set { this["ENSMSCost"] = value; } }
         [UserScopedSetting, DefaultSettingValue("False")] public bool BirthDayBit { get { return (bool)this["BirthDayBit"]; } set { this["BirthDayBit"] = value; } }

@@ -3,7 +3,6 @@ using Microsoft.Pex.Framework.Generated;
 using Microsoft.Pex.Framework.Validation;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System;
-using Fennodex.Core.Models.SMSClasses;
 
 namespace Sms.DAL.Tests
 {
