@@ -59,6 +59,8 @@ namespace Sms.DAL.Tests
                     sender.SendMessage(out result, "پیام آزمایشی", "09121234567", true);
                     Assert.Equal("1", result);
                     Assert.Equal(Tuple.Create(1, "09121234567", "پیام آزمایشی"), modem.Sent.Single());
+                    sender.Disconnect(); // as the send loop does after each batch: the next one connects again
+                    Assert.True(sender.IsConnected);
 
                     modem.Deliver(1, 0);
                     Assert.True(reported.Wait(10000));

@@ -37,7 +37,7 @@ namespace Sms.DAL
                         && SmsObj.IsConnected
                         && SmsObj.IsReady)
                         return true;
-                    if (Isms != null && Isms.IsConnected)
+                    if (Isms != null && (Isms.IsConnected || Isms.Connect()))
                         return true;
 
                     return false;
@@ -111,7 +111,6 @@ namespace Sms.DAL
             Isms.NewMessageConcatenate = true;
             Isms.AutoDeleteNewMessage = false;
             Isms.NewUSSDIndication = true;
-            Isms.Connect();
         }
 
         void SmsObj_NewDeliveryReport(object sender, NorleRiaNewDeliveryReportEventArgs e)
