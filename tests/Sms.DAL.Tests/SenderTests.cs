@@ -20,8 +20,8 @@ namespace Sms.DAL.Tests
             Settings.Default.Pass = CommonFunc.Encrypt("secret", true);
             var web = new WebServiceCalbevan();
 
-            int flag;
-            Assert.True(web.WebServiceCheckConnection(out flag));
+            int flag = 0;
+            Assert.True(web.WebServiceCheckConnection(ref flag));
             long[] ids;
             web.WebServiceSendSms(out ids, new[] { "سلام" }, new[] { "09121234567" });
             Assert.True(ids[0] > 0);

@@ -38,7 +38,7 @@ namespace Sms.DAL
 
         #endregion
 
-        public bool WebServiceCheckConnection(out int flag, string pUser = "", string pPassword = "", string pServiceProviderName = "", bool pHttps = false)
+        public bool WebServiceCheckConnection(ref int flag, string pUser = "", string pPassword = "", string pServiceProviderName = "", bool pHttps = false)
         {
             bool Connect;
             flag = -100;
@@ -272,7 +272,7 @@ namespace Sms.DAL
             return Credit;
         }
 
-        public long UploadAndSaveVoiceFile(string filePath, string fileTitle, out string ErrorMessage)
+        public long UploadAndSaveVoiceFile(string filePath, string fileTitle, ref string ErrorMessage)
         {
             long resultFileId = -1;
             ErrorMessage = "";

@@ -8,8 +8,9 @@ namespace Sms.DAL
     public partial class DataAccess
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<Person> GetPersonList(enumPersonListMode pMode, int? pSelGroup, bool pWithMobile)
+        public static List<Person> GetPersonList(enumPersonListMode pMode, int? pSelGroup = 0, bool withMobile = true)
         {
+            bool pWithMobile = withMobile; // the phone book asks for (mode, withMobile:), the person list for all three
             using (var db = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 if (pMode == enumPersonListMode.PerInf)

@@ -14,7 +14,7 @@ namespace Sms.DAL
     {
         #region ارسال بصورت مستقیم 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static int SendVoiceMessage(List<SmsNumber> NumberList, string MessageTitle,enumSendMessageDeviceType SendDevice, DateTime SendDate, long VoiceId, out string ErrorMessage)
+        public static int SendVoiceMessage(List<SmsNumber> NumberList, string MessageTitle,enumSendMessageDeviceType SendDevice, DateTime SendDate, long VoiceId, ref string ErrorMessage)
         {
             ErrorMessage = "";
             int CountOfSendingMessage = 0;
