@@ -31,6 +31,23 @@ namespace Sms.DAL.FenvoBex
             return !Valid(Username, Password);
         }
 
+        /// <summary>The credit of the voice account (1 = done, -2 = wrong user or password), as the proxy's get_Creidt_cost.</summary>
+        public long get_Creidt_cost(string Username, string Password, string NameAcc, bool Https, out long credit)
+        {
+            credit = 0;
+            return Valid(Username, Password) ? 1 : -2;
+        }
+
+        /// <summary>The voice service providers (Name, Tag), as the proxy's GetNameWebserviceVoice.</summary>
+        public System.Data.DataTable GetNameWebserviceVoice()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Tag", typeof(string));
+            table.Rows.Add("Calbevan", "Calbevan");
+            return table;
+        }
+
         public bool Credit_Voice_send(string Username, string Password, string NameAcc, bool Https, int CountNumber)
         {
             return Valid(Username, Password);

@@ -6,7 +6,7 @@ namespace Sms.Design.Views {
     /// <summary>
     /// PhoneBook
     /// </summary>
-    public partial class PhoneBook : System.Windows.Controls.UserControl, Sms.Design.DialogService.IDialogViewGuest, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
+    public partial class PhoneBook : System.Windows.Controls.UserControl, Sms.Design.DialogService.IDialogViewGuest, System.ComponentModel.INotifyPropertyChanged {
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
         private string _title;
         
@@ -25,40 +25,10 @@ namespace Sms.Design.Views {
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
         private bool _dialogResult;
         
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Sms.Design.Views.PhoneBook ucPhoneBook;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Sms.Controls.MyUserControl.ContentPlaceHolder mp;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Sms.Design.Views.HeadeBar HeaderBar1;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.ComboBox comSearch;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Sms.Controls.MyUserControl.TextBoxBase txtSearch;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.CheckBox chkWithMobile;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.ListView grdPersonList;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal System.Windows.Controls.CheckBox chkSelectAll;
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Sms.Controls.MyUserControl.BasicButton btnOk;
-        
-        private bool _contentLoaded;
-        
         /// <summary>
         /// PhoneBook Constructor
         /// </summary>
         public PhoneBook() {
-            InitializeBase(this);
             this.InitializeComponent();
             this.Loaded += new System.Windows.RoutedEventHandler(this.AfterLoaded);
         }
@@ -214,89 +184,6 @@ namespace Sms.Design.Views {
             else {
                 this.grdPersonList.UnselectAll();
             }
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Sms;component/phonebook/phonebook.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\phonebook\PhoneBook.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.ucPhoneBook = ((Sms.Design.Views.PhoneBook)(target));
-            return;
-            case 2:
-            this.mp = ((Sms.Controls.MyUserControl.ContentPlaceHolder)(target));
-            return;
-            case 3:
-            this.HeaderBar1 = ((Sms.Design.Views.HeadeBar)(target));
-            return;
-            case 4:
-            this.comSearch = ((System.Windows.Controls.ComboBox)(target));
-            return;
-            case 5:
-            this.txtSearch = ((Sms.Controls.MyUserControl.TextBoxBase)(target));
-            return;
-            case 6:
-            this.chkWithMobile = ((System.Windows.Controls.CheckBox)(target));
-            return;
-            case 7:
-            this.grdPersonList = ((System.Windows.Controls.ListView)(target));
-            return;
-            case 8:
-            this.chkSelectAll = ((System.Windows.Controls.CheckBox)(target));
-            
-            #line 130 "..\..\..\phonebook\PhoneBook.xaml"
-            this.chkSelectAll.Unchecked += new System.Windows.RoutedEventHandler(this.chkSelectAll_Clicked);
-            
-            #line default
-            #line hidden
-            
-            #line 137 "..\..\..\phonebook\PhoneBook.xaml"
-            this.chkSelectAll.Checked += new System.Windows.RoutedEventHandler(this.chkSelectAll_Clicked);
-            
-            #line default
-            #line hidden
-            return;
-            case 9:
-            this.btnOk = ((Sms.Controls.MyUserControl.BasicButton)(target));
-            
-            #line 187 "..\..\..\phonebook\PhoneBook.xaml"
-            this.btnOk.Click += new System.Windows.RoutedEventHandler(this.OkButtonClick);
-            
-            #line default
-            #line hidden
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

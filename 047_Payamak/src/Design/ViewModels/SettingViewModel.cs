@@ -8,7 +8,7 @@ using GalaSoft.MvvmLight.Command;
 using Calbevan.Communication.IPC;
 using Calbevan.Loger;
 using Calbevan.Telegram.Core;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Sms.Common;
 using Sms.DAL;
 using Sms.DAL.FenvoBex;

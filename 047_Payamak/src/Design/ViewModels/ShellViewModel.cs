@@ -1,12 +1,11 @@
 using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Sms.Common;
 using Sms.Design.DialogService;
 using Sms.Design.NavigationService;
 using Sms.Design.Resources;
-using Sms.Design.Views.ShellView;
 using Sms.DAL;
 
 namespace Sms.Design.ViewModels

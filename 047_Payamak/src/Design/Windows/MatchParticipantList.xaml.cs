@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Windows.Markup;
 using Calbevan.Loger;
 using Sms.Design;
-using Sms.Strings;
 using Sms.Design.DialogService;
 
 namespace Sms.Design.Views

@@ -1,6 +1,6 @@
 using Sms.Design.DialogService;
 
-namespace Sms.Design.Design
+namespace Sms.Design.DialogService
 {
     public class DesignMessageBoxService : IMessageBoxService
     {

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Sms.Design.DialogService;
 using Sms.Design.ViewModels;
+using Sms.Design.ViewModels.RequestMessageWizard;
 using Media = System.Windows.Media;
 
 namespace Sms.Design.Views.RequestMessageWizard

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
-using Sms.Controls.UserControls;
 using Sms.DAL;
 
 namespace Sms.Design.Views

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Sms.Controls.MyUserControl;
-using Sms.BEL.Definition;
-using Sms.Resources.Language;
 
 namespace Sms.Design.Views
 {

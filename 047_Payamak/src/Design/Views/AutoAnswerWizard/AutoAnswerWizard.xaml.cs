@@ -17,7 +17,7 @@ namespace Sms.Design.Views.AutoAnswerWizard
             Loaded += (e, o) =>
             {
                 contentControl1.Focus();
-                (DataContext as ViewModel.AutoAnswerWizard.AutoAnswerWizardViewModel).RequestClose += (p, t) => OnAccepted();
+                (DataContext as ViewModels.AutoAnswerWizard.AutoAnswerWizardViewModel).RequestClose += (p, t) => OnAccepted();
             };
         }
 

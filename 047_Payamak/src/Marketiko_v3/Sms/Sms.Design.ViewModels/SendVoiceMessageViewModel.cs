@@ -12,6 +12,7 @@ using System.Windows.Controls;
 
 namespace Sms.Design.ViewModels
 {
+    using Views = Sms.Design.NavigationService.Views;
     public class SendVoiceMessageViewModel : ViewModelBase
     {
         #region Fields

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Interactivity;
 using Sms.Design.DialogService;
-using Sms.Design.ViewModel;
 
 namespace Sms.Design.Behaviors
 {

@@ -1,6 +1,6 @@
 using CommonServiceLocator.NinjectAdapter.Unofficial;
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ninject;
 using Sms.Common.Utilities;
 using Sms.Design.DialogService;
@@ -12,6 +12,7 @@ using System.IO;
 
 namespace Sms.Design.ViewModels
 {
+    using Views = Sms.Design.NavigationService.Views;
     public class ViewModelLocator
     {
         private static readonly IKernel _ninjectKernel = new StandardKernel();
@@ -33,7 +34,7 @@ namespace Sms.Design.ViewModels
             if (ViewModelBase.IsInDesignModeStatic)
             {
                 // Create design time view services and models
-                _ninjectKernel.Bind<IMessageBoxService>().To<Sms.Design.Design.DesignMessageBoxService>();
+                _ninjectKernel.Bind<IMessageBoxService>().To<DesignMessageBoxService>();
                 _ninjectKernel.Bind<IModalDialogService>().To<ModalDialogService>();
             }
             else
@@ -49,7 +50,9 @@ namespace Sms.Design.ViewModels
             _ninjectKernel.Bind<ShellViewModel>().ToSelf().InSingletonScope(); 
             _ninjectKernel.Bind<MainViewViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<SendMessageViewModel>().ToSelf().InSingletonScope();
+#if SETTING_VIEW
             _ninjectKernel.Bind<SettingViewModel>().ToSelf().InSingletonScope();
+#endif
             _ninjectKernel.Bind<HeaderBarViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<TemplateViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<StatusBarViewModel>().ToSelf().InSingletonScope();
@@ -64,7 +67,9 @@ namespace Sms.Design.ViewModels
             _ninjectKernel.Bind<MoveMessageViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<SendVoiceMessageViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<FromTextFileViewModel>().ToSelf().InSingletonScope();
+#if FROM_EXCEL_FILE
             _ninjectKernel.Bind<FromExcelFileViewModel>().ToSelf().InSingletonScope();
+#endif
             _ninjectKernel.Bind<FromAccessFileViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<FromSqlFileViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<PersonListViewModel>().ToSelf().InSingletonScope();
@@ -132,7 +137,9 @@ namespace Sms.Design.ViewModels
 
         public MainViewViewModel MainView => ServiceLocator.Current.GetInstance<MainViewViewModel>();
 
+#if SETTING_VIEW
         public SettingViewModel Setting => ServiceLocator.Current.GetInstance<SettingViewModel>();
+#endif
 
         public SendMessageViewModel SendMessage => ServiceLocator.Current.GetInstance<SendMessageViewModel>();
 
@@ -156,7 +163,9 @@ namespace Sms.Design.ViewModels
         public SendVoiceMessageViewModel SendVoiceMessage => ServiceLocator.Current.GetInstance<SendVoiceMessageViewModel>();
 
         public FromTextFileViewModel FromTextFile => ServiceLocator.Current.GetInstance<FromTextFileViewModel>();
+#if FROM_EXCEL_FILE
         public FromExcelFileViewModel FromExcelFile => ServiceLocator.Current.GetInstance<FromExcelFileViewModel>();
+#endif
         public FromAccessFileViewModel FromAccessFile => ServiceLocator.Current.GetInstance<FromAccessFileViewModel>();
         public FromSqlFileViewModel FromSqlFile => ServiceLocator.Current.GetInstance<FromSqlFileViewModel>();
     }

@@ -10,14 +10,13 @@ using Sms.DAL;
 using Sms.Design.DialogService;
 using System.ComponentModel;
 using Sms.Design.NavigationService;
-using Sms.Design.Reports.DataSets;
 using FastReport;
-using FastReport.Utils;
 using System.Windows;
 using Calbevan.Loger;
 
 namespace Sms.Design.ViewModels
 {
+    using Views = Sms.Design.NavigationService.Views;
     public class InputMessagesViewModel : ViewModelBase
     {
         #region Fields

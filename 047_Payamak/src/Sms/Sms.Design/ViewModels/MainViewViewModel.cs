@@ -16,12 +16,13 @@ using Sms.DAL;
 using Sms.DAL.DordeLio;
 using Sms.DAL.FenvoBex;
 using Sms.Design.DialogService;
-using Sms.Design.Helper;
 using Sms.Design.NavigationService;
+using Sms.Design.Helper;
 using CommonEvents = Sms.Common.CommonEvents;
 
 namespace Sms.Design.ViewModels
 {
+    using Views = Sms.Design.NavigationService.Views;
     public class MainViewViewModel : ViewModelBase
     {
         #region Private Field
@@ -235,8 +236,8 @@ namespace Sms.Design.ViewModels
                     pass = CommonFunc.Decrypt(pass, true);
 
                     result = CalbevanService.GetInfo(Settings.Default.User, pass,
-                        Settings.Default.ServiceProviderName, Settings.Default.https, ref Charge, ref creditA, ref creditB, ref chargeSimcard,
-                        ref lineNumber, ref countA, ref infoA, ref countB, ref infoB, ref infoC, ref leaseRemain);
+                        Settings.Default.ServiceProviderName, Settings.Default.https, out Charge, out creditA, out creditB, out chargeSimcard,
+                        out lineNumber, out countA, out infoA, out countB, out infoB, out infoC, out leaseRemain);
                     RemianChargeSms = lineNumber;
                 }
             }
@@ -252,7 +253,7 @@ namespace Sms.Design.ViewModels
                     FenvoBex.get_Creidt_cost(Settings.Default.UserVoice,
                         CommonFunc.Decrypt(Settings.Default.PassVoice, true), 
                         Settings.Default.VoiceServiceProviderName, Convert.ToBoolean(Settings.Default.httpsVoice),
-                        ref chargeVoice);
+                        out chargeVoice);
                 }
             }
             catch (Exception exception)

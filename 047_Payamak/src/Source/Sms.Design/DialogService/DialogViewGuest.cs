@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Windows.Media;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Calbevan.UnhandledExceptionHandler;
 
 

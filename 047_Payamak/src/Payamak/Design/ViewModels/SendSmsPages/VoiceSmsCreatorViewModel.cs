@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Sms.Common.Helpers.Communicators;
 using Sms.Design.DialogService;
 using Sms.Design.NavigationService;
 using Sms.DAL;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Media;
 using Sms.Design.DialogService;
 using Sms.Design.ViewModels;
+using Sms.Design.ViewModels.MatchWizard;
 
 namespace Sms.Design.Views.MatchWizard
 {

@@ -1,10 +1,9 @@
 using Sms.Controls.MyUserControl; 
-using Sms.Design.ViewModels.SmsViewModels;
 using Sms.Design.DialogService;
 using Sms.Design.NavigationService;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Sms.DAL;
 
 namespace Sms.Design.ViewModels.AutoAnswerWizard

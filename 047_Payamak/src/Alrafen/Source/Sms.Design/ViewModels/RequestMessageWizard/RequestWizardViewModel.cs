@@ -4,7 +4,6 @@ using Calbevan.Loger;
 using Sms.Common;
 using Sms.DAL;
 using Sms.Design.DialogService;
-using Sms.Model;
 using System;
 using System.Collections.Generic;
 using System.Windows;

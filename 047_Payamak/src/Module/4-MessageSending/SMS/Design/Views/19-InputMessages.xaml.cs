@@ -1,14 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Sms.BussinessLogic;
-using Sms.Data;
 using Sms.Controls.MyUserControl;
 using Sms.Common;
 using Sms.Design.ViewModels;
-using Sms.Design.ModelView;
-using Sms.Reports;
-using BaseInformation.BussinessLogic;
 
 namespace Sms.Design.Views
 {

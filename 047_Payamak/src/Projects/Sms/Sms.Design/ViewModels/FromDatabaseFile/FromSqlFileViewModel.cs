@@ -13,6 +13,7 @@ using Calbevan.Loger;
 
 namespace Sms.Design.ViewModels.FromDatabaseFile
 {
+    using Views = Sms.Design.NavigationService.Views;
     public class FromSqlFileViewModel : ViewModelBase
     {
         #region fields
