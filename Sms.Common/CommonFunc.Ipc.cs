@@ -7,6 +7,7 @@ using System.IO.Pipes;
 using System.Threading;
 using Calbevan.Communication.IPC;
 using Calbevan.Loger;
+using Calbevan.Telegram.Core;
 
 namespace Sms.Common
 {
@@ -24,7 +25,35 @@ namespace Sms.Common
                 if (ipcClient != null)
                     ipcClient.Close();
                 ipcClient = new IPCPipeLineClient(SmsTrayPipeName, PipeDirection.InOut);
+                ipcClient.OnMessageResive += OnTrayMessage;
                 ipcClient.Connect();
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(LogMesssageType.Error, ex);
+            }
+        }
+
+        /// <summary>The tray's state (053 SmsSystemTray sends it after each check) into the settings the status bar and the
+        /// main page of Sms.Design read, as Shell.HookProc takes the same values from window messages.</summary>
+        private static void OnTrayMessage(object sender, EventArgIPCMessage e)
+        {
+            try
+            {
+                object value = e.Message.Arguments != null && e.Message.Arguments.Count > 0 ? e.Message.Arguments[0] : null;
+                switch (e.Message.Message)
+                {
+                    case "SetSimStatus": Settings.Default.CurrentConnectionModem = Convert.ToBoolean(value); break;
+                    case "SetWebServiceState": Settings.Default.CurrentConnectionWeb = Convert.ToBoolean(value); break;
+                    case "simCharje": Settings.Default.ChargeOfSimcard = Convert.ToString(value); break;
+                    case "TelegramState": Settings.Default.CurrentConnectionTelegram = (enTelegramStatus)Convert.ToInt32(value); break;
+                    case "AOPAccountSattus": Settings.Default.CurrentAuthTelegram = (enTelegramAuthStatus)Convert.ToInt32(value); break;
+                    case "recivedMessageCount":
+                        byte refresh = Convert.ToByte(value);
+                        if (refresh > 0)
+                            Settings.Default.RefreshMainPage = refresh;
+                        break;
+                }
             }
             catch (Exception ex)
             {

@@ -59,7 +59,7 @@ namespace Sms.Design.ViewModels
             #region Web
             if (Settings.Default.IsActiveWebServiceSms)
             {
-                if (Settings.Default.CurrentConnectionWeb)
+                if (!Settings.Default.CurrentConnectionWeb)
                 {
                     _WebConnectionImage = (System.Windows.Media.ImageSource)Application.Current.FindResource(@"error1_20x20");
                     _WebConnectionText = "وب سرویس (قطع)";
@@ -79,7 +79,7 @@ namespace Sms.Design.ViewModels
             #region Gsm
             if (Settings.Default.ModemDevice)
             {
-                if (Settings.Default.CurrentConnectionModem)
+                if (!Settings.Default.CurrentConnectionModem)
                 {
                     _GsmConnectionImage = (System.Windows.Media.ImageSource)Application.Current.FindResource(@"error1_20x20");
                     _GsmConnectionText = "مودم (قطع)";

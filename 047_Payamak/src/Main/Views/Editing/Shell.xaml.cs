@@ -108,6 +108,7 @@ namespace Sms.Design
 
         private void Shell_OnLoaded(object sender, RoutedEventArgs e)
         {
+            ((ShellViewModel)DataContext).NavigateToMainCommand.Execute(null);
         }
         private void Window_Activated(object sender, EventArgs e)
         {

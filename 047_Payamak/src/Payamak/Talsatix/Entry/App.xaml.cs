@@ -61,7 +61,10 @@ namespace Sms.Design
 
             string launchKey = e.Args[0].ToLower();
             if (launchKey != "<launch-key-1>" && launchKey != "<launch-key-2>")
+            {
+                Shutdown(0);
                 return;
+            }
 
             if (e.Args[1] != null && e.Args[2] != null && e.Args[3] != null)
             {
@@ -132,6 +135,11 @@ namespace Sms.Design
             CommonFunc.ExecuteAgainSmsTrayAndRunIPCPipeLine(0);
             DataAccess.LoadSmsSetting();
             CommonFunc.WriteToSystemTray(new IPCMessage("AppStarted", new object[0]));
+        }
+        protected override void OnExit(ExitEventArgs e)
+        {
+            CommonFunc.KillSmsTray();
+            base.OnExit(e);
         }
         private  void SendTrayCommand(enSystemTryCommands e, int HWND = 0, string message = "")
         {
