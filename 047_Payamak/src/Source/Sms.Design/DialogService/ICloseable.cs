@@ -1,5 +1,5 @@
 // Missing from the first commit: the interfaces of the wizard view models that ask their dialog to close (AutoAnswerWizard,
-// MatchWizard); their views close the dialog on RequestClose.
+// MatchWizard; their views close the dialog on RequestClose), and the message box extension of the settings screen.
 using System;
 
 namespace Sms.Design.DialogService
@@ -11,5 +11,17 @@ namespace Sms.Design.DialogService
 
     public interface IDialogResultVMService : ICloseable
     {
+    }
+}
+
+namespace Sms.Design.DialogService
+{
+    /// <summary>The settings screen shows its messages through this (as a static call and as an extension).</summary>
+    public static class IMessageBoxServiceExtension
+    {
+        public static GenericMessageBoxResult ShowMessage(this IMessageBoxService messageBoxService, string message, string caption, GenericMessageBoxButton buttons)
+        {
+            return messageBoxService.Show(message, caption, buttons);
+        }
     }
 }
