@@ -1,7 +1,7 @@
 using System;
 using Serialization = System.Runtime.Serialization;
 
-namespace Calbevan.UnhandledExceptionHandler
+namespace Calbevan.UnhandledExceptionHandler.Classes
 {
     [Serializable]
     public sealed class BindingException : Exception
@@ -9,6 +9,10 @@ namespace Calbevan.UnhandledExceptionHandler
         [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private BindingExceptionInformation information;
 
+        internal BindingException(string message, BindingExceptionInformation information) : base(message)
+        {
+            Information = information;
+        }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [global::System.Security.Permissions.SecurityPermission(global::System.Security.Permissions.SecurityAction.Demand, SerializationFormatter = true)]

@@ -3,7 +3,7 @@ using System;
 using global::System.Diagnostics;
 using global::System.Runtime.CompilerServices;
 
-namespace Calbevan.UnhandledExceptionHandler
+namespace Calbevan.UnhandledExceptionHandler.Classes
 {
     [Serializable]
     public sealed class BindingExceptionInformation

@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics;
 using System.Reflection;
 using Calbevan.UnhandledExceptionHandler;
+using Calbevan.UnhandledExceptionHandler.Classes;
 using global::System.Runtime.CompilerServices;
 
 namespace Calbevan.UnhandledExceptionHandler
