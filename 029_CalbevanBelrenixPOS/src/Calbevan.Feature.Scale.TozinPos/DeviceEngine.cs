@@ -1,4 +1,4 @@
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Communication.Defines;
 using Calbevan.Communication.IPC;
 using Calbevan.Feature.Base;
@@ -291,7 +291,7 @@ namespace Calbevan.Feature.Scale.TozinPos
         public void ClearProducts(BaseInfo owner)
         {
             Log.Instance.WriteNew(LogMesssageType.Verbose, "ClearProducts()", "Request Done");
-            Adapter.ClearAllProductFromMemory(owner.UniqueDeviceParameters[2].ToString());
+            Adapter.ClearAllProductFromMemory(IPs.Instance.GetUniqueRecordByUniqueAddressAll(new ScaleArguments(owner.UniqueDeviceParameters).DeviceID).DestAddress);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace Calbevan.Feature.Scale.Zendalor.Requires
         public ScaleDevice(int portNumber, int baudRate)
         {
             Device = new SerialPort("Com" + portNumber.ToString(), baudRate);
-            Detail = new ScaleDetail { Port = portNumber };
+            Detail = new ScaleDetail { Port = portNumber, Mac = portNumber.ToString() };
             Port = portNumber;
             BaudRate = baudRate;
 
@@ -105,16 +105,38 @@ namespace Calbevan.Feature.Scale.Zendalor.Requires
             switch (e.EventType)
             {
                 case SerialData.Chars:
-                    try
-                    {
-
-                        Weight = Convert.ToDouble(Device.ReadExisting(), System.Globalization.CultureInfo.InvariantCulture);
-                    }
-                    catch (Exception ex)
-                    {
-                        Log.Instance.WriteNew(ex);
-                    }
+                    ReadWeight();
                     break;
+            }
+        }
+
+        private void ReadWeight()
+        {
+            try
+            {
+                Weight = Convert.ToDouble(Device.ReadExisting(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
+            }
+        }
+
+        // Mono's SerialPort never raises DataReceived: there the open port is read every 100 ms instead
+        private void PollWeight()
+        {
+            try
+            {
+                while (Device.IsOpen)
+                {
+                    Thread.Sleep(100);
+                    if (Device.BytesToRead > 0)
+                        ReadWeight();
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
             }
         }
 
@@ -183,6 +205,9 @@ namespace Calbevan.Feature.Scale.Zendalor.Requires
                             {
 
                                 Device.Open();
+                                Device_DeviceConnected(Device, EventArgs.Empty);
+                                if (Type.GetType("Mono.Runtime") != null)
+                                    new Thread(PollWeight) { IsBackground = true }.Start();
                                 break;
 
                             }

@@ -8,7 +8,7 @@ using Calbevan.Loger;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 
 
 namespace Calbevan.Feature.Scale.TozinAClass.Requires
@@ -459,7 +459,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 				{
 					List<PluItems> plus = Device.GetPLU();
 					List<HotKeyItem> hotKeys = Device.GetHotKey();
-					ProductStorage.Collection.Delete(item => true);
+					ProductStorage.Collection.DeleteMany(item => true);
 					List<ScaleProduct> products = ScaleProductUtils.GetProducts(plus);
 					Dictionary<string, IScaleProduct> prdLink = new Dictionary<string, IScaleProduct>(StringComparer.OrdinalIgnoreCase);
 					foreach (ScaleProduct item in products)

@@ -10,6 +10,7 @@ namespace Calbevan.Feature.Scale.Zendalor
     using System;
     using System.Net;
     using System.Reflection;
+    using MethodInfo = System.Reflection.MethodInfo;
     using System.Threading;
     using System.Windows.Forms;
     using Calbevan.Communication.IPC;

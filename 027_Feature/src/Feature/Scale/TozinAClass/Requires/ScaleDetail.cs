@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using AclasLabelScaleSadr;
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Feature.Base;
 using Calbevan.Loger;
 using Calbevan.Tray.Exceptions;

@@ -1,4 +1,4 @@
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Feature.Base;
 using Calbevan.Feature.Base.Scale.Hardware;
 using Calbevan.Feature.Exceptions;

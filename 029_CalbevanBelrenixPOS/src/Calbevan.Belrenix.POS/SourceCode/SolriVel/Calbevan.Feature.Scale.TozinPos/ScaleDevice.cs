@@ -4,7 +4,7 @@ using System.Threading;
 using Calbevan.Feature.Base;
 using Calbevan.Feature.Scale.Define.Storage;
 using Calbevan.Loger;
-using Calbevan.Common.NetworkTools;
+using static Calbevan.Common.NetworkTools;
 using Calbevan.Feature.Base.Scale.Hardware;
 using System.Timers;
 using System.Globalization;
