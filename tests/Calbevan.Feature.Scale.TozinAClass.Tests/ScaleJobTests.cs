@@ -58,6 +58,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Tests
         }
     }
 
+    [Collection("Scale.TozinAClass")]
     public class ScaleJobTests : IClassFixture<HostFixture>
     {
         private readonly HostFixture f;

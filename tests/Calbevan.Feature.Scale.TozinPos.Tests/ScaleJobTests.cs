@@ -19,12 +19,20 @@ namespace Calbevan.Feature.Scale.TozinPos.Tests
 
         public HostFixture()
         {
-            NetworkTools.IPs.Instance.CreateUniqueRecordAndSet(Port.Number.ToString(), DeviceID);
-            PtyPort.UsePtyShim();
-            Host = new FeatureHostProcess("Scale.TozinPos");
-            Requester = Host.AddRequester(DeviceID, "1", "COM", "BaudRate_9600", "1");
-            if (NextEvent(EnEvent.OnScaleConnect, 60000) == null)
-                throw new TimeoutException("Scale.TozinPos did not open Com" + Port.Number);
+            try
+            {
+                NetworkTools.IPs.Instance.CreateUniqueRecordAndSet(Port.Number.ToString(), DeviceID);
+                PtyPort.UsePtyShim();
+                Host = new FeatureHostProcess("Scale.TozinPos");
+                Requester = Host.AddRequester(DeviceID, "1", "COM", "BaudRate_9600", "1");
+                if (NextEvent(EnEvent.OnScaleConnect, 60000) == null)
+                    throw new TimeoutException("Scale.TozinPos did not open Com" + Port.Number);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         /// <summary> The Item of the next event with this EnEvent value (names that are aliases of one value are one event), or null </summary>
@@ -45,7 +53,7 @@ namespace Calbevan.Feature.Scale.TozinPos.Tests
 
         public void Dispose()
         {
-            Host.Dispose();
+            Host?.Dispose();
             Port.Dispose();
         }
     }

@@ -18,11 +18,19 @@ namespace Calbevan.Feature.Scale.Zendalor.Tests
 
         public HostFixture()
         {
-            PtyPort.UsePtyShim();
-            Host = new FeatureHostProcess("Scale.Zendalor");
-            Requester = Host.AddRequester(Port.Number.ToString(), Port.Number.ToString(), "COM", "BaudRate_9600", "1");
-            if (NextEvent(EnEvent.OnScaleConnect, 60000) == null)
-                throw new TimeoutException("Scale.Zendalor did not open Com" + Port.Number);
+            try
+            {
+                PtyPort.UsePtyShim();
+                Host = new FeatureHostProcess("Scale.Zendalor");
+                Requester = Host.AddRequester(Port.Number.ToString(), Port.Number.ToString(), "COM", "BaudRate_9600", "1");
+                if (NextEvent(EnEvent.OnScaleConnect, 60000) == null)
+                    throw new TimeoutException("Scale.Zendalor did not open Com" + Port.Number);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         /// <summary> The indicator shows a reading; the scale sends a weight at most every 500 ms, so the last one is that long ago </summary>
@@ -47,7 +55,7 @@ namespace Calbevan.Feature.Scale.Zendalor.Tests
 
         public void Dispose()
         {
-            Host.Dispose();
+            Host?.Dispose();
             Port.Dispose();
         }
     }

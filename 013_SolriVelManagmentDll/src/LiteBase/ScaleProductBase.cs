@@ -110,7 +110,7 @@ namespace Calbevan.Feature.Base
 
         public override int GetHashCode()
         {
-            return (((unchecked(-65421552 * -8465) + EqualityComparer<string>.Default.GetHashCode(this.MemoryNumber.ToLower())) * -8465) + EqualityComparer<string>.Default.GetHashCode(this.ScaleID.ToLower()));
+            return (((unchecked(-65421552 * -8465) + EqualityComparer<string>.Default.GetHashCode(this.MemoryNumber?.ToLower())) * -8465) + EqualityComparer<string>.Default.GetHashCode(this.ScaleID?.ToLower()));
         }
 
         public override string ToString()
