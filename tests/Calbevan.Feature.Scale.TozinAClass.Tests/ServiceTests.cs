@@ -21,6 +21,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Tests
         {
             var deviceID = "AC" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
             NetworkTools.IPs.Instance.CreateUniqueRecordAndSet("127.0.0." + new Random().Next(2, 255), deviceID);
+            using (FeatureHostProcess.Lock("Scale.TozinAClass"))
             using (var service = new ServiceProcess())
             {
                 var callbacks = new Callbacks();
