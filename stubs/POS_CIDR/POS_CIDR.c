@@ -61,6 +61,25 @@ uint16_t *CIDR_Info(void)
     return info;
 }
 
+/* Each callback runs on a thread of its own that ends with it: Mono waits at exit for every thread that entered managed
+ * code, and a driver's threads don't keep a program from ending. */
+struct event { int line; const uint16_t *message; };
+
+static void *deliver(void *arg)
+{
+    struct event *e = arg;
+    callback(e->line, e->message);
+    return NULL;
+}
+
+static void call(int line, const uint16_t *message)
+{
+    struct event e = { line, message };
+    pthread_t thread;
+    if (pthread_create(&thread, NULL, deliver, &e) == 0)
+        pthread_join(thread, NULL);
+}
+
 static void *watch(void *unused)
 {
     char devices[4096], events[4096], line[1024];
@@ -79,7 +98,7 @@ static void *watch(void *unused)
             seen_size = size;
             seen_time = time;
             widen("", message, 1024);
-            callback(0, message);
+            call(0, message);
         }
         FILE *f = fopen(events, "rb");
         if (f) {
@@ -91,7 +110,7 @@ static void *watch(void *unused)
                 if (!comma)
                     continue;
                 widen(comma + 1, message, 1024);
-                callback(atoi(line), message);
+                call(atoi(line), message);
             }
             fclose(f);
         }

@@ -17,6 +17,7 @@ namespace TildaCIDHID.Public
         public string Number;
         public string Date;
         public string Rings;
+        public string DialNumber;
     }
 }
 

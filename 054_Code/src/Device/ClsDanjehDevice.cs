@@ -52,7 +52,7 @@ namespace SrvIdCaller
             fDeviceNumber = deviceNumber;
             Lines = new List<IPhoneLine>();
             SuportedMode = enDeviceMode.CallerID;
-            Type = enDeviceType.WinPos95X;
+            Type = enDeviceType.Danjeh1;
             DllCls = new DIS_CallerID_DLL.CallerID_ActiveX_class();
         }
 

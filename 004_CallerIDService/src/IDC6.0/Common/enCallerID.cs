@@ -19,7 +19,12 @@ namespace SrvIdCaller
         adapterTilda = 11,
         deviceTHid = 12,
         adapterTildaRec = 13,
-        adapter=14
+        adapter=14,
+        // the names 054 uses
+        CallerIdHardware = adapterTildaRec,
+        CallerId = deviceTHid,
+        Device = devicePOS,
+        DeviceDanjeh = deviceDanjeh
     }
     /// <summary>
     /// انواع رخداد های ثبت شده که دارای کد می باشند
@@ -45,7 +50,15 @@ namespace SrvIdCaller
         ServiceStop = 1015,
         DatabaseInsert = 1016,
         AdapterCheck = 1017,
-        AdapterDataRecive = 1018
+        AdapterDataRecive = 1018,
+        // the names 054 uses
+        NormalEvent = EventDevice,
+        LogDeviceEvent = EventDevice,
+        ConnectObject = AdapterConnect,
+        DisconnectObject = AdapterDisconnect,
+        LogDeviceCreate = AddDevice,
+        LogDeviceConnect = ConnectDevice,
+        LogDeviceDisconnect = DisconnectDevice
     }
     /// <summary>
     /// انواع رخ داد های نا منطقی خط های دستگاه
@@ -57,6 +70,9 @@ namespace SrvIdCaller
         Ring = 200,
         keyPress = 300,
         Event = 400,
+        // the names 054 uses
+        CallRecived = IdCaller,
+        PhoneHookOn = 500,
     }
 
     /// <summary>
@@ -83,7 +99,10 @@ namespace SrvIdCaller
         POSCom = 3,
         POS95X = 4,
         TildaHID = 5,
-        Danjeh1 = 6
+        Danjeh1 = 6,
+        // the names 054 uses
+        WinPos95X = POS95X,
+        SSCFSK_WIN = TildaHID
     }
 
     /// <summary>
@@ -92,7 +111,10 @@ namespace SrvIdCaller
     public enum enDeviceMode
     {
         CID = 1,
-        CIDR = 2
+        CIDR = 2,
+        // the names 054 uses
+        CIDMd = CID,
+        CallerID = CID
     }
 
     /// <summary>

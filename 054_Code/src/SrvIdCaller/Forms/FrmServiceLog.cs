@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
+using EventSource = SrvIdCaller.enCategory;
 
 namespace SrvIdCaller.Forms
 {
@@ -55,6 +56,10 @@ namespace SrvIdCaller.Forms
             ni.ContextMenu = contextMenu1;
             ni.Visible = true;
             IDCallerService = new ClsSrvIdCaller();
+            MenuDevices.Click += OnDeviceLinesShowClick;
+            IDCallerService.OnPosNotInstalled += MenuDownloadPOS_Click;
+            IDCallerService.OnDanjehNotInstalled += MenuDownloadDanjeh_Click;
+            Application.ApplicationExit += Application_ApplicationExit;
         }
         protected override void SetVisibleCore(bool value)
         {

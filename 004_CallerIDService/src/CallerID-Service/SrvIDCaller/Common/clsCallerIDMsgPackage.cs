@@ -45,6 +45,12 @@ namespace SrvIdCaller
         Lines = 0x03EB,
         NoLines = 0x03EC,
         Event = 0x03ED,
+        // what the event server (054 ClsSocketClient) and its clients send
+        ClientCheckClientAlive = 0x03EE,
+        ClientCheckServerAlive = 0x03EF,
+        SendClientDeviceEvent = 0x03F0,
+        SendServerDeviceEvent = 0x03F1,
+        SendClientLineEvent = 0x03F2,
     }
 
 

@@ -1,4 +1,3 @@
-using Calbevan.CallerId.WCF;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,6 +10,16 @@ namespace SrvIdCaller.Classes
         enDeviceMode SuportedMode;
 
         #region Dummy Function
+        public void FakeRing(int ring)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void FakeCallerID(int line, string call, string date)
+        {
+            throw new NotImplementedException();
+        }
+
         public virtual void OnRingRise(int line, int rings)
         {
             IPhoneLine phoneline = getLine(line);

@@ -20,9 +20,9 @@ namespace SrvIdCaller.Classes
                     IEnumerable<ClsSection> Sections = Ini.Sections;
                     foreach (ClsSection item in Sections)
                     {
-                        string conServerAddress = item.GetKeyValue("DB_SOURCE").ToLower();
-                        string dbDatabaseName = item.GetKeyValue("DB_NAME").ToLower();
-                        string dbUserName = item.GetKeyValue("DB_USER_NAME").ToLower();
+                        string conServerAddress = item.GetKeyValue("DB_SOURCE")?.ToLower();
+                        string dbDatabaseName = item.GetKeyValue("DB_NAME")?.ToLower();
+                        string dbUserName = item.GetKeyValue("DB_USER_NAME")?.ToLower();
                         string dbPassword = item.GetKeyValue("DB_PASSWORD");
 
                         if (conServerAddress == null || dbDatabaseName == null)

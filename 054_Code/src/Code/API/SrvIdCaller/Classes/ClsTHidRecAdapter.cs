@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Calbevan.CallerId.WCF;
 using TildaCIDHID.Record;
 
 namespace SrvIdCaller.Classes
@@ -40,9 +39,9 @@ namespace SrvIdCaller.Classes
         private void ProcHandlertHid_MultiHIDDataReceived(object sender, EventArgComData e)
         {
             Program.addLog(string.Format("Adapter DataRecive  Device {0} , Line {1} = {2}", e.port, e.Calllogobject.LineNumber, e.Calllogobject.sUpdateFileds), EventLogEntryType.Information, enLogEventID.AdapterDataRecive, LogCategory);
-            ClsTHidDevice dev = (ClsTHidDevice)getDevice(e.port);
+            ClsTHidRecDevice dev = (ClsTHidRecDevice)getDevice(e.port);
             if (dev==null)
-                dev = (ClsTHidDevice)addDevice(e.port);
+                dev = (ClsTHidRecDevice)addDevice(e.port);
 
             if (e.Calllogobject != null)
             {
@@ -85,16 +84,16 @@ namespace SrvIdCaller.Classes
         }
         private void ProcHandlertHid_MultiHIDConnect(object sender, EventArgComDevice e)
         {
-            ClsTHidDevice dev = (ClsTHidDevice)getDevice(e.port);
+            ClsTHidRecDevice dev = (ClsTHidRecDevice)getDevice(e.port);
             if (dev==null)
-                dev = (ClsTHidDevice)addDevice(e.port);
+                dev = (ClsTHidRecDevice)addDevice(e.port);
 
-            dev.OnDeviceDisconnectedRise();
+            dev.OnDeviceConnectedRise();
 
         }
         #endregion
         #region DongleNumHelper
-        private void RemoveDevice(ClsTHidDevice device)
+        private void RemoveDevice(ClsTHidRecDevice device)
         {
             Devices.Remove(device);
             device.DisConnect();
@@ -106,7 +105,7 @@ namespace SrvIdCaller.Classes
 
         private ICallerIDDevice addDevice(string devicenum)
         {
-            ICallerIDDevice dev = new ClsTHidDevice(enDeviceMode.CIDMd, devicenum);
+            ICallerIDDevice dev = new ClsTHidRecDevice(enDeviceMode.CIDMd, devicenum);
             Devices.Add(dev);
             if (OnDeviceAdded != null)
                 OnDeviceAdded.Invoke(dev, new EventArgDevice(dev));
