@@ -9,7 +9,7 @@ using Calbevan.Tray.Calbevan.Tray.Sms.Common;
 using Calbevan.Tray.Sms.Common;
 
 using Calbevan.Tray.Common;
-using Calbevan.Tray.Common.Classes.Tools;
+using Calbevan.Tray.Common.Classes;
 using Calbevan.Loger;
 using Calbevan.Tray.Common.Storage.Records;
 using LiteDB;
@@ -84,7 +84,7 @@ namespace Calbevan.Tray.sms
             }
             finally
             {
-                TimerSend.Start();
+                TimerSendOldMessage.Start();
             }
         }
 

@@ -15,8 +15,9 @@ using Calbevan.Common;
 using Calbevan.Common.Storage;
 using LiteDB;
 using Calbevan.Tray.Common;
-using Calbevan.Tray.Common.Classes.Tools;
+using Calbevan.Tray.Common.Classes;
 using Calbevan.Tray.Common.Storage.Records;
+using Settings = Calbevan.Tray.Calbevan.Tray.Sms.Common.Settings;
 
 namespace Calbevan.Tray.sms
 {

@@ -20,6 +20,15 @@ namespace Calbevan.Tray.Sms.Common
         OrderSms=240,
         VoiceMessage=241,
         ManagementMessage=11,
+        // the names 043 gives the same rows (RemType): the operation messages keep their operation type id
+        AutoSecretary = AutoAnswer,
+        Matching = Match,
+        RequestMessage = OrderSms,
+        FactorSale = OpSaleFactor,
+        FactorBuy = OpBuy,
+        FactorReturnBuy = OpBuy, // no operation type of its own here
+        FactorReceipt = OpRecive,
+        FactorExpence = OpPay,
     }
     public enum enumDelimiter
     {
@@ -65,7 +74,11 @@ namespace Calbevan.Tray.Sms.Common
     {
         Web=1,
         GsmModem=2,
-        Telegram=3
+        Telegram=3,
+        // the names 043 gives them: a message sent from the PC goes through the web service ("W"), else the modem ("M")
+        ApplicationPC = Web,
+        LocalDevice = Web,
+        Mobile = GsmModem,
     }
 
     public enum enMessageCode { DEFAULT = 0, GSM = 1, HEX = 2, UCS2 = 3, IRA = 4, PCCP437 = 5, CUSTOM = 6 }
@@ -75,7 +88,8 @@ namespace Calbevan.Tray.Sms.Common
         OnlyThis=0,
         Daily=1,
         Weekly=2,
-        Monthly=3
+        Monthly=3,
+        Once = OnlyThis,
     }
 
     public enum enumPersonListMode
@@ -83,7 +97,14 @@ namespace Calbevan.Tray.Sms.Common
         Persons = 1,
         Members = 2,
         Staff=3,
-        PhoneBook=4
+        PhoneBook=4,
+        PersonInfo = Persons,
+        Staffs = Staff,
+        Phonebook = PhoneBook,
+        // the groups: of persons (PerGrp) and of members (MemberGroup)
+        Vendor = Persons,
+        Customer = Members,
+        All = 5,
     }
 
     public enum enumSmsSettings
@@ -182,7 +203,28 @@ namespace Calbevan.Tray.Sms.Common
         ServiceLocationGsmModem=201,
         ServiceLocationWebSms,
         ServiceLocationWebVoice,
-        ServiceLocationTelegram
+        ServiceLocationTelegram,
+        // the names 043's LoadSmsSetting reads the same rows under
+        User = user,
+        RememberMe = RemmemberMe,
+        FactorReciveBit = FactorRecievBit,
+        FactorReciveText = FactorRecievText,
+        FactorReciveDays = FactorRecievDays,
+        FactorSendDevice = FactorRecievSendDevice,
+        DefaultSendDevice = DefaultDevice,
+        EmailPass = Pass2,
+        EmailSubject = Subject,
+        EmailDisplayName = DisplayName,
+        EmailPort = Port,
+        EmailSSL = SSL,
+        httpsVoice = HttpsVoice,
+        VoiceServiceProviderName = NamsAcc, // the provider name of the voice account (UserVoice, PassVoice, NamsAcc, HttpsVoice)
+        DivToEmail = DivToMail,
+        DivToMobile = DivToMob,
+        OrderKey = OrdderKey,
+        FormatOrderSms = Format,
+        ValidationOrderSms = Validation,
+        DelimiterOrderSms = Delimiter,
     }
 
     public enum enSystemTryCommands
@@ -197,5 +239,20 @@ namespace Calbevan.Tray.Sms.Common
         White=0,
         Black=1,
         All=2
+    }
+
+    // 043's names of the auto-answer's phone list types (SMSSecretary.PhoneListType) and of the lottery modes (SMSMatch.LotteryMode)
+    public enum EnumPhoneListType
+    {
+        Ignore = (int)enumPhoneListType.White, // answer only the numbers of the list
+        CantIgnore = (int)enumPhoneListType.Black, // answer all but the numbers of the list
+        DontCare = (int)enumPhoneListType.All,
+    }
+
+    public enum EnumLotteryMode
+    {
+        All = 0,
+        Correct = 1,
+        jump = 2,
     }
 }

@@ -7,9 +7,7 @@ using System.Timers;
 using Calbevan.Loger;
 using Calbevan.Tray.Service.Provider.TrayHost;
 using Calbevan.Tray.Service.Provider.Features;
-#if SMS_WORKER
 using Calbevan.Tray.sms;
-#endif
 
 namespace Calbevan.Tray.Service
 {
@@ -45,9 +43,7 @@ namespace Calbevan.Tray.Service
                 StartServiceProvider();
                 Log.Instance.WriteNew(LogMesssageType.Debug, "OnStart()", "run StartTrayHostProvider()");
                 StartTrayHostProvider();
-#if SMS_WORKER
                 var instance = BackgroundWorkerEngine.GetInstance;
-#endif
             }
             catch (Exception e)
             {

@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using Calbevan.Tray.Sms.Common;
-using static Calbevan.Tray.Sms.Common.Common;
-using Calbevan.Tray.Sms.Data.DataProvider;
 using System.Data.SqlClient;
 using System.Data.Entity;
-using static Calbevan.Tray.Sms.Common.StaticDescriptions;
 
 namespace Calbevan.Tray.Sms.DAL
 {
     /// <summary>
     /// کلاسی که تمامی متدهای دریافت اطلاعات از سرور را در اختیار قرار می دهد
     /// </summary>
-    public class DataAccess
+    public partial class DataAccess
     {
 
         /// <summary>

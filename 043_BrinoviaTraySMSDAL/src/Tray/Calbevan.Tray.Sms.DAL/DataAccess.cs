@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Calbevan.Tray.Sms.DAL
 {
-    public class DataAccess
+    public partial class DataAccess
     {
         #region "Method"
 

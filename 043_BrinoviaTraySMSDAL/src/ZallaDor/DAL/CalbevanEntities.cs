@@ -16,6 +16,18 @@ namespace Calbevan.Tray.Sms.DAL
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
+            // the keys the database-first model held that EF does not find by name (the edmx is not in the source)
+            modelBuilder.Entity<ApplicationInfo>().HasKey(e => e.Code);
+            modelBuilder.Entity<PerGrp>().HasKey(e => e.code);
+            modelBuilder.Entity<PerInf>().HasKey(e => e.code);
+            modelBuilder.Entity<Member>().HasKey(e => e.Code);
+            modelBuilder.Entity<MemberPersonal>().HasKey(e => e.MemberCode).HasRequired(e => e.Member).WithOptional(e => e.MemberPersonal);
+            modelBuilder.Entity<Staff>().HasKey(e => e.Code);
+            modelBuilder.Entity<SelectedList_Detail>().HasKey(e => new { e.SL_Code, e.Code });
+            modelBuilder.Entity<OperatinType>().HasKey(e => e.OperationTypeID);
+            modelBuilder.Entity<SearchType>().HasKey(e => e.STID);
+            modelBuilder.Entity<SentSM>().HasKey(e => e.RecivedSMSID).HasRequired(e => e.RecivedSM).WithOptional(e => e.SentSM);
+            modelBuilder.Entity<SMSScheduling>().HasKey(e => e.Schedule_ID);
         }
 
         public virtual DbSet<ApplicationInfo> ApplicationInfoes { get; set; }

@@ -9,6 +9,7 @@ using Calbevan.Tray.Defines;
 using Calbevan.Tray.Enums;
 using Calbevan.Tray.Exceptions;
 using Calbevan.Tray.Service.Provider.Features;
+using Calbevan.Tray.sms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -390,7 +391,12 @@ namespace Calbevan.Tray.Service.WCF
                 Callback<IFeatureCommunicationClientCallback>());
         }
 
-        public void InitCommunication(string connectionString) => InitCommunicationInternal(connectionString);
+        /// <summary> Registers the database with the SMS worker and connects its communication devices </summary>
+        public void InitCommunication(string connectionString)
+        {
+            BackgroundWorkerEngine.GetInstance.AddConnectionString(connectionString);
+            InitCommunicationInternal(connectionString);
+        }
 
         /// <summary> Connects the communication devices of a database; ClientSms calls it in-process </summary>
         public void InitCommunicationInternal(string connectionString)

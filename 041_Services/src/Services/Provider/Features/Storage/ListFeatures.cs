@@ -44,7 +44,7 @@ namespace Calbevan.Tray.Service.Provider.Features.Storage
             //Load Exist Features From Database
             foreach (var item in collection)
             {
-                if (item.FeatureEngine == null || item.Status != Calbevan.Tray.Defines.Enums.enFeatureStatus.Running)
+                if (item.FeatureEngine == null || item.Status != global::Calbevan.Tray.Defines.Enums.enFeatureStatus.Running)
                 {
                     try
                     {
