@@ -93,6 +93,16 @@ namespace Calbevan.Tray.Sms.Tests
         }
 
         [Fact]
+        public void DataLayer_GoesThroughItsModelToTheDatabase()
+        {
+            using (var database = new DatabaseAddress())
+            {
+                Assert.Throws<System.Data.SqlClient.SqlException>(() => DataAccess.LoadSmsSetting(database.ConnectionString));
+                Assert.True(database.Sessions.Wait(0));
+            }
+        }
+
+        [Fact]
         public void Licence_TheLockRefuses_BeforeTheDatabaseIsAsked()
         {
             var refused = Assert.Throws<Exception>(() => LockOperation.ReadAndCheckLock(NoDatabase));

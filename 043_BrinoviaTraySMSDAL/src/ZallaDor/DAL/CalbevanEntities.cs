@@ -2,6 +2,8 @@ using System;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
+using System.Data.Entity.ModelConfiguration.Conventions;
+using System.Linq;
 
 namespace Calbevan.Tray.Sms.DAL
 {
@@ -16,18 +18,36 @@ namespace Calbevan.Tray.Sms.DAL
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
-            // the keys the database-first model held that EF does not find by name (the edmx is not in the source)
-            modelBuilder.Entity<ApplicationInfo>().HasKey(e => e.Code);
-            modelBuilder.Entity<PerGrp>().HasKey(e => e.code);
-            modelBuilder.Entity<PerInf>().HasKey(e => e.code);
-            modelBuilder.Entity<Member>().HasKey(e => e.Code);
+            // The edmx this database-first model was generated from is not in the source: mapped as 051's copy of this model
+            // (Sms.DAL) maps it: tables named as the classes (FreeSMS, RecivedSMS, SentSMS lost their plural S), keys and foreign
+            // keys the columns the classes name.
+            modelBuilder.Conventions.Remove<PluralizingTableNameConvention>();
+            modelBuilder.Entity<FreeSM>().ToTable("FreeSMS");
+            modelBuilder.Entity<RecivedSM>().ToTable("RecivedSMS");
+            modelBuilder.Entity<SentSM>().ToTable("SentSMS").HasKey(e => e.RecivedSMSID).HasRequired(e => e.RecivedSM).WithOptional(e => e.SentSM);
             modelBuilder.Entity<MemberPersonal>().HasKey(e => e.MemberCode).HasRequired(e => e.Member).WithOptional(e => e.MemberPersonal);
+            modelBuilder.Entity<ApplicationInfo>().HasKey(e => e.Code);
+            modelBuilder.Entity<Member>().HasKey(e => e.Code).HasOptional(e => e.PerInf).WithMany(e => e.Members).HasForeignKey(e => e.PerInfCode);
+            modelBuilder.Entity<PerGrp>().HasKey(e => e.code).HasMany(e => e.PerInfs).WithOptional(e => e.PerGrp).HasForeignKey(e => e.GrpCode);
+            modelBuilder.Entity<PerInf>().HasKey(e => e.code);
             modelBuilder.Entity<Staff>().HasKey(e => e.Code);
-            modelBuilder.Entity<SelectedList_Detail>().HasKey(e => new { e.SL_Code, e.Code });
             modelBuilder.Entity<OperatinType>().HasKey(e => e.OperationTypeID);
             modelBuilder.Entity<SearchType>().HasKey(e => e.STID);
-            modelBuilder.Entity<SentSM>().HasKey(e => e.RecivedSMSID).HasRequired(e => e.RecivedSM).WithOptional(e => e.SentSM);
-            modelBuilder.Entity<SMSScheduling>().HasKey(e => e.Schedule_ID);
+            modelBuilder.Entity<SelectedList_Detail>().HasKey(e => new { e.SL_Code, e.Code }).HasRequired(e => e.SelectedList).WithMany(e => e.SelectedList_Detail).HasForeignKey(e => e.SL_Code);
+            modelBuilder.Entity<SMSScheduling>().HasKey(e => e.Schedule_ID).HasMany(e => e.SMSSchedulingMobileLists).WithRequired(e => e.SMSScheduling).HasForeignKey(e => e.ScheduleID);
+            modelBuilder.Entity<SMSTemplate>().HasRequired(e => e.SMSTemplateGroup).WithMany(e => e.SMSTemplates).HasForeignKey(e => e.GroupID);
+            modelBuilder.Entity<SmsSecretaryMobileList>().HasRequired(e => e.SMSSecretary).WithMany(e => e.SmsSecretaryMobileLists).HasForeignKey(e => e.SecretaryID);
+            modelBuilder.Entity<SMSMatchList>().HasRequired(e => e.SMSMatch).WithMany(e => e.SMSMatchLists).HasForeignKey(e => e.MatchID);
+            modelBuilder.Entity<SMSMatchParticipant>().HasRequired(e => e.SMSMatch).WithMany(e => e.SMSMatchParticipants).HasForeignKey(e => e.MatchID);
+            modelBuilder.Entity<SMSSelectionMatch>().HasRequired(e => e.SMSMatch).WithMany(e => e.SMSSelectionMatches).HasForeignKey(e => e.MatchID);
+            modelBuilder.Entity<FreeSM>().HasOptional(e => e.SMSText1).WithMany(e => e.FreeSMS).HasForeignKey(e => e.SMSTextID);
+        }
+
+        // The function imports of the missing edmx: each runs its stored procedure, EXEC name {0}, {1}, …
+        private ObjectResult<T> ExecuteFunction<T>(string functionName, params ObjectParameter[] parameters)
+        {
+            return ((IObjectContextAdapter)this).ObjectContext.ExecuteStoreQuery<T>("EXEC " + functionName + " " + string.Join(", ", parameters.Select((p, i) => "{" + i + "}")),
+                parameters.Select(p => p.Value ?? DBNull.Value).ToArray());
         }
 
         public virtual DbSet<ApplicationInfo> ApplicationInfoes { get; set; }
@@ -76,7 +96,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("Mobile", mobile)
                 : new ObjectParameter("Mobile", typeof(string));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<CompareSMSTextWithMatch_Result>("CompareSMSTextWithMatch", receiveMessageParameter, dateNowParameter, mobileParameter);
+            return ExecuteFunction<CompareSMSTextWithMatch_Result>("CompareSMSTextWithMatch", receiveMessageParameter, dateNowParameter, mobileParameter);
         }
 
         public virtual ObjectResult<GetSMSQueueByTemplate_Result> GetSMSQueueByTemplate(Nullable<bool> sendOldMessage)
@@ -85,7 +105,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("SendOldMessage", sendOldMessage)
                 : new ObjectParameter("SendOldMessage", typeof(bool));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetSMSQueueByTemplate_Result>("GetSMSQueueByTemplate", sendOldMessageParameter);
+            return ExecuteFunction<GetSMSQueueByTemplate_Result>("GetSMSQueueByTemplate", sendOldMessageParameter);
         }
 
         public virtual ObjectResult<spGetBirthdayReminderList_Result> spGetBirthdayReminderList(string dateNow)
@@ -94,7 +114,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("DateNow", dateNow)
                 : new ObjectParameter("DateNow", typeof(string));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetBirthdayReminderList_Result>("spGetBirthdayReminderList", dateNowParameter);
+            return ExecuteFunction<spGetBirthdayReminderList_Result>("spGetBirthdayReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetChequeReminderList_Result> spGetChequeReminderList(string dateNow)
@@ -103,7 +123,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("DateNow", dateNow)
                 : new ObjectParameter("DateNow", typeof(string));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetChequeReminderList_Result>("spGetChequeReminderList", dateNowParameter);
+            return ExecuteFunction<spGetChequeReminderList_Result>("spGetChequeReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetFactorReminderList_Result> spGetFactorReminderList(string dateNow)
@@ -112,7 +132,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("DateNow", dateNow)
                 : new ObjectParameter("DateNow", typeof(string));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetFactorReminderList_Result>("spGetFactorReminderList", dateNowParameter);
+            return ExecuteFunction<spGetFactorReminderList_Result>("spGetFactorReminderList", dateNowParameter);
         }
 
         public virtual ObjectResult<spGetLoanReminderList_Result> spGetLoanReminderList(string dateNow)
@@ -121,7 +141,7 @@ namespace Calbevan.Tray.Sms.DAL
                 ? new ObjectParameter("DateNow", dateNow)
                 : new ObjectParameter("DateNow", typeof(string));
 
-            return ((IObjectContextAdapter)this).ObjectContext.ExecuteFunction<spGetLoanReminderList_Result>("spGetLoanReminderList", dateNowParameter);
+            return ExecuteFunction<spGetLoanReminderList_Result>("spGetLoanReminderList", dateNowParameter);
         }
     }
 }
