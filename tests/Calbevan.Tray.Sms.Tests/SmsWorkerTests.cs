@@ -60,10 +60,8 @@ namespace Calbevan.Tray.Sms.Tests
 
         public SmsWorkerService()
         {
-            Service = new ServiceProcess();
-            Service.Stop();
-            Clients(clients => clients.Upsert(new BsonDocument { ["_id"] = id, ["ConnectionString"] = Registered.ConnectionString }));
-            Service.Start();
+            Service = new ServiceProcess(() =>
+                Clients(clients => clients.Upsert(new BsonDocument { ["_id"] = id, ["ConnectionString"] = Registered.ConnectionString })));
         }
 
         private static void Clients(Action<ILiteCollection<BsonDocument>> action)

@@ -18,13 +18,15 @@ namespace Calbevan.Tests
         public Process Service { get; private set; }
         private readonly IDisposable serviceLock = FeatureHostProcess.Lock("Calbevan.Tray.Service");
 
-        public ServiceProcess()
+        /// <param name="beforeStart"> what to put in the service's data before its first start (under the machine-wide lock) </param>
+        public ServiceProcess(Action beforeStart = null)
         {
             PortTcp = FreePort();
             var settings = Path.Combine(FeatureHostProcess.BinFolder, "Settings");
             Directory.CreateDirectory(settings);
             File.WriteAllText(Path.Combine(settings, "SettingService.json"),
                 $"{{\"ServiceNetworkAddress\":\"127.0.0.1\",\"PortHttp\":{FreePort()},\"PortTcp\":{PortTcp},\"FakeReadyDevivceReturn\":false}}");
+            beforeStart?.Invoke();
             Start();
         }
 
