@@ -609,10 +609,10 @@ namespace TozinScale
                 switch (_item.SendType)
                 {
                     case 0:
-                        item.SendType = SendType.Send_SendType_by_PLU;
+                        item.SendType = SendType.DWL;
                         break;
                     case 1:
-                        item.SendType = SendType.Send_SendType_by_Group;
+                        item.SendType = SendType.CLR;
                         break;
                 }
                 item.ShelfDate = _item.ShelfDate;
