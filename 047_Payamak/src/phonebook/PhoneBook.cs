@@ -163,7 +163,21 @@ namespace Sms.Design.Views {
         }
         
         private void OkButtonClick(object sender, System.Windows.RoutedEventArgs e) {
+            // the persons picked in the list are the ones the dialog hands back (SelectedItems can't be bound)
+            var viewModel = this.DataContext as Sms.Design.ViewModels.PhoneBookViewModel;
+            if (viewModel != null)
+                viewModel.SelItemPersonList = new System.Collections.ObjectModel.ObservableCollection<Sms.DAL.Person>(System.Linq.Enumerable.Cast<Sms.DAL.Person>(this.grdPersonList.SelectedItems));
             this.OnAccepted();
+        }
+
+        // The list is filtered again on Enter in the search or a change of "with mobile".
+        private void Filter(object sender, System.Windows.RoutedEventArgs e) {
+            (this.DataContext as Sms.Design.ViewModels.PhoneBookViewModel)?.FilterCommand.Execute(this);
+        }
+
+        private void Filter_KeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
+            if (e.Key == System.Windows.Input.Key.Enter)
+                this.Filter(sender, e);
         }
         
         private void OnPropertyChanged(string info) {

@@ -57,7 +57,7 @@ namespace Sms.Design.ViewModels
             _ShowNumberDataContext.AddNumber += ShowNumber_AddNumber;
 
             SendDate = DateTime.Now;
-            RandomDelay = "txtWithoutDelay";
+            RandomDelay = "";
             Active = true;
 
             _MessageTypeList = new ObservableCollection<ListItem>();
@@ -111,7 +111,7 @@ namespace Sms.Design.ViewModels
 
             SendDate = DateTime.Now;
 
-            RandomDelay = "txtWithoutDelay";
+            RandomDelay = "";
 
             SelMessageTypeList = _DefaultMessageType;
         }
@@ -431,7 +431,7 @@ namespace Sms.Design.ViewModels
 
             SchedulingDesc = "";
             SendDate = DateTime.Now;
-            RandomDelay = "txtWithoutDelay";
+            RandomDelay = "";
         }
 
         private RelayCommand _ShowSchedulingMessageListCommand;

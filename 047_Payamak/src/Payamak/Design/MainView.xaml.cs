@@ -77,6 +77,14 @@ namespace Sms.Design
             var window = Window.GetWindow(this);
             window.WindowState = WindowState.Minimized;
         }
+
+        // The four imports (text, Excel, Access, SQL Server) open from the button's menu.
+        private void btnFromDatabaseFile_Click(object sender, RoutedEventArgs e)
+        {
+            btnFromDatabaseFile.ContextMenu.PlacementTarget = btnFromDatabaseFile;
+            btnFromDatabaseFile.ContextMenu.DataContext = DataContext;
+            btnFromDatabaseFile.ContextMenu.IsOpen = true;
+        }
         #endregion
         #endregion
     }

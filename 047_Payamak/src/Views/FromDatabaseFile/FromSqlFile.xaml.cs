@@ -14,6 +14,13 @@ namespace Sms.Design.Views.FromDatabaseFile
             {
                 txtServerName.Focus();
             };
+            // the password box's Password can't be bound: each change is handed to the view model
+            txtPassword.AddHandler(System.Windows.Controls.PasswordBox.PasswordChangedEvent, new System.Windows.RoutedEventHandler((o, o1) =>
+            {
+                var viewModel = DataContext as ViewModels.FromDatabaseFile.FromSqlFileViewModel;
+                if (viewModel != null)
+                    viewModel.Password = txtPassword.Password;
+            }));
         }
     }
 }

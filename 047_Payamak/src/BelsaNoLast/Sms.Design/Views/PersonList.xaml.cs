@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -97,7 +98,23 @@ namespace Sms.Design.Views
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
+            // the persons picked in the list are the ones the dialog hands back (SelectedItems can't be bound)
+            var viewModel = DataContext as ViewModels.PersonListViewModel;
+            if (viewModel != null)
+                viewModel.SelItemPersonList = new System.Collections.ObjectModel.ObservableCollection<Person>(grdPersonList.SelectedItems.Cast<Person>());
             OnAccepted();
+        }
+
+        // The list is filtered again on Enter in the filters, a change of group or of "with mobile".
+        private void Filter(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ViewModels.PersonListViewModel)?.FilterCommand.Execute(this);
+        }
+
+        private void Filter_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.Enter)
+                Filter(sender, e);
         }
 
         private void ChkSelectAll_Checked(object sender, RoutedEventArgs e)

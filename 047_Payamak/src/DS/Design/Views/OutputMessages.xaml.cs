@@ -39,6 +39,17 @@ namespace Sms.Design.Views
             }
         }
 
+        // The text of the message picked in either list is shown.
+        private void grdQueue_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as ViewModels.OutputMessagesViewModel)?.SetQueueTextMessageCommand.Execute(null);
+        }
+
+        private void grdSent_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as ViewModels.OutputMessagesViewModel)?.SetSentTextMessageCommand.Execute(null);
+        }
+
         private void UcMessageColumnHeader_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (!e.WidthChanged) return; // Filter any event which isn't a Width change

@@ -177,13 +177,15 @@ namespace Sms.Design.ViewModels
 			if (notAssigned)
 			{
 				string result = (this._navigationService.Parameter == null) ? "" : this._navigationService.Parameter.ToString();
-				bool flag = result != "PerformValidation";
+				// the inbox's forward ("1") keeps the message; its reply ("2") and the imports keep the numbers
+				bool flag = result != "PerformValidation" && result != "1";
 				if (flag)
 				{
 					this._smsCreatorDataContext = new SmsCreatorViewModel(this._messageBoxService, this._navigationService);
 					this._smsCreatorDataContext.PatternClick += new SmsCreatorViewModel.PatternClickHandler(this.SendMessageTemplateClick);
 				}
-				bool flag2 = result != "ClearData" && result != "ClearViewModel" && result != "ClearList" && result != "GotoInbox" && result != "ClearNumberList";
+				bool flag2 = result != "ClearData" && result != "ClearViewModel" && result != "ClearList" && result != "GotoInbox" && result != "ClearNumberList"
+					&& result != "2" && result != "MainWindow" && result != "EnterSMSText" && result != "FromAccessFile" && result != "FromExcelFile";
 				if (flag2)
 				{
 					this._showNumberDataContext = new ShowNumberViewModel(this._messageBoxService, this._navigationService);

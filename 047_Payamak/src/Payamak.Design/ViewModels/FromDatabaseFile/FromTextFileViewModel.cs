@@ -335,7 +335,7 @@ namespace Sms.Design.ViewModels.FromDatabaseFile
                 new Person()
                 {
                     Code = -1,
-                    Mobile = ((((object[])e.ItemArray)[Convert.ToInt32(_selColumnList)].ToString()).Substring(0, 1) != "~" ? "~" : "") + ((object[])e.ItemArray)[Convert.ToInt32(_selColumnList)].ToString(),
+                    Mobile = ((((object[])e.ItemArray)[Convert.ToInt32(_selColumnList)].ToString()).Substring(0, 1) != "0" ? "0" : "") + ((object[])e.ItemArray)[Convert.ToInt32(_selColumnList)].ToString(),
                     FullName = "",
                 }).ToList();
 

@@ -130,7 +130,7 @@ namespace Sms.Design.ViewModels
                                 btn.Name = "BtnNumCrt_" + random.Next(1000).ToString();
                                 btn.Width = (Convert.ToString(current).Length) * 5 + 40;
                                 btn.Content = Convert.ToString(current);
-                                btn.HiddenValueMe = Convert.ToString(current);
+                                btn.HiddenValueMe = "-1;" + Convert.ToString(current);
                                 btn.IsSelected = current == to ? true : false;
                                 btn.Style = style;
                                 btn.Margin = margin;
@@ -161,7 +161,7 @@ namespace Sms.Design.ViewModels
                                 btn.Name = "BtnNumCrt_" + random.Next(1000).ToString();
                                 btn.Width = (Convert.ToString(new_number).Length) * 5 + 40;
                                 btn.Content = Convert.ToString(new_number);
-                                btn.HiddenValueMe = Convert.ToString(new_number);
+                                btn.HiddenValueMe = "-1;" + Convert.ToString(new_number);
                                 btn.IsSelected = index == Convert.ToInt32(CountNumber) ? true : false;
                                 btn.Style = style;
                                 btn.Margin = margin;

@@ -74,7 +74,7 @@ namespace  Sms.Design.ViewModels
                 mnuRoot.Name = "btnnum" + rnd.Next(1000).ToString();
                 mnuRoot.Width = 40 + (this.NewNumber.Length) * 5;
                 mnuRoot.Content = this.NewNumber;
-                mnuRoot.HiddenValueMe = "False;" + this.NewNumber;
+                mnuRoot.HiddenValueMe = "-1;" + this.NewNumber;
                 mnuRoot.IsSelected = false;
                 mnuRoot.Style = ((Style)Application.Current.FindResource("toogleButtonStyle"));
                 mnuRoot.Margin = new Thickness(0, 2.5, 0, 0);
@@ -541,7 +541,7 @@ namespace  Sms.Design.ViewModels
                             btn.Name = "btnnum" + rnd.Next(1000).ToString();
                             btn.Width = 40 + ((item).Length) * 5;
                             btn.Content = item;
-                            btn.HiddenValueMe = "False;" + item;
+                            btn.HiddenValueMe = "-1;" + item;
                             btn.IsSelected = false;
                             btn.Style = sstyle;
                             btn.Margin = thickness;

@@ -67,9 +67,7 @@ namespace Sms.Design.ViewModels
             _ninjectKernel.Bind<MoveMessageViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<SendVoiceMessageViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<FromTextFileViewModel>().ToSelf().InSingletonScope();
-#if FROM_EXCEL_FILE
             _ninjectKernel.Bind<FromExcelFileViewModel>().ToSelf().InSingletonScope();
-#endif
             _ninjectKernel.Bind<FromAccessFileViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<FromSqlFileViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<PersonListViewModel>().ToSelf().InSingletonScope();
@@ -163,9 +161,7 @@ namespace Sms.Design.ViewModels
         public SendVoiceMessageViewModel SendVoiceMessage => ServiceLocator.Current.GetInstance<SendVoiceMessageViewModel>();
 
         public FromTextFileViewModel FromTextFile => ServiceLocator.Current.GetInstance<FromTextFileViewModel>();
-#if FROM_EXCEL_FILE
         public FromExcelFileViewModel FromExcelFile => ServiceLocator.Current.GetInstance<FromExcelFileViewModel>();
-#endif
         public FromAccessFileViewModel FromAccessFile => ServiceLocator.Current.GetInstance<FromAccessFileViewModel>();
         public FromSqlFileViewModel FromSqlFile => ServiceLocator.Current.GetInstance<FromSqlFileViewModel>();
     }

@@ -39,5 +39,17 @@ namespace Sms.Design.Views
         private void SmsCreator_Loaded(object sender, RoutedEventArgs e)
         {
         }
+
+        // The message's parts and plain text follow each change; a parameter is put where the caret was.
+        private void txtMessage_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            txtMessage.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+            (DataContext as ViewModels.SmsCreatorViewModel)?.MessageChangeCommand.Execute(null);
+        }
+
+        private void txtMessage_SelectionChanged(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ViewModels.SmsCreatorViewModel)?.MsgSelectionChangedCommand.Execute(e);
+        }
     }
 }

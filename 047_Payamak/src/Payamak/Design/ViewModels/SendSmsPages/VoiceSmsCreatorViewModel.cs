@@ -144,7 +144,7 @@ namespace Sms.Design.ViewModels
                     EnableUpload = false;
                 FileTitle = "";
 
-                RaisePropertyChanged("TypeList");
+                RaisePropertyChanged("SelTypeList");
             }
         }
 

@@ -23,6 +23,12 @@ namespace Sms.Design.Views
             comSearch.Focus();
         }
 
+        // The text of the message picked is shown (and the message marked read).
+        private void grdMessageList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as InputMessagesViewModel)?.SetTextMessageBoxCommand.Execute(null);
+        }
+
         private void grdMessageList_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (e.WidthChanged)
