@@ -34,7 +34,6 @@ namespace Sms.Design.Tests
         {
             HashSet<string> compiled = CompiledXaml();
             var missing = typeof(Calbevan.Sms.Language.SplashChar).GetFields()
-                .Where(f => f.Name != "Router_Setting") // the settings page joins in step 22
                 .Select(f => (string)f.GetValue(null))
                 .Concat(new[] { "Login.xaml", "Resources/Strings.xaml", "Styles/DarkColor/Generic.xaml", "Colors/DarkRed.xaml",
                     "Styles/LightColor/Generic.xaml", "Colors/LightRed.xaml", "/src/Main/Views/Editing/Shell.xaml" })

@@ -3,16 +3,31 @@
 // in Resources/Strings.xaml); the others hold the text.
 using System;
 
-namespace Sms.Design.Resources
+namespace Sms.Design
 {
-    /// <summary>Shell: the exit question.</summary>
+    /// <summary>Shell: the exit question; Setting: the states of Telegram's sign-in.</summary>
     public static class Language
     {
         public const string Error = "خطا";
         public const string AreYouWantToExit = "آیا می خواهید از برنامه خارج شوید؟";
         public const string Exit = "خروج";
-    }
 
+        public static class Strings
+        {
+            public const string StrTgStatusTextDisconnect = "ارتباط با تلگرام برقرار نیست";
+            public const string StrTgStatusTextSentPhonenumber = "وارد تلگرام شدید";
+            public const string StrTgStatusTextLogoutProgress = "شماره تلفن را وارد کنید";
+            public const string StrTgStatusTextSentCode = "کد ارسال شده از تلگرام را وارد کنید";
+            public const string StrTelegramAuthWaitOtherDeviceConfirm = "ورود را در دستگاه دیگر خود تایید کنید";
+            public const string StrLoginTextStep3 = "رمز دوم حساب تلگرام را وارد کنید";
+            public const string StrTelegramAuthWaitRegistration = "این شماره در تلگرام ثبت نام نشده است";
+            public const string StrTelegramChatStatusDesc = "مخاطبین: {0}  گفتگوها: {1}";
+        }
+    }
+}
+
+namespace Sms.Design.Resources
+{
     /// <summary>Reminder: resource keys of the send devices and units.</summary>
     public static class ResourceString
     {
@@ -50,6 +65,12 @@ namespace Sms.Design.Properties
     {
         internal const string Information = "اطلاعات";
     }
+
+    /// <summary>Setting: the first item of the port list.</summary>
+    internal static class Language
+    {
+        internal const string PortArgumentNullException = "انتخاب پورت";
+    }
 }
 
 namespace Sms.Design.Helper.Language
@@ -70,6 +91,44 @@ namespace Sms.Design.Helper.Language
 
 namespace Sms.Design.ViewModels
 {
+    /// <summary>Setting: the baud rates of the modem (item and value) and the first e-mail server.</summary>
+    public static class Res
+    {
+        public const string StrB1200 = "1200";
+        public const string StrB2400 = "2400";
+        public const string StrB4800 = "4800";
+        public const string StrB9600 = "9600";
+        public const string StrB14400 = "14400";
+        public const string StrB19200 = "19200";
+        public const string StrB38400 = "38400";
+        public const string StrB43000 = "43000";
+        public const string StrB56000 = "56000";
+        public const string StrB57600 = "57600";
+        public const string StrB115200 = "115200";
+        public const string StrB128000 = "128000";
+        public const string StrB256000 = "256000";
+        public const string StrB921600 = "921600";
+        public const string StrPort_587 = "پورت 587";
+    }
+
+    /// <summary>Setting: its messages.</summary>
+    public static class Resource1
+    {
+        public const string Alert = "پیام";
+        public const string Error = "خطا";
+        public const string Set_Set_Seccessfully = "تنظیمات با موفقیت ذخیره شد";
+        public const string Not_Detect_FindSomePort = "مودمی روی پورت ها پیدا نشد";
+        public const string ListPort_Not_Refresh = "مودم فعال است: فهرست پورت ها به روز نمی شود";
+        public const string Err_Set_SMS_prop = "ذخیره تنظیمات انجام نشد";
+        public const string Err_Inc_UserName_Pass = "نام کاربری یا کلمه عبور نادرست است";
+    }
+
+    /// <summary>Setting: the text of Telegram's sign-in button.</summary>
+    public static class UnitySettings
+    {
+        public const string TitleBtnUserName = "ورود";
+    }
+
     /// <summary>SendMessage: its warnings; DontReceiveParametr is the mark of a parameter the message still holds.</summary>
     public static class Resources_farsi
     {

@@ -5,22 +5,17 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.Windows;
 using System.Net;
-using Sms.Design.DAL;
 
 using GalaSoft.MvvmLight.Command;
 using Sms.Design.Views;
 using Calbevan.Loger;
 using MvvmValidation;
 using Sms.Common;
-using Sms.Design.Processors;
 using Sms.DAL;
 using Sms.Design.NavigationService;
 using Sms.Controls;
-using Calbevan.Telegram.Core.Entities;
 using Calbevan.Telegram.Core;
-using Sms.DAL.Utilities;
 using Sms.Design.DialogService;
-using Sms.Common.CommonEvents;
 
 using Calbevan.Analytics;
 
@@ -95,7 +90,7 @@ namespace Sms.Design.ViewModels
         #region Contructor
         public SettingViewModel(IMessageBoxService messageBoxService, FrameNavigationService navigationService)
         {
-            Log("Create setting", LogMesssageType.Debug, "Time");
+            Log.Instance.WriteNew(LogMesssageType.Debug, "Create setting", "Time");
             try
             {
 
@@ -153,9 +148,9 @@ namespace Sms.Design.ViewModels
             }
             catch (Exception ex)
             {
-                Log(GetType().Name, LogMesssageType.Error, ex);
+                Log.Instance.WriteNew(LogMesssageType.Error, GetType().Name, ex);
             }
-            Log("Create settings end", LogMesssageType.Debug, "Time");
+            Log.Instance.WriteNew(LogMesssageType.Debug, "Create settings end", "Time");
 
         }
 

@@ -40,7 +40,7 @@ namespace Sms.Design.ViewModels
             {
                 VoiceMessage vm = new VoiceMessage();
                 long credit_cost = 0;
-                long Result = vm.get_Creidt_cost(qBoO4Gb2IT, se4OVqCfc9, JrHOTC0kC2, YElOoAV4OX, ref credit_cost);
+                long Result = vm.get_Creidt_cost(qBoO4Gb2IT, se4OVqCfc9, JrHOTC0kC2, YElOoAV4OX, out credit_cost);
                 if (Result <= -1)
                 {
                     tqpOlFUU63.Show(Resource1.Err_Inc_UserName_Pass, Resource1.Error,
@@ -50,11 +50,11 @@ namespace Sms.Design.ViewModels
 
                 string rnd = CommonFunc.Encrypt(se4OVqCfc9, true);
 
-                Settings.Default.User = qBoO4Gb2IT;
-                Settings.Default.Pass = rnd;
-                Settings.Default.RememberMe = uy5OOquEiN;
-                Settings.Default.https = YElOoAV4OX;
-                Settings.Default.ServiceProviderName = JrHOTC0kC2;
+                Settings.Default.UserVoice = qBoO4Gb2IT;
+                Settings.Default.PassVoice = rnd;
+                Settings.Default.RememberMeVoice = uy5OOquEiN;
+                Settings.Default.httpsVoice = YElOoAV4OX;
+                Settings.Default.VoiceServiceProviderName = JrHOTC0kC2;
                 Settings.Default.Save();
                 DataAccess.SaveSmsSetting();
 

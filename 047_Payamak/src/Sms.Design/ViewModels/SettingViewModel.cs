@@ -14,50 +14,50 @@ namespace Sms.Design.ViewModels
 {
     public partial class SettingViewModel : GalaSoft.MvvmLight.ViewModelBase
     {
-        private void Init()
+        private void LoadSettings()
         {
             try
             {
-                ActiveWeb = Settings.SmsServiece.ActiveWeb;
-                RememberMe = Settings.SmsServiece.RememberMe;
-                https = Settings.SmsServiece.Https;
+                ActiveWeb = Settings.Default.IsActiveWebServiceSms;
+                RememberMe = Settings.Default.RememberMe;
+                https = Settings.Default.https;
 
-                bool remember = Settings.SmsServiece.RememberMe;
+                bool remember = Settings.Default.RememberMe;
                 if (remember)
                 {
-                    SelServieceProvider = Settings.SmsServiece.SelServiceProvider;
-                    string dec = Cryptography.Decrypt(Settings.SmsServiece.Password, true);
-                    UserName = Settings.SmsServiece.UserName;
+                    SelServieceProvider = Settings.Default.ServiceProviderName;
+                    string dec = CommonFunc.Decrypt(Settings.Default.Pass, true);
+                    UserName = Settings.Default.User;
                     Password = dec;
                 }
 
-                ActiveGsm = Settings.Phone.ActiveGsm;
-                DefaultGsm = Settings.SmsServiece.DefaultGsm == false.ToString();
-                SelPort = Settings.Phone.COMPort;
-                SelBoudRate = Settings.Phone.ComSpeed.ToString();
-                SendServer = Settings.Email.SmtpServer;
-                EmailAddress = Settings.Email.Address;
+                ActiveGsm = Settings.Default.ModemDevice;
+                DefaultGsm = Settings.Default.DefaultSendDevice == false.ToString();
+                SelPort = Settings.Default.ComPort;
+                SelBoudRate = Settings.Default.BaudRate.ToString();
+                SendServer = Settings.Default.OutGoingServer;
+                EmailAddress = Settings.Default.EmailAddress;
 
-                string decEmailPass = Cryptography.Decrypt(Settings.Email.Password, true);
+                string decEmailPass = CommonFunc.Decrypt(Settings.Default.EmailPass, true);
                 EmailPassword = decEmailPass;
 
-                EmailSubject = Settings.Email.Subject;
-                EmailName = Settings.Email.Name;
-                EmailPort = Settings.Email.Port.ToString();
-                Ssl = Settings.Email.EnableSsl;
+                EmailSubject = Settings.Default.EmailSubject;
+                EmailName = Settings.Default.EmailDisplayName;
+                EmailPort = Settings.Default.EmailPort.ToString();
+                Ssl = Settings.Default.EmailSSL;
 
-                bool voiceRemember = Settings.SmsServiece.VoiceRememberMe;
+                bool voiceRemember = Settings.Default.RememberMeVoice;
                 if (voiceRemember)
                 {
-                    SelVoiceServieceProvider = Settings.SmsServiece.VoiceServiceProvider;
-                    VoiceRememberMe = Settings.SmsServiece.VoiceRememberMe;
-                    Voicehttps = Settings.SmsServiece.Voicehttps;
-                    string Voicedec = Cryptography.Decrypt(Settings.SmsServiece.VoicePassword, true);
-                    VoiceUserName = Settings.SmsServiece.VoiceUserName;
+                    SelVoiceServieceProvider = Settings.Default.VoiceServiceProviderName;
+                    VoiceRememberMe = Settings.Default.RememberMeVoice;
+                    Voicehttps = Settings.Default.httpsVoice;
+                    string Voicedec = CommonFunc.Decrypt(Settings.Default.PassVoice, true);
+                    VoiceUserName = Settings.Default.UserVoice;
                     VoicePassword = Voicedec;
                 }
 
-                SignInTelegramPhoneNumber = Settings.Telegram.PhoneNumber;
+                SignInTelegramPhoneNumber = Properties.Settings.Default.TelegramPhoneNumber;
                 SignInTelegramBtnAddPhoneText = UnitySettings.TitleBtnUserName;
             }
             catch (Exception ex)

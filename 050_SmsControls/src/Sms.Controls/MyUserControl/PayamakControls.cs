@@ -1,6 +1,7 @@
 // Missing from the first commit: the controls Sms.Design's (047) XAML takes from Sms.Controls and no file defines,
 // in their plainest working form over the WPF controls they stand for.
 using System;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Sms.Controls.MyUserControl
@@ -30,20 +31,29 @@ namespace Sms.Controls.MyUserControl
     {
     }
 
-    /// <summary>A password entry (the WPF PasswordBox is sealed: this one holds it).</summary>
+    /// <summary>A password entry (the WPF PasswordBox is sealed: this one holds it); Password binds both ways.</summary>
     public class PasswordBox : UserControl
     {
+        public static readonly DependencyProperty PasswordProperty = DependencyProperty.Register("Password", typeof(string), typeof(PasswordBox),
+            new FrameworkPropertyMetadata("", FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) =>
+            {
+                var box = ((PasswordBox)d).passwordBox;
+                if (box.Password != (string)e.NewValue)
+                    box.Password = (string)e.NewValue ?? "";
+            }));
+
         private readonly System.Windows.Controls.PasswordBox passwordBox = new System.Windows.Controls.PasswordBox();
 
         public PasswordBox()
         {
             Content = passwordBox;
+            passwordBox.PasswordChanged += (sender, e) => Password = passwordBox.Password;
         }
 
         public string Password
         {
-            get { return passwordBox.Password; }
-            set { passwordBox.Password = value; }
+            get { return (string)GetValue(PasswordProperty); }
+            set { SetValue(PasswordProperty, value); }
         }
     }
 }

@@ -11,7 +11,6 @@ using System.Net.Mail;
 using System.Windows.Interactivity;
 using System.Windows.Threading;
 
-using GalaSoft.MvvmLight.Messaging;
 using Xceed.Wpf.Toolkit;
 using Calbevan.Telegram.Core;
 using System.IO.Ports;

@@ -5,10 +5,8 @@ using Sms.Design.ViewModels;
 using GalaSoft.MvvmLight.Command;
 using MvvmValidation;
 using Sms.Common;
-using Sms.Common.Classes;
 using System.Windows;
 using System.Text.RegularExpressions;
-using Sms.Design.Classes;
 
 namespace Sms.Design.ViewModels
 {
@@ -124,16 +122,16 @@ namespace Sms.Design.ViewModels
                     return;
                 }
 
-                string txtServerCode = CalbevanEncryptionDecryption.ToSha512(EiZOAfkX3F, true);
-                Properties.Settings.Default.ServerUserName = E60OxTwMWG;
-                Properties.Settings.Default.ServerPassword = txtServerCode;
-                Properties.Settings.Default.WindowsAuthentication = F9OO6m6PEu;
-                Properties.Settings.Default.InCodeAuthentication = x3VOu2VMQU;
-                Properties.Settings.Default.ServerIP = a0VO1C2Xl2;
-                Properties.Settings.Default.UseMyKey = aTpOyN8wuR;
-                Properties.Settings.Default.Save();
+                string txtServerCode = CommonFunc.Encrypt(EiZOAfkX3F, true);
+                Settings.Default.User = E60OxTwMWG;
+                Settings.Default.Pass = txtServerCode;
+                Settings.Default.RememberMe = F9OO6m6PEu;
+                Settings.Default.https = x3VOu2VMQU;
+                Settings.Default.ServiceProviderName = a0VO1C2Xl2;
+                Settings.Default.IsActiveWebServiceSms = aTpOyN8wuR;
+                Settings.Default.Save();
 
-                AppSetting.ReloadAppsettingData();
+                Sms.DAL.DataAccess.SaveSmsSetting();
                 try
                 {
                     ipcserver.SendCommand(new Calbevan.Communication.IPC.IPCMessage(IpcCommandAction.Reconnect));
@@ -177,12 +175,12 @@ namespace Sms.Design.ViewModels
         {
             try
             {
-                Properties.Settings.Default.SendSlowly = U4EOw0HxWD;
-                Properties.Settings.Default.SendSlowlyDelay = Bn4ObhDdGy.ToString();
-                Properties.Settings.Default.SendSlowlyCount = int.Parse(rJHOY2ZLNY.ToString());
-                Properties.Settings.Default.Save();
+                Settings.Default.ModemDevice = U4EOw0HxWD;
+                Settings.Default.ComPort = Bn4ObhDdGy.ToString();
+                Settings.Default.BaudRate = int.Parse(rJHOY2ZLNY.ToString());
+                Settings.Default.Save();
 
-                AppSetting.ReloadAppsettingData();
+                Sms.DAL.DataAccess.SaveSmsSetting();
                 try
                 {
                     ipcserver.SendCommand(new Calbevan.Communication.IPC.IPCMessage(IpcCommandAction.Reconnect));

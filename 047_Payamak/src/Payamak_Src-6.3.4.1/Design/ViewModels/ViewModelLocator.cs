@@ -50,9 +50,7 @@ namespace Sms.Design.ViewModels
             _ninjectKernel.Bind<ShellViewModel>().ToSelf().InSingletonScope(); 
             _ninjectKernel.Bind<MainViewViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<SendMessageViewModel>().ToSelf().InSingletonScope();
-#if SETTING_VIEW
             _ninjectKernel.Bind<SettingViewModel>().ToSelf().InSingletonScope();
-#endif
             _ninjectKernel.Bind<HeaderBarViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<TemplateViewModel>().ToSelf().InSingletonScope();
             _ninjectKernel.Bind<StatusBarViewModel>().ToSelf().InSingletonScope();
@@ -135,9 +133,7 @@ namespace Sms.Design.ViewModels
 
         public MainViewViewModel MainView => ServiceLocator.Current.GetInstance<MainViewViewModel>();
 
-#if SETTING_VIEW
         public SettingViewModel Setting => ServiceLocator.Current.GetInstance<SettingViewModel>();
-#endif
 
         public SendMessageViewModel SendMessage => ServiceLocator.Current.GetInstance<SendMessageViewModel>();
 

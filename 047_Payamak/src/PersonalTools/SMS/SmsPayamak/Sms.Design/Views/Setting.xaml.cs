@@ -4,15 +4,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Sms.Common;
-using Sms.Common.Classes.ModemCommand;
 using Sms.Controls.MyUserControl;
 using Sms.DAL;
-using Sms.DAL.Interfaces;
 using System.Diagnostics;
-using Sms.Common.Enums;
 using Calbevan.Loger;
 using Calbevan.Telegram.Core;
-using Sms.Models.TelegramModels;
 
 namespace Sms.Design.Views
 {
