@@ -1,4 +1,4 @@
-// The screens of step 21 as far as they can be checked without WPF (which Mono lacks; their view models hold WPF types and
+// The screens of steps 21 and 22 as far as they can be checked without WPF (which Mono lacks; their view models hold WPF types and
 // don't load): each view is joined to its view model, i.e. every binding of the view names a member of the view model it
 // gets (from the locator, from its page's view model, or from the dialog that opens it). A name the view model lacks
 // leaves the control without its job and WPF says nothing.
@@ -42,6 +42,16 @@ namespace Sms.Design.Tests
             { "Views/FromDatabaseFile/FromExcelFile.xaml", null },
             { "Views/FromDatabaseFile/FromAccessFile.xaml", null },
             { "Views/FromDatabaseFile/FromSqlFile.xaml", null },
+            { "PersonalTools/SMS/SmsPayamak/Sms.Design/Views/Setting.xaml", null },
+            { "Module/4-MessageSending/SMS/Design/Views/20-MatchAndPoll.xaml", null },
+            { "Payamak/Design/Views/MatchWizard/MatchWizard.xaml", "MatchWizard.MatchWizardViewModel" },
+            { "Sms.Design/Views/MatchWizard/InfoMatchWizard.xaml", "MatchWizard.InfoMatchWizardViewModel" },
+            { "Sms.Design/Views/MatchWizard/AnswerMatchWizard.xaml", "MatchWizard.AnswerMatchWizardViewModel" },
+            { "Sms.Design/Views/MatchWizard/LotteryMatchWizard.xaml", "MatchWizard.LotteryMatchWizardViewModel" },
+            { "Payamak/Design/Views/MatchWizard/ParticipantMatchWizard.xaml", "MatchWizard.ParticipantMatchWizardViewModel" },
+            { "TA.Payamak/Sms.Design/Views/ShowNumberWithType.xaml", "ShowNumberWithTypeViewModel" },
+            { "Design/Windows/MatchParticipantList.xaml", "MatchParticipantListViewModel" },
+            { "quaveNia/Design/Views/MatchLottery.xaml", "MatchLotteryViewModel" },
         };
 
         private static string SourceFolder()
