@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Calbevan.Tray.Interop.Base.ActiveX;
 using Calbevan.Feature.Base.ActivX;
 
 namespace Calbevan.Tray.Interop.CallerID.ActiveX

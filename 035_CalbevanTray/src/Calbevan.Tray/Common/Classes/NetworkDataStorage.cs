@@ -20,7 +20,7 @@ namespace Calbevan.Tray.Common.Storage
     /// <summary>
     /// مقدار پورت سرور که 80 باشد
     /// </summary>
-    public object ServicePort { get; private set; } = 80;
+    public object ServicePort { get; private set; } = Settings.Instance.Service.PortHttp;
     private static NetworkDataStorage _Instance;
     public static NetworkDataStorage Instance
     {
@@ -119,23 +119,15 @@ namespace Calbevan.Tray.Common.Storage
     {
       if (string.IsNullOrEmpty(serviceLocation))
         return;
-      var ret = new FeatureGeneralClientClient(new WSDualHttpBinding()
+      // Mono has no WSDualHttpBinding: there the General service is dialled over NetTcp, which the host serves beside HTTP
+      var mono = Type.GetType("Mono.Runtime") != null;
+      var ret = new FeatureGeneralClientClient(mono ? new NetTcpBinding(SecurityMode.None) : (Binding)new WSDualHttpBinding(WSDualHttpSecurityMode.None)
       {
         SendTimeout = new TimeSpan(0, 0, 59),
         ReceiveTimeout = new TimeSpan(0, 0, 59),
         CloseTimeout = new TimeSpan(0, 0, 59),
         OpenTimeout = new TimeSpan(0, 0, 59),
-        ReliableSession = new OptionalReliableSession()
-        {
-          Enabled = true,
-          InactivityTimeout = new TimeSpan(23, 59, 59),
-          Ordered = true
-        },
-        Security = new WSDualHttpSecurity()
-        {
-          Mode = WSDualHttpSecurityMode.None
-        }
-      }, new EndpointAddress(string.Format("http://{0}:{1}/General", serviceLocation, ServicePort)));
+      }, new EndpointAddress(mono ? $"net.tcp://{serviceLocation}:{Settings.Instance.Service.PortTcp}/General" : string.Format("http://{0}:{1}/General", serviceLocation, ServicePort)));
 
       Services.Add(serviceLocation, ret);
     }

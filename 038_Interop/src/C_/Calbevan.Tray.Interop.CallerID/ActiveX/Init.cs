@@ -538,7 +538,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                 FeatureCallerIDClientClient calbevanCallerIDOld = null;
                 if (_calbevanServicesByIP.ContainsKey(serviceLocation))
                 {
-                    calbevanCallerIDOld = calbevanServicesByIP(serviceLocation);
+                    calbevanCallerIDOld = _calbevanServicesByIP[serviceLocation];
                     try
                     {
                         if (reConnectIfExist)
@@ -613,41 +613,25 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                                     MaxBytesPerRead = 4096,
                                     MaxNameTableCharCount = 16384
                                 },
-                                ReliableSession = new OptionalReliableSession
-                                {
-                                    Enabled = true,
-                                    InactivityTimeout = new TimeSpan(23, 59, 59),
-                                    Ordered = false
-                                },
                                 Security = new NetTcpSecurity
                                 {
                                     Mode = SecurityMode.None
                                 }
                             },
-                            new EndpointAddress(string.Format("net.tcp://{0}:{1}/NetCallerID", Settings.Instance.Service.ServiceNetworkAddress, Settings.Instance.Service.PortTcp)));
+                            new EndpointAddress(string.Format("net.tcp://{0}:{1}/NetCallerID", serviceLocation, Settings.Instance.Service.PortTcp)));
                         break;
                     case CommunicationType.WsHttp:
                         calbevanCallerID = new
                             FeatureCallerIDClientClient(
                             new InstanceContext(this),
-                            new WSDualHttpBinding
+                            new WSDualHttpBinding(WSDualHttpSecurityMode.None)
                             {
                                 SendTimeout = new TimeSpan(0, 5, 59),
                                 ReceiveTimeout = new TimeSpan(0, 5, 59),
                                 CloseTimeout = new TimeSpan(0, 0, 20),
                                 OpenTimeout = new TimeSpan(0, 0, 20),
-                                ReliableSession = new OptionalReliableSession
-                                {
-                                    Enabled = true,
-                                    InactivityTimeout = new TimeSpan(23, 59, 59),
-                                    Ordered = false
-                                },
-                                Security = new WSDualHttpSecurity
-                                {
-                                    Mode = WSDualHttpSecurityMode.None
-                                }
                             },
-                            new EndpointAddress(string.Format("http://{0}:{1}/CallerID", Settings.Instance.Service.ServiceNetworkAddress, Settings.Instance.Service.PortHttp)));
+                            new EndpointAddress(string.Format("http://{0}:{1}/CallerID", serviceLocation, Settings.Instance.Service.PortHttp)));
                         break;
                 }
             }
@@ -723,13 +707,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                     item.Value.Abort();
                 }
                 catch (ObjectDisposedException) { continue; }
-                try
-                {
-                    item.Value.Close();
-                }
-                catch
-                {
-                }
+                // Abort has closed it: a Close after it waits out the close timeout under Mono
             }
         }
     }

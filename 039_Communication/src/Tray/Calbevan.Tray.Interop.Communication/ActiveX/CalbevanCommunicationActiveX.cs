@@ -6,7 +6,7 @@ using System.ServiceModel;
 using Calbevan.Tray.Interop.Base;
 using Calbevan.Loger;
 using System.ServiceModel.Channels;
-using Calbevan.Tray.Common.Classes.Data;
+using CalbevanTrayService = Calbevan.Tray.Common.CalbevanTrayService;
 using System.Threading;
 using System.Timers;
 using System.Runtime.InteropServices;
@@ -17,7 +17,6 @@ using Tools = Calbevan.Tray.Common.Classes.Tools;
 using System.Collections.Concurrent;
 using Calbevan.Tray.Common.Storage.Records;
 using Calbevan.Tray.Common.Storage;
-using Calbevan.Tray.Common.Classes.Process;
 
 namespace Calbevan.Tray.Interop.Communication.ActiveX
 {
@@ -31,8 +30,8 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
     {
 
         #region Properities
-        public Object ServicePort { get; private set; } = 80;
-        public Object ServicePortTcp { get; private set; } = 12039;
+        public Object ServicePort { get; private set; } = Settings.Instance.Service.PortHttp;
+        public Object ServicePortTcp { get; private set; } = Settings.Instance.Service.PortTcp;
         #endregion
 
         #region Fields
@@ -199,6 +198,10 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
             {
                 throw new Exception("Inam Exception");
             }
+            // a device given by its settings, as Init takes it from the database: its service connects it
+            var settings = new CommunicationSettings(Parameter);
+            calbevanServiceIPByUniqueIDAdd(Tools.Device.GetUniqueID(settings.ServiceLocation, settings.DeviceID).UniqueID, settings.ServiceLocation);
+            calbevanServicesByIP(settings.ServiceLocation).ConnectToCommunication(settings);
             Log.Instance.WriteNew(LogMesssageType.Debug, "RefreshSettings", "Done");
         }
 
@@ -540,12 +543,6 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
                             MaxBytesPerRead = 4096,
                             MaxNameTableCharCount = 16384
                         },
-                        ReliableSession = new OptionalReliableSession()
-                        {
-                            Enabled = true,
-                            InactivityTimeout = new TimeSpan(23, 59, 59),
-                            Ordered = false
-                        },
                         Security = new NetTcpSecurity()
                         {
                             Mode = SecurityMode.None
@@ -557,22 +554,12 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
                 case CommunicationType.HTTP:
                     calbevanCommunication = new CalbevanTrayService.FeatureCommunicationClientClient(
                    new InstanceContext(this)
-                   , new WSDualHttpBinding()
+                   , new WSDualHttpBinding(WSDualHttpSecurityMode.None)
                    {
                        SendTimeout = new TimeSpan(0, 21, 59),
                        ReceiveTimeout = new TimeSpan(0, 21, 59),
                        CloseTimeout = new TimeSpan(0, 0, 59),
                        OpenTimeout = new TimeSpan(0, 0, 59),
-                       ReliableSession = new OptionalReliableSession()
-                       {
-                           Enabled = true,
-                           InactivityTimeout = new TimeSpan(23, 59, 59),
-                           Ordered = false
-                       },
-                       Security = new WSDualHttpSecurity()
-                       {
-                           Mode = WSDualHttpSecurityMode.None
-                       }
                    }
                    , new EndpointAddress(string.Format("http://{0}:{1}/Communication", serviceLocation, ServicePort))
                );
@@ -633,7 +620,7 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
             foreach (var item in _calbevanServicesByIP)
             {
                 item.Value.Abort();
-                item.Value.Close();
+                // Abort has closed it: a Close after it waits out the close timeout under Mono
             }
         }
         #endregion

@@ -111,6 +111,21 @@ namespace Calbevan.Tray.Service.WCF
             item.requester.writeMessageToDevice(new IPCMessage<object>(method, 0, argument));
         }
 
+        /// <summary> The devices of the accounting database. Without it (none reachable) the client connects its devices by
+        /// their settings (ConnectToScale, ConnectToCommunication): the failure is logged and the channel stays open. </summary>
+        private static List<T> FromDatabase<T>(Func<IEnumerable<T>> read)
+        {
+            try
+            {
+                return read().ToList();
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
+                return new List<T>();
+            }
+        }
+
         private static MessageParameterItem<T> Item<T>(T item) => new MessageParameterItem<T> { Item = item };
 
         private static T Callback<T>() where T : class => OperationContext.Current?.GetCallbackChannel<T>();
@@ -267,7 +282,7 @@ namespace Calbevan.Tray.Service.WCF
         public void InitScale(string connectionString, bool IsNewScale)
         {
             DbAssistant = new CalbevanDbAssistant(connectionString);
-            foreach (var settings in DbAssistant.GetScales())
+            foreach (var settings in FromDatabase(DbAssistant.GetScales))
                 ConnectToScale(settings.ToString(), IsNewScale);
         }
 
@@ -360,7 +375,7 @@ namespace Calbevan.Tray.Service.WCF
         {
             DbAssistant = new CalbevanDbAssistant(connectionString);
             var callback = Callback<IFeatureCallerIDClientCallback>();
-            foreach (var settings in DbAssistant.GetCallerIDs())
+            foreach (var settings in FromDatabase(DbAssistant.GetCallerIDs))
                 Connect(settings, "CallerID." + settings.DeviceModel, new List<object> { settings.DeviceID, settings.ConnectionType.ToString() }, callback);
         }
 
@@ -402,7 +417,7 @@ namespace Calbevan.Tray.Service.WCF
         public void InitCommunicationInternal(string connectionString)
         {
             DbAssistant = new CalbevanDbAssistant(connectionString);
-            foreach (var settings in DbAssistant.GetCommunications())
+            foreach (var settings in FromDatabase(DbAssistant.GetCommunications))
                 ConnectToCommunication(settings);
         }
 
@@ -419,7 +434,7 @@ namespace Calbevan.Tray.Service.WCF
             Convert.ToString(Call(GetRequester(UniqueID), "SendMultimediaMessage", Message(UniqueID, phone, message)));
 
         public string SendUSSD(Guid UniqueID, string message, int timeout) =>
-            Convert.ToString(Call(GetRequester(UniqueID), nameof(SendUSSD), Message(UniqueID, null, message, timeout)));
+            Convert.ToString(Call(GetRequester(UniqueID), nameof(SendUSSD), Message(UniqueID, "", message, timeout)));
 
         public IEnumerable<DataMessageItem> ReadMessageFromMemory(Guid UniqueID, int memoryNumber, int timeout) =>
             Items(Call(GetRequester(UniqueID), nameof(ReadMessageFromMemory), Memory(UniqueID, memoryNumber)))

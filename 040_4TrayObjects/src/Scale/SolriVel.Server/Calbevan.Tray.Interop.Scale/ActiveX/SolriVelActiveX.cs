@@ -26,7 +26,7 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
     ComSourceInterfaces(typeof(IFeatureScaleClientCallback)),
     ComVisible(true)
     ]
-    public class SolriVelActiveX : IFeatureScaleClientCallback, IDisposable
+    public class SolriVelActiveX : Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback, IDisposable
     {
         public string ConnectionString { get; private set; }
         private FeatureScaleClientClient calbevanServicesByIP(string index)
@@ -285,40 +285,24 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                                      MaxBytesPerRead = 4096,
                                      MaxNameTableCharCount = 16384
                                  },
-                                ReliableSession = new OptionalReliableSession
-                                {
-                                    Enabled = true,
-                                    InactivityTimeout = new TimeSpan(23, 59, 59),//max Timeout for transaction s
-                                    Ordered = false
-                                },
                                 Security = new NetTcpSecurity
                                 {
                                     Mode = SecurityMode.None
                                 }
-                            }, new EndpointAddress("net.tcp://" + Settings.Instance.Service.ServiceNetworkAddress + ":" + Settings.Instance.Service.PortTcp + "/" + "NetScale"));
+                            }, new EndpointAddress("net.tcp://" + serviceLocation + ":" + Settings.Instance.Service.PortTcp + "/" + "NetScale"));
                             #endregion
                             break;
                         }
                     case CommunicationType.HTTP:
                         {
                             #region Http Client
-                            client = new FeatureScaleClientClient(new InstanceContext(this), new WSDualHttpBinding
+                            client = new FeatureScaleClientClient(new InstanceContext(this), new WSDualHttpBinding(WSDualHttpSecurityMode.None)
                             {
                                 SendTimeout = new TimeSpan(0, 21, 59),
                                 ReceiveTimeout = new TimeSpan(0, 21, 59),
                                 CloseTimeout = new TimeSpan(0, 0, 59),
                                 OpenTimeout = new TimeSpan(0, 0, 59),
-                                ReliableSession = new OptionalReliableSession
-                                {
-                                    Enabled = true,
-                                    InactivityTimeout = new TimeSpan(23, 59, 59),//max Timeout for transaction s
-                                    Ordered = false
-                                },
-                                Security = new WSDualHttpSecurity
-                                {
-                                    Mode = WSDualHttpSecurityMode.None,
-                                }
-                            }, new EndpointAddress("http://" + Settings.Instance.Service.ServiceNetworkAddress + ":" + Settings.Instance.Service.PortHttp + "/" + "Scale"));
+                            }, new EndpointAddress("http://" + serviceLocation + ":" + Settings.Instance.Service.PortHttp + "/" + "Scale"));
                             #endregion
                             break;
                         }
@@ -620,10 +604,11 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                     Name = product.Name,
                     Price = product.Price,
                     ScaleName = product.ScaleName,
-                    Type = product.Type,
+                    ScaleID = DeviceID, // the scale it goes to (the pipe stand-in hashes the product, and its hash reads ScaleID)
+                    Type = (Calbevan.Feature.Base.EnProductType)product.Type,
                 };
                 if (product.Shortcut != null)
-                    prduo.Shortcut = new ScaleHotKey
+                    prduo.Shortcut = new Calbevan.Feature.Base.ScaleHotKey
                     {
                         KeyNumber = product.Shortcut.KeyNumber,
                         Group = product.Shortcut.Group,
@@ -677,10 +662,11 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                         Name = product.Name,
                         Price = product.Price,
                         ScaleName = product.ScaleName,
-                        Type = product.Type,
+                        ScaleID = DeviceID, // the scale it goes to (the pipe stand-in hashes the product, and its hash reads ScaleID)
+                        Type = (Calbevan.Feature.Base.EnProductType)product.Type,
                     };
                     if (product.Shortcut != null)
-                        prduo.Shortcut = new ScaleHotKey
+                        prduo.Shortcut = new Calbevan.Feature.Base.ScaleHotKey
                         {
                             KeyNumber = product.Shortcut.KeyNumber,
                             Group = product.Shortcut.Group,
@@ -1360,19 +1346,19 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
 
         #region Callbacks
 
-        void IFeatureScaleClientCallback.OnClearAllMemory(string DeviceID)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnClearAllMemory(string DeviceID)
         {
             this.OnClearAllMemory?.Invoke();
         }
-        void IFeatureScaleClientCallback.OnClearMemoryByNumber(string DeviceID, int MemoryNumber)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnClearMemoryByNumber(string DeviceID, int MemoryNumber)
         {
             this.OnClearMemoryByNumber?.Invoke(MemoryNumber);
         }
-        void IFeatureScaleClientCallback.OnScaleConnect(string DeviceID)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnScaleConnect(string DeviceID)
         {
             this.OnScaleConnect?.Invoke();
         }
-        void IFeatureScaleClientCallback.OnDeliveredProductToScale(string DeviceID, ScaleProductBase product)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnDeliveredProductToScale(string DeviceID, ScaleProductBase product)
         {
             this.OnDeliveredProductToScale?.Invoke(new ScaleProduct
             {
@@ -1382,22 +1368,22 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                 Name = product.Name,
                 Price = product.Price,
                 ScaleName = product.ScaleName,
-                Type = product.Type
+                Type = (EnProductType)product.Type
             });
         }
-        void IFeatureScaleClientCallback.OnScaleDisconnect(string DeviceID)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnScaleDisconnect(string DeviceID)
         {
             this.OnScaleDisconnect?.Invoke();
         }
-        void IFeatureScaleClientCallback.OnGetBlankMemoryNumber(string DeviceID, int MemoryNumber)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnGetBlankMemoryNumber(string DeviceID, int MemoryNumber)
         {
             this.OnGetBlankMemoryNumber?.Invoke(MemoryNumber);
         }
-        void IFeatureScaleClientCallback.OnGetDateTime(string DeviceID, DateTime datetime)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnGetDateTime(string DeviceID, DateTime datetime)
         {
             this.OnGetDateTime?.Invoke(datetime);
         }
-        void IFeatureScaleClientCallback.OnGetFactor(string DeviceID, ScaleFactorBase factor)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnGetFactor(string DeviceID, ScaleFactorBase factor)
         {
             var scaleFactor = new ScaleFactor
             {
@@ -1425,7 +1411,7 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                 });
             this.OnGetFactor?.Invoke(scaleFactor);
         }
-        void IFeatureScaleClientCallback.OnGetProduct(string DeviceID, ScaleProductBase[] products)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnGetProduct(string DeviceID, ScaleProductBase[] products)
         {
             ScaleProductCollection scaleProducts = new ScaleProductCollection(new List<ScaleProduct>());
             foreach (var product in products)
@@ -1438,21 +1424,21 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                     Name = product.Name,
                     Price = product.Price,
                     ScaleName = product.ScaleName,
-                    Type = product.Type,
+                    Type = (EnProductType)product.Type,
                 });
 
             }
             this.OnGetProduct?.Invoke(scaleProducts);
         }
-        void IFeatureScaleClientCallback.OnWeightChange(string ServiceLocation, string DeviceID, double value)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnWeightChange(string ServiceLocation, string DeviceID, double value)
         {
             this.OnWeightChange?.Invoke(ServiceLocation, DeviceID, value);
         }
-        void IFeatureScaleClientCallback.OnScaleTest(string Argument)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnScaleTest(string Argument)
         {
             this.OnTest?.Invoke(Argument);
         }
-        void IFeatureScaleClientCallback.OnScaleGetMethods(MethodInfo[] Methods)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnScaleGetMethods(MethodInfo[] Methods)
         {
             MethodInfoCollection new_Methods = new MethodInfoCollection(new List<Feature.Base.ActivX.MethodInfo>());
             foreach (var item in Methods)
@@ -1480,7 +1466,7 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
             }
             this.OnGetMethods?.Invoke(new_Methods);
         }
-        void IFeatureScaleClientCallback.OnScaleException(string exception)
+        void Calbevan.Tray.Common.CalbevanTrayService.IFeatureScaleClientCallback.OnScaleException(string exception)
         {
             this.OnException?.Invoke(exception);
         }
@@ -1494,7 +1480,7 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
             foreach (var item in _calbevanServicesByIP)
             {
                 item.Value.Abort();
-                item.Value.Close();
+                // Abort has closed it: a Close after it waits out the close timeout under Mono
             }
         }
 

@@ -109,6 +109,8 @@ namespace Test_GUI
         private void TsBtnGsmConnect_Click(object sender, EventArgs e)
         {
             ClientAll.Communication.Init(tsTxtConnectionString.Text);
+            // the modem of Settings > GSM (DeviceID, Baudrate) on the service of Settings > Scale > Service IP
+            ClientAll.Communication.RefreshSettings($"{{\"ServiceLocation\":\"{tsTxtServiceLocation.Text}\",\"DeviceID\":\"{tsTxtGsmDeviceID.Text}\",\"DeviceModel\":\"Gsm\",\"BaudRate\":\"{tsTxtGsmBaudrate.Text}\"}}");
         }
 
         private void TsBtnGsmDisconnect_Click(object sender, EventArgs e)
@@ -157,6 +159,11 @@ namespace Test_GUI
                 return;
             ClientAll.Communication.SendUSSD(tsTxtServiceLocation.Text,
                 tsTxtGsmDeviceID.Text, pp.Number.ToString(), 10000);
+        }
+
+        private void tsBtnCommunicationGetMeth_Click(object sender, EventArgs e)
+        {
+            ClientAll.Communication.GetMethods(tsTxtServiceLocation.Text, tsTxtGsmDeviceID.Text);
         }
 
         private void tsBtnCommunicationTest_Click(object sender, EventArgs e)
@@ -870,6 +877,7 @@ namespace Test_GUI
             this.tsBtnCommunicationGetMeth.Name = "tsBtnCommunicationGetMeth";
             this.tsBtnCommunicationGetMeth.Size = new System.Drawing.Size(226, 22);
             this.tsBtnCommunicationGetMeth.Text = "GetMethods";
+            this.tsBtnCommunicationGetMeth.Click += new System.EventHandler(this.tsBtnCommunicationGetMeth_Click);
             // 
             // toolStripSeparator3
             // 
