@@ -8,6 +8,7 @@ namespace Calbevan.Feature.Base.ActivX
 	[ClassInterface(ClassInterfaceType.AutoDual), ComVisible(true), Guid("AAAAAAAA-BBBB-CCCC-DDDD-811100000108")]
 	public class ParameterInfoCollection
 	{
+		public ParameterInfoCollection() : this(new List<ParameterInfo>()) { } // MethodInfo.ToString serialises it (a data contract needs this constructor)
 		public ParameterInfoCollection(List<ParameterInfo> items)
 		{
 			this.Items = items;
