@@ -604,7 +604,6 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                     Name = product.Name,
                     Price = product.Price,
                     ScaleName = product.ScaleName,
-                    ScaleID = DeviceID, // the scale it goes to (the pipe stand-in hashes the product, and its hash reads ScaleID)
                     Type = (Calbevan.Feature.Base.EnProductType)product.Type,
                 };
                 if (product.Shortcut != null)
@@ -662,7 +661,6 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                         Name = product.Name,
                         Price = product.Price,
                         ScaleName = product.ScaleName,
-                        ScaleID = DeviceID, // the scale it goes to (the pipe stand-in hashes the product, and its hash reads ScaleID)
                         Type = (Calbevan.Feature.Base.EnProductType)product.Type,
                     };
                     if (product.Shortcut != null)
