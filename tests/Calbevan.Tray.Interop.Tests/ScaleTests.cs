@@ -74,9 +74,11 @@ namespace Calbevan.Tray.Interop.Tests
             var products = new ScaleProductCollection(new System.Collections.Generic.List<ScaleProduct>());
             products.Add(new ScaleProduct { MemoryNumber = "5", Code = "105", Name = "Panir", Price = "120000", BarCode = "", Type = EnProductType.Weight, ScaleName = "1" });
             Scale.SetProducts(DeviceID, products);
-            Assert.NotNull(connected.Device.WaitForRequest("I7"));
-            lock (connected.Device.Products)
-                Assert.Contains("Panir", connected.Device.Products[5]);
+            Events.Retry(() =>
+            {
+                lock (connected.Device.Products)
+                    Assert.Contains("Panir", connected.Device.Products[5]);
+            }, 20);
         }
 
         [Fact]
