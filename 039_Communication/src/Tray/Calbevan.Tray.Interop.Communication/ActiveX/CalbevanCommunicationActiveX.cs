@@ -201,6 +201,15 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
             // a device given by its settings, as Init takes it from the database: its service connects it
             var settings = new CommunicationSettings(Parameter);
             calbevanServiceIPByUniqueIDAdd(Tools.Device.GetUniqueID(settings.ServiceLocation, settings.DeviceID).UniqueID, settings.ServiceLocation);
+            try
+            {
+                calbevanServicesByIP(settings.ServiceLocation);
+            }
+            catch (FaultException ex)
+            {
+                // the service's InitCommunication registers the database with its SMS worker: one that doesn't answer is logged, the connection stays
+                Log.Instance.WriteNew(ex);
+            }
             calbevanServicesByIP(settings.ServiceLocation).ConnectToCommunication(settings);
             Log.Instance.WriteNew(LogMesssageType.Debug, "RefreshSettings", "Done");
         }
