@@ -52,6 +52,21 @@ namespace Sms.Design.Tests
             { "TA.Payamak/Sms.Design/Views/ShowNumberWithType.xaml", "ShowNumberWithTypeViewModel" },
             { "Design/Windows/MatchParticipantList.xaml", "MatchParticipantListViewModel" },
             { "quaveNia/Design/Views/MatchLottery.xaml", "MatchLotteryViewModel" },
+            { "____/_______________/AutoAnswer.xaml", null },
+            { "Design/Views/AutoAnswerWizard/AutoAnswerWizard.xaml", "AutoAnswerWizard.AutoAnswerWizardViewModel" },
+            { "Payam/Sms.Design/Views/AutoAnswerWizard/InfoAutoAnswerWizard.xaml", "AutoAnswerWizard.InfoAutoAnswerWizardViewModel" },
+            { "Payam/Sms.Design/Views/AutoAnswerWizard/NumberListAutoAnswerWizard.xaml", "AutoAnswerWizard.NumberListAutoAnswerWizardViewModel" },
+            { "Source/Payamak/Sms.Design/Views/AutoAnswerWizard/TextAutoAnswerWizard.xaml", "AutoAnswerWizard.TextAutoAnswerWizardViewModel" },
+            { "Payam/Sms.Design/Views/AutoAnswerWizard/MoveAutoAnswerWizard.xaml", "AutoAnswerWizard.MoveAutoAnswerWizardViewModel" },
+            { "Payam/Sms.Design/Views/AutoAnswerWizard/RandomAutoAnswerWizard.xaml", "AutoAnswerWizard.RandomAutoAnswerWizardViewModel" },
+            { "Sms.Design/Views/Reminder.xaml", null },
+            { "StimulsoftResources/Scripts/OperationMessage.xaml", null },
+            { "Sms.Design/Views/RequestMessage.xaml", null },
+            { "Views/RequestMessageWizard/RequestWizard.xaml", "RequestMessageWizard.RequestWizardViewModel" },
+            { "Views/RequestMessageWizard/InfoRequestWizard.xaml", "RequestMessageWizard.InfoRequestWizardViewModel" },
+            { "Views/RequestMessageWizard/KeyRequestWizard.xaml", "RequestMessageWizard.KeyRequestWizardViewModel" },
+            { "Views/RequestMessageWizard/OrderRequestWizard.xaml", "RequestMessageWizard.OrderRequestWizardViewModel" },
+            { "Privorio.DESIGN/Views/MoveMessage.xaml", null },
         };
 
         private static string SourceFolder()

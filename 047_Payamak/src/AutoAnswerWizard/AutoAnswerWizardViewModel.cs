@@ -313,7 +313,7 @@ namespace Sms.Design.ViewModels.AutoAnswerWizard
                         else
                         {
                             DataAccess.UpdateSMSSecretary(_thisObjSmsSecretary.ID, InfoAutoAnswerWizardViewModel.Name, InfoAutoAnswerWizardViewModel.KeyPersian, InfoAutoAnswerWizardViewModel.KeyEnglish, TextAutoAnswerWizardViewModel.NormalText, TextAutoAnswerWizardViewModel.TextForPerson, RandomAutoAnswerWizardViewModel.Parameter, InfoAutoAnswerWizardViewModel.Active, Convert.ToByte(InfoAutoAnswerWizardViewModel.SelSearchTypeList), MoveAutoAnswerWizardViewModel.strDivToMail, MoveAutoAnswerWizardViewModel.strDivToMob, false, Convert.ToByte(NumberListAutoAnswerWizardViewModel.SelNumerListType), Convert.ToByte(InfoAutoAnswerWizardViewModel.SelMessageTypeList));
-                            DataAccess.DeleteMatchMobileList(_thisObjSmsSecretary.ID);
+                            DataAccess.DeleteSecretaryMobileList(_thisObjSmsSecretary.ID);
                             if (Convert.ToByte(NumberListAutoAnswerWizardViewModel.SelNumerListType) != 2)
                             {
                                 foreach (SmsNumber item in NumberListAutoAnswerWizardViewModel.SelNumber)

@@ -19,5 +19,11 @@ namespace Sms.Design.Views
             InitializeComponent();
             Loaded += (e, o) => {comSearch.Focus(); };
         }
+
+        // The texts received and sent of the request picked are shown.
+        private void grdRequestList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as ViewModels.RequestMessageViewModel)?.SetTextMessageBoxCommand.Execute(grdRequestList.SelectedItem);
+        }
     }
 }

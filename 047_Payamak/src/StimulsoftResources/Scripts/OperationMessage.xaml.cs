@@ -19,6 +19,17 @@ namespace Sms.Design.Views
             
             InitializeComponent();
             Loaded += (obj, e) => { comNewType.Focus(); };
-        }      
+        }
+
+        // The message's parts follow each change; a parameter is put where the caret was.
+        private void txtText_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            (DataContext as ViewModels.OperationMessageViewModel)?.MessageChangeCommand.Execute(((System.Windows.Controls.TextBox)sender).Text);
+        }
+
+        private void txtText_SelectionChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (DataContext as ViewModels.OperationMessageViewModel)?.MsgSelectionChangedCommand.Execute(e);
+        }
     }
 }

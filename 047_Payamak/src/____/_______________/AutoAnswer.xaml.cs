@@ -18,5 +18,11 @@ namespace Sms.Design.Views
         {
             comSearch.Focus();
         }
+
+        // The texts of the rule picked are shown.
+        private void grdAutoAnswerList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as ViewModels.AutoAnswerViewModel)?.SetTextCommand.Execute(null);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Sms.Common.Helper;
 using System.Windows;
 using System.Windows.Controls;
 

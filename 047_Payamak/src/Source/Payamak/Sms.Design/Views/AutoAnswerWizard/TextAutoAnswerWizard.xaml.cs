@@ -20,4 +20,10 @@ public partial class TextAutoAnswerWizard : UserControl
 	private void Control_Loaded(object sender, RoutedEventArgs e)
 	{
 	}
+
+	// The keyboard's language and the parts of the text are shown as it is typed.
+	private void txtText_TextChanged(object sender, TextChangedEventArgs e)
+	{
+		(DataContext as ViewModels.AutoAnswerWizard.TextAutoAnswerWizardViewModel)?.MessageChangeCommand.Execute(null);
+	}
 }
