@@ -15,6 +15,9 @@ using Sms.Design.ViewModels.MatchWizard;
 using Sms.Design.ViewModels.RequestMessageWizard;
 using Xunit;
 
+// The tests share Settings.Default, which is not thread-safe.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Sms.Design.Tests
 {
     public class JobTests
