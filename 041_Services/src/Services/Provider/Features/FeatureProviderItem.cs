@@ -102,14 +102,15 @@ namespace Calbevan.Tray.Service.Provider.Features
 
         private void ExitProcess()
         {
+            var process = ProcessOfHost;
             try
             {
-                ProcessOfHost.CloseMainWindow();
-                ProcessOfHost.WaitForExit(5000);
-                if (!ProcessOfHost.HasExited)
+                process.CloseMainWindow();
+                process.WaitForExit(5000);
+                if (!process.HasExited)
                 {
-                    ProcessOfHost.Kill();
-                    ProcessOfHost.WaitForExit(2000);
+                    process.Kill();
+                    process.WaitForExit(2000);
                 }
             }
             catch (Exception ex)
@@ -134,7 +135,8 @@ namespace Calbevan.Tray.Service.Provider.Features
 
         private void ProcessOfHost_Exited(object sender, EventArgs e)
         {
-            ProcessOfHost = null;
+            if (sender == ProcessOfHost)
+                ProcessOfHost = null;
             OnStatusChange(Status);
         }
 
