@@ -5,6 +5,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -30,7 +31,7 @@ namespace Calbevan.Tests
             Start();
         }
 
-        /// <summary> Starts the service and waits until its NetTcp endpoints listen </summary>
+        /// <summary> Starts the service and waits until its NetTcp endpoints listen and mono-service takes SIGTERM </summary>
         public void Start()
         {
             var lockFile = Path.Combine(Path.GetTempPath(), "Calbevan.Tray.Service." + Guid.NewGuid().ToString("N") + ".lock");
@@ -47,7 +48,8 @@ namespace Calbevan.Tests
                     using (var client = new TcpClient())
                     {
                         client.Connect(IPAddress.Loopback, PortTcp);
-                        return;
+                        if (HandlesStop())
+                            return;
                     }
                 }
                 catch (SocketException)
@@ -55,6 +57,11 @@ namespace Calbevan.Tests
                 }
             }
         }
+
+        /// <summary> mono-service catches SIGTERM (to run OnStop) only once OnStart has returned: a SIGTERM before that ends it
+        /// at once, without OnStop, and leaves its feature hosts running </summary>
+        private bool HandlesStop() => File.ReadAllLines($"/proc/{Service.Id}/status")
+            .Any(line => line.StartsWith("SigCgt:") && (Convert.ToUInt64(line.Substring(7).Trim(), 16) & (1UL << 14)) != 0);
 
         /// <summary> Stops the service as the system does (SIGTERM → OnStop) and waits for it to end </summary>
         public void Stop()
