@@ -104,7 +104,4 @@ namespace Sms.Common
 
     /// <summary>The kind of an operation message's variable (Parameter): text or an amount.</summary>
     public enum enumVarType { eVariable, eVariableDouble }
-
-    /// <summary>The window messages Sms.Design sends the caller-ID program (042 holds its own); no member is used.</summary>
-    public enum enSystemTryCommands { }
 }

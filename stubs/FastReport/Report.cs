@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using FastReport.Data;
 
 namespace FastReport
@@ -23,11 +22,8 @@ namespace FastReport
         }
 
         public Dictionary Dictionary { get; private set; }
-        public XDocument Definition { get; private set; }
-
         public void Load(string fileName)
         {
-            Definition = XDocument.Load(fileName);
             this.fileName = fileName;
         }
 

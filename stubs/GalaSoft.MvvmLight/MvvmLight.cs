@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Threading;
 
 namespace GalaSoft.MvvmLight
 {
@@ -115,12 +114,8 @@ namespace GalaSoft.MvvmLight.Threading
 {
     public static class DispatcherHelper
     {
-        public static Dispatcher UIDispatcher { get; private set; }
-
         public static void Initialize()
         {
-            if (UIDispatcher == null || !UIDispatcher.Thread.IsAlive)
-                UIDispatcher = Dispatcher.CurrentDispatcher;
         }
     }
 }

@@ -22,12 +22,6 @@ namespace Sms.DAL.DordeLio
         private static readonly List<SentMessage> sent = new List<SentMessage>();
         private static long lastId;
 
-        /// <summary>What was sent through the gateway, oldest first.</summary>
-        public static SentMessage[] Sent
-        {
-            get { lock (sent) return sent.ToArray(); }
-        }
-
         public bool IsAvailable()
         {
             return true;

@@ -1,6 +1,7 @@
 // Stand-in for the voice-message SOAP service that the proxy Sms.DAL.FenvoBex.VoiceMessage (051 Backup/Sms.DAL/FenvoBex.cs)
 // calls; that service can't be had. Members as Sms.DAL (WebServiceCalbevan) calls them: it keeps the uploaded files and the
-// voice messages sent (in this process), each with a new id; the account never expires and has credit.
+// voice messages sent (in this process), each with a new id. As a billing stand-in it answers unpaid: the account has
+// expired and has no credit, so voice sending stops at the expiry check that guards it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,11 +25,11 @@ namespace Sms.DAL.FenvoBex
             return !string.IsNullOrEmpty(user) && !string.IsNullOrEmpty(pass);
         }
 
-        /// <summary>true when the voice account has expired.</summary>
+        /// <summary>true when the voice account has expired: it has.</summary>
         public bool voice_expiry_date(string Username, string Password, string NameAcc, bool Https, out DateTime date)
         {
-            date = DateTime.Today.AddYears(1);
-            return !Valid(Username, Password);
+            date = DateTime.Today.AddDays(-1);
+            return true;
         }
 
         /// <summary>The credit of the voice account (1 = done, -2 = wrong user or password), as the proxy's get_Creidt_cost.</summary>
@@ -48,9 +49,10 @@ namespace Sms.DAL.FenvoBex
             return table;
         }
 
+        /// <summary>true when the account's credit covers CountNumber voice messages: it has no credit.</summary>
         public bool Credit_Voice_send(string Username, string Password, string NameAcc, bool Https, int CountNumber)
         {
-            return Valid(Username, Password);
+            return false;
         }
 
         public long UploadFile(string username, string Password, string nameAcc, bool https, string Title, byte[] FileArray)

@@ -27,7 +27,6 @@ namespace Telegram.Td.Api
 
     public abstract class ConnectionState : BaseObject { }
     public class ConnectionStateWaitingForNetwork : ConnectionState { }
-    public class ConnectionStateConnecting : ConnectionState { }
     public class ConnectionStateUpdating : ConnectionState { }
     public class ConnectionStateReady : ConnectionState { }
 

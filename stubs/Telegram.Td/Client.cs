@@ -1,7 +1,8 @@
 // Stand-in for Telegram.Td.Client of TDLib's .NET binding (Telegram.Td.dll over native TDLib; neither it nor Telegram's
 // servers can be had here). It answers as a Telegram account kept on this machine would:
-// - it starts logged out and moves through the authorization states as the phone number, the code and the password are given;
+// - it starts logged out and moves through the authorization states as the phone number and the code are given;
 //   the login code is "sent" by writing it to <DatabaseDirectory>/code.txt, as Telegram would send it by SMS;
+// - it asks for a password after the code only when the account has one: the text of <DatabaseDirectory>/password.txt;
 // - the account's contacts are the lines "userId<TAB>phone<TAB>firstName<TAB>lastName" of <DatabaseDirectory>/contacts.txt;
 // - a sent message is stored as the line "chatId<TAB>text" in <DatabaseDirectory>/messages.txt;
 // - requests that need a logged-in account get Error 401 until then. Nothing is kept between clients: each starts logged out.
@@ -91,14 +92,15 @@ namespace Telegram.Td
                 case CheckAuthenticationCode f when state is AuthorizationStateWaitCode:
                     if (f.Code != code)
                         return new Error(400, "PHONE_CODE_INVALID");
-                    SetState(new AuthorizationStateWaitPassword());
+                    if (File.Exists(PasswordFile))
+                        SetState(new AuthorizationStateWaitPassword());
+                    else
+                        LogIn();
                     return new Ok();
                 case CheckAuthenticationPassword f when state is AuthorizationStateWaitPassword:
-                    if (string.IsNullOrEmpty(f.Password))
+                    if (f.Password != File.ReadAllText(PasswordFile).TrimEnd('\r', '\n'))
                         return new Error(400, "PASSWORD_HASH_INVALID");
-                    me = new User { Id = 1, PhoneNumber = phone, FirstName = "Me", HaveAccess = true };
-                    updatesHandler.OnResult(new UpdateUser(me));
-                    SetState(new AuthorizationStateReady());
+                    LogIn();
                     return new Ok();
                 case LogOut f when state is AuthorizationStateReady:
                     SetState(new AuthorizationStateLoggingOut());
@@ -141,6 +143,15 @@ namespace Telegram.Td
                 default:
                     return new Error(400, "Unexpected " + function.GetType().Name);
             }
+        }
+
+        string PasswordFile => Path.Combine(database, "password.txt");
+
+        void LogIn()
+        {
+            me = new User { Id = 1, PhoneNumber = phone, FirstName = "Me", HaveAccess = true };
+            updatesHandler.OnResult(new UpdateUser(me));
+            SetState(new AuthorizationStateReady());
         }
 
         User FindUser(int id) => id == me.Id ? me : Contacts().FirstOrDefault(u => u.Id == id);

@@ -29,6 +29,7 @@ namespace Calbevan.Telegram.Tests
             Directory.CreateDirectory(database);
             File.Delete(users);
             File.WriteAllText(Path.Combine(database, "contacts.txt"), "42\t989121234567\tAli\tRezaei\n");
+            File.WriteAllText(Path.Combine(database, "password.txt"), "secret");   // this account has a password
             string lastError = null;
             TelegramCore.OnError += e => lastError = e.Error.Message;
 
@@ -42,7 +43,7 @@ namespace Calbevan.Telegram.Tests
             Assert.True(TelegramCore.Options.ContainsKey("ignore_sensitive_information_restrictions"));
             Assert.ThrowsAny<Exception>(() => TelegramCore.sendMessage("09121234567", "too early"));
 
-            // Log in: phone, code (a wrong one first: TDLib's error reaches OnError, the status stays), password.
+            // Log in: phone, code (a wrong one first: TDLib's error reaches OnError, the status stays), the account's password.
             TelegramCore.SendAuthPhoneNumber("+989351112233", false);
             WaitFor(enTelegramAuthStatus.CodeNeed);
             string code = File.ReadAllText(Path.Combine(database, "code.txt"));
@@ -73,6 +74,13 @@ namespace Calbevan.Telegram.Tests
             Assert.False(File.Exists(users));
             WaitFor(enTelegramAuthStatus.PhoneNeed);
             Assert.False(TelegramCore.IsReady);
+
+            // An account without a password logs in with phone and code.
+            File.Delete(Path.Combine(database, "password.txt"));
+            TelegramCore.SendAuthPhoneNumber("+989351112233", false);
+            WaitFor(enTelegramAuthStatus.CodeNeed);
+            TelegramCore.SendAuthCode(File.ReadAllText(Path.Combine(database, "code.txt")));
+            WaitFor(enTelegramAuthStatus.Ready);
 
             // Close.
             TelegramCore.Close();

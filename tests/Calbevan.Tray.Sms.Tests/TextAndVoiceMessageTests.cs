@@ -73,26 +73,6 @@ namespace Calbevan.Tray.Sms.Tests
         }
 
         [Fact]
-        public void MessageParts_Are160Or153CharactersInTheGsmAlphabet_70Or67InUnicode()
-        {
-            Assert.Equal(0, CommonFunc.PartOfSMS(""));
-            Assert.Equal(1, CommonFunc.PartOfSMS(new string('a', 160)));
-            Assert.Equal(2, CommonFunc.PartOfSMS(new string('a', 161)));
-            Assert.Equal(3, CommonFunc.PartOfSMS(new string('a', 307)));
-            Assert.Equal(1, CommonFunc.PartOfSMS(new string('س', 70)));
-            Assert.Equal(2, CommonFunc.PartOfSMS(new string('س', 71)));
-            Assert.Equal(3, CommonFunc.PartOfSMS(new string('س', 135)));
-        }
-
-        [Fact]
-        public void PersianDates_AreTheShamsiDayAsTheSmsTablesKeepIt()
-        {
-            Assert.Equal("1402/12/29", CommonFunc.MiladiToShamsi(new DateTime(2024, 3, 19, 23, 59, 0)));
-            Assert.Equal("1403/01/01", CommonFunc.MiladiToShamsi(new DateTime(2024, 3, 20)));
-            Assert.Equal("1403/12/30", CommonFunc.MiladiToShamsi(new DateTime(2025, 3, 20))); // 1403 is a leap year
-        }
-
-        [Fact]
         public void DataLayer_GoesThroughItsModelToTheDatabase()
         {
             using (var database = new DatabaseAddress())

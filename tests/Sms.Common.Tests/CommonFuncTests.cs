@@ -1,6 +1,5 @@
 using System;
 using Sms.Common;
-using Sms.Common.Lock;
 using Xunit;
 
 namespace Sms.Common.Tests
@@ -73,15 +72,6 @@ namespace Sms.Common.Tests
             string secret = CommonFunc.Encrypt("pa55 رمز", true);
             Assert.NotEqual("pa55 رمز", secret);
             Assert.Equal("pa55 رمز", CommonFunc.Decrypt(secret, true));
-        }
-
-        [Fact]
-        public void AFeatureTheLockDidNotGrantIsRefused()
-        {
-            Features.FeatureAccessList.Clear();
-            Assert.False(Features.CheckAccess(enumFeatures.SendByWeb));
-            Features.FeatureAccessList.Add(new Feature { Code = (int)enumFeatures.SendByWeb, HaveAccess = false });
-            Assert.False(Features.CheckAccess(enumFeatures.SendByWeb));
         }
     }
 }

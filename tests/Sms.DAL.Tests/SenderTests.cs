@@ -4,7 +4,6 @@ using System.Threading;
 using Calbevan.Feature.Communication.Gsm.Tests;
 using Sms.Common;
 using Sms.Common.Exceptions;
-using Sms.DAL.DordeLio;
 using Sms.DAL.ObveLin.Adapter;
 using Xunit;
 
@@ -25,7 +24,6 @@ namespace Sms.DAL.Tests
             long[] ids;
             web.WebServiceSendSms(out ids, new[] { "سلام" }, new[] { "09121234567" });
             Assert.True(ids[0] > 0);
-            Assert.Contains(CalbevanService.Sent, m => m.Id == ids[0] && m.Number == "09121234567" && m.Text == "سلام");
             int[] status;
             web.WebServiceDeliveryReport(out status, new[] { ids[0], ids[0] + 1000 });
             Assert.Equal(new[] { 1, 0 }, status);

@@ -34,6 +34,7 @@ namespace Sms.Design.Tests
         {
             HashSet<string> compiled = CompiledXaml();
             var missing = typeof(Calbevan.Sms.Language.SplashChar).GetFields()
+                .Where(f => f.Name != "Router_Test") // the debug page no navigation opens, left out of the build
                 .Select(f => (string)f.GetValue(null))
                 .Concat(new[] { "Login.xaml", "Resources/Strings.xaml", "Styles/DarkColor/Generic.xaml", "Colors/DarkRed.xaml",
                     "Styles/LightColor/Generic.xaml", "Colors/LightRed.xaml", "/src/Main/Views/Editing/Shell.xaml" })

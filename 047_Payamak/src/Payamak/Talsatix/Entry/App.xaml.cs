@@ -141,25 +141,6 @@ namespace Sms.Design
             CommonFunc.KillSmsTray();
             base.OnExit(e);
         }
-        private  void SendTrayCommand(enSystemTryCommands e, int HWND = 0, string message = "")
-        {
-            IntPtr win = IntPtr.Zero;
-
-            try
-            {
-                var blProcesses = Process.GetProcessesByName(Constants.CallerIdProcessName);
-                if (blProcesses.Length > 0) // Callerid is Open Before
-                {
-                    NativeMethods.SendMessage(blProcesses[0].MainWindowHandle, (uint)e, IntPtr.Zero, IntPtr.Zero);
-                }
-
-            }
-            catch (Exception exception)
-            {
-                Log.Instance.WriteNew(LogMesssageType.Error, exception);
-            }
-
-        }
         private void ApplyTheme(byte themeColor)
         {
             Uri uri;
