@@ -139,7 +139,27 @@ namespace NamedPipeWrapper
     /// <summary> JSON of the messages: an object arrives as Dictionary&lt;string, object&gt; (arrays as object[]), a typed message is filled member by member. </summary>
     internal static class Json
     {
-        private static JavaScriptSerializer Serializer => new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
+        private static JavaScriptSerializer Serializer
+        {
+            get
+            {
+                var serializer = new JavaScriptSerializer { MaxJsonLength = int.MaxValue };
+                serializer.RegisterConverters(new[] { new IPAddressConverter() });
+                return serializer;
+            }
+        }
+
+        /// <summary> An IPAddress travels as its text, as the library's formatter carries it (its ScopeId getter throws for IPv4) </summary>
+        private class IPAddressConverter : JavaScriptConverter
+        {
+            public override IEnumerable<Type> SupportedTypes => new[] { typeof(System.Net.IPAddress) };
+
+            public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer) =>
+                new Dictionary<string, object> { ["Address"] = obj.ToString() };
+
+            public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer) =>
+                System.Net.IPAddress.Parse((string)dictionary["Address"]);
+        }
 
         internal static string ToJson(object message) => Serializer.Serialize(message);
 

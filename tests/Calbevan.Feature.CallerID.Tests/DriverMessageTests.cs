@@ -70,7 +70,7 @@ namespace Calbevan.Feature.CallerID.Tests
         [Fact]
         public void TLine()
         {
-            Engines.Get<TLine.DeviceEngine>(out var events);
+            var engine = Engines.Get<TLine.DeviceEngine>(out var events);
             Boxes.Write("TildaCIDHID", "2;Rings;;;3", "2;Number-;09124445566;1402/12/24 10:30;", "2;Hookoff;;;");
             events.WaitFor<MessageArgumentCallerIDInfo>("OnDeviceConnect", e => e.SerialNumber == "THID1");
             events.WaitFor<MessageArgumentCallerIDResiveRing>("OnRingResive", e => e.SerialNumber == "THID1" && e.DeviceLine == 2 && e.Rings == 3);
@@ -79,6 +79,10 @@ namespace Calbevan.Feature.CallerID.Tests
             Boxes.Write("TildaCIDHID", "2;Hookon;;;");   // each report is raised on a thread of its own: hook on once hook off is seen
             events.WaitFor<MessageArgumentCallerIDLine>("OnLineHookOn", e => e.SerialNumber == "THID1" && e.DeviceLine == 2);
             Assert.Equal(enLineState.HookOn, StateOf(CallerID.TLine.CallerIDAdapter.Instance.Devices.Single(), 2));
+
+            System.IO.File.Delete(System.IO.Path.Combine(Boxes.Folder, "TildaCIDHID"));   // unplugged: no longer listed
+            events.WaitFor<MessageArgumentCallerIDInfo>("OnDeviceDisconnect", e => e.SerialNumber == "THID1");
+            Assert.Empty(engine.GetDevices(new Owner()));
         }
     }
 }

@@ -180,6 +180,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
 
             // The invoices that follow carry the number the scale now reports.
             f.Call("GetScaleInfo");
+            Assert.Equal("Counter2", Item(f.NextEvent(EnEvent.OnGetScaleInfo))["Name"]);
             f.Scale.AddInvoice(501, 1, DateTime.Now, new[] { 31, 1000, 80000 });
             Assert.Equal("9", Item(f.NextEvent(EnEvent.OnGetFactor, e => Item(e)["MemoryNumber"] as string == "501"))["ScaleName"]);
         }

@@ -67,6 +67,12 @@ namespace Calbevan.Tray.Interop.Tests
         }
 
         [Fact]
+        public void DynamicalMethod_GivesThePlainResult_TheSimsSmsCentre()
+        {
+            Assert.Equal(new object[] { "+989350001500" }, Communication.DynamicalMethod("127.0.0.1", Port, "GetMobileCenter"));
+        }
+
+        [Fact]
         public void TestAndGetMethods_AnswerAsEvents()
         {
             Communication.Test("127.0.0.1", Port, "salam");

@@ -41,6 +41,7 @@ namespace Calbevan.Tray.Interop.Tests
             Scale.OnTest += argument => Events.Add("OnTest", argument);
             Scale.OnException += exception => Events.Add("OnException", exception);
             Scale.OnWeightChange += (location, deviceID, weight) => Events.Add("OnWeightChange", deviceID, weight);
+            Scale.OnGetProduct += products => Events.Add("OnGetProduct", string.Join(",", Enumerable.Range(0, products.Count).Select(i => products[i].Name)));
             Scale.OnGetFactor += factor => Events.Add("OnGetFactor", factor.MemoryNumber, factor.Number, factor.SumAll,
                 string.Join(",", Enumerable.Range(0, factor.Items.Count).Select(i => factor.Items[i].ProductCode)));
             Scale.Init(RunningService.NoDatabase, false);
@@ -69,7 +70,7 @@ namespace Calbevan.Tray.Interop.Tests
         public ScaleTests(ConnectedScale connected) { this.connected = connected; }
 
         [Fact]
-        public void SetProducts_ReachTheScaleInItsMemory()
+        public void SetProducts_ReachTheScaleInItsMemory_AndGetProductReadsOneBack()
         {
             var products = new ScaleProductCollection(new System.Collections.Generic.List<ScaleProduct>());
             products.Add(new ScaleProduct { MemoryNumber = "5", Code = "105", Name = "Panir", Price = "120000", BarCode = "", Type = EnProductType.Weight, ScaleName = "1" });
@@ -79,6 +80,8 @@ namespace Calbevan.Tray.Interop.Tests
                 lock (connected.Device.Products)
                     Assert.Contains("Panir", connected.Device.Products[5]);
             }, 20);
+            Scale.GetProduct(DeviceID, 5);   // the scale's one product comes back as a list of one
+            Assert.Equal("OnGetProduct|Panir", connected.Events.WaitFor("OnGetProduct"));
         }
 
         [Fact]

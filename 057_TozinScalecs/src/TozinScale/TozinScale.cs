@@ -205,7 +205,7 @@ namespace TozinScale
 
         public static void CalibrationPosScale()
         {
-            DynamicMethodDeclare.posScaleDevice.SendKey(SadrPosScale.KeyType.Zero);
+            DynamicMethodDeclare.posScaleDevice.SendKey(SadrPosScale.KeyType.Calibration);
         }
 
         public static void StopPosScale()

@@ -45,7 +45,7 @@ namespace Calbevan.Feature.CallerID.Base
         
         private void Instance_OnDeviceRemoved(object sender, EventArgDevice e)
         {
-
+            Adapter.Devices.Remove(e.Device);
         }
 
 

@@ -43,6 +43,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
             this.Adapter.OnGetFactorFromScale += Calmenia_OnGetFactorFromScale;
             this.Adapter.OnGetOneProductFromScale += Calmenia_OnGetOneProductFromScale;
             this.Adapter.OnGetProductFromScale += Calmenia_OnGetProductFromScale;
+            this.Adapter.OnDeviceInfo += Calmenia_OnDeviceInfo;
             Log.Instance.WriteNew(LogMesssageType.Information, "InitScale", "Done","MainThreadID",MainCulture.ManagedThreadId);
 
         }
@@ -106,6 +107,29 @@ namespace Calbevan.Feature.Scale.TozinLabel
                         {
                             MacAddress = device.Detail.Mac,
                             Item = (ScaleFactorBase)factor
+                        }
+                };
+                var unigueArray = GetUnigueArray(device.Detail.Mac);
+                SendEvent(unigueArray, e);
+            }
+            catch (Exception exception)
+            {
+                Log.Instance.WriteNew(exception);
+            }
+        }
+
+        void Calmenia_OnDeviceInfo(IScaleDevice device)
+        {
+            try
+            {
+                var e = new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItem<IScaleDetail>>()
+                {
+                    Name = EnEvent.OnGetScaleInfo.ToString(),
+                    Item =
+                        new MessageArgumentNetworkScaleInfoItem<IScaleDetail>
+                        {
+                            MacAddress = device.Detail.Mac,
+                            Item = device.Detail
                         }
                 };
                 var unigueArray = GetUnigueArray(device.Detail.Mac);

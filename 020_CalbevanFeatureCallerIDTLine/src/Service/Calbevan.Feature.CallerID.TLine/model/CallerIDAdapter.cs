@@ -177,6 +177,7 @@ namespace Calbevan.Feature.CallerID.TLine
             {
                 var Device = (CallerIDDevice)(GetDevice());
                 if (Device == null) return;
+                OnDeviceRemoved?.Invoke(Device, new EventArgDevice(Device));
                 Device.OnDeviceDisconnectedRise();
             }
             catch (Exception ex)

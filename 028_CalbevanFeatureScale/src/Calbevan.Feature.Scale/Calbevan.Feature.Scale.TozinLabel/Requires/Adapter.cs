@@ -63,7 +63,13 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
             scale.OnGetFactorFromScale += SC_OnGetFactorFromScale;
             scale.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
             scale.OnGetProductFromScale += SC_OnGetProductFromScale;
+            scale.OnDeviceInfo += SC_OnDeviceInfo;
             scale.Connect(true);
+        }
+
+        void SC_OnDeviceInfo(IScaleDevice device)
+        {
+            OnDeviceInfo?.Invoke(device);
         }
 
         void SC_OnGetTimeClock(IScaleDevice device, string clock)

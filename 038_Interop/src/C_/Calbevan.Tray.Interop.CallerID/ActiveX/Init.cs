@@ -434,8 +434,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
         [DispId(2004)]
         public void GetSerialNumber(string DeviceID)
         {
-
-
+            calbevanServicesByDeviceID(DeviceID).GetSerialNumberCallerID(DeviceID);
         }        
 
         void Calbevan.Tray.Common.CalbevanTrayService.IFeatureCallerIDClientCallback.OnCallResive(string serialNumber, int line, string call)

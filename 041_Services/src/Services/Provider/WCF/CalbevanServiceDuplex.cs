@@ -235,8 +235,12 @@ namespace Calbevan.Tray.Service.WCF
             return dictionary.TryGetValue("Item", out var inner) ? Value(inner, key) : null;
         }
 
-        private static IEnumerable<object> Items(object data) =>
-            data as object[] ?? Value(data, "Items") as object[] ?? Value(data, "Item") as object[] ?? new object[0];
+        /// <summary> What an event or a result carries: its list, the one item it holds as a list of one, or a plain value as it is </summary>
+        private static IEnumerable<object> Items(object data)
+        {
+            var items = data is Dictionary<string, object> ? Value(data, "Items") ?? Value(data, "Item") : data;
+            return items as object[] ?? (items == null ? new object[0] : new[] { items });
+        }
 
         #endregion
 

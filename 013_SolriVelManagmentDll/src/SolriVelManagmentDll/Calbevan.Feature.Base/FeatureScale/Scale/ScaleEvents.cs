@@ -19,6 +19,7 @@ namespace Calbevan.Feature.Base.Scale
         OnGetProducts,
         OnGetWeight,
         OnException,
+        OnGetScaleInfo,
         // the names the Calmenia engine (025) sends
         OnConnectedScale = OnScaleConnect,
         OnDisconnected = OnScaleDisconnect,

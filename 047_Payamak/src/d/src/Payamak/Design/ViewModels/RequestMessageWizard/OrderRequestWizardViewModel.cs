@@ -251,7 +251,18 @@ namespace Sms.Design.ViewModels.RequestMessageWizard
                 {
                     _downCommand = new RelayCommand(() =>
                     {
-
+                        if (_selKeyList == null)
+                        {
+                            return;
+                        }
+                        ListItem item = (ListItem)_selKeyList;
+                        var st = KeyList.IndexOf((ListItem)_selKeyList);
+                        if (st == KeyList.Count - 1)
+                        {
+                            return;
+                        }
+                        KeyList.Remove((ListItem)_selKeyList);
+                        KeyList.Insert(st + 1, item);
                     });
                 }
                 return _downCommand;
