@@ -1,10 +1,10 @@
 // Stand-in for the voice-message SOAP service that the proxy Sms.DAL.FenvoBex.VoiceMessage (051 Backup/Sms.DAL/FenvoBex.cs)
-// calls; that service can't be had. Members as Sms.DAL (WebServiceCalbevan) calls them: it keeps the uploaded files and the
-// voice messages sent (in this process), each with a new id. As a billing stand-in it answers unpaid: the account has
-// expired and has no credit, so voice sending stops at the expiry check that guards it.
+// calls; that service can't be had. Members as Sms.DAL (WebServiceCalbevan) calls them: it keeps the uploaded files
+// (in this process), each with a new id. As a billing stand-in it answers unpaid: the account has
+// expired and has no credit, so voice sending stops at the expiry check that guards it, and a send without that check
+// (the queue's send loop) gets the credit error (-10): nothing is sent.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Sms.DAL.FenvoBex
 {
@@ -71,14 +71,7 @@ namespace Sms.DAL.FenvoBex
         {
             messgestate = new MessageState[0];
             lock (files)
-            {
-                if (!Valid(Username, Password) || !files.ContainsKey(MessageId))
-                    return -1;
-                long id = ++lastId;
-                messgestate = (Numbers ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(n => new MessageState { Number = n, MessageId = id, State = 1 }).ToArray();
-                return id;
-            }
+                return Valid(Username, Password) && files.ContainsKey(MessageId) ? -10 : -1;
         }
     }
 }

@@ -155,7 +155,7 @@ namespace Calbevan.Feature.Communication.Gsm.Tests
         {
             Assert.NotNull(Event("OnCommunicationConnect"));
 
-            Assert.Equal("+989350001500", Call("GetMobileCenter", new MessageArgumentDynamicalMethodInfoItems<string> { Items = new List<string>() }));
+            Assert.Equal("+989350001500", Call("GetMobileCenter", new MessageArgumentDynamicalMethodInfoItems<string> { Items = new List<string> { "x" } })); // an argument reaches the engine as it is
         }
 
         public void Dispose()

@@ -149,9 +149,9 @@ namespace Calbevan.Feature.Scale.Calbevan.Tests
             while (read.Count < 2 && (product = Event(EnEvent.OnGetProduct)) != null)
                 read[(string)((Dictionary<string, object>)product["Item"])["MemoryNumber"]] = (Dictionary<string, object>)product["Item"];
             Assert.Equal("س\u064Aب", read["5"]["Name"]);
-            Assert.Equal("8000", read["5"]["Price"]);
+            Assert.Equal("80000", read["5"]["Price"]); // the scale keeps the price divided by PriceDiv: read back as stored
             Assert.Equal("پرتقال", read["6"]["Name"]);
-            Assert.Equal("9500", read["6"]["Price"]);
+            Assert.Equal("95000", read["6"]["Price"]);
         }
 
         [Fact]

@@ -41,6 +41,7 @@ namespace Calbevan.Tray.Interop.Tests
             Scale.OnTest += argument => Events.Add("OnTest", argument);
             Scale.OnException += exception => Events.Add("OnException", exception);
             Scale.OnWeightChange += (location, deviceID, weight) => Events.Add("OnWeightChange", deviceID, weight);
+            Scale.OnDeliveredProductToScale += product => Events.Add("OnDeliveredProductToScale", product.Name);
             Scale.OnGetProduct += products => Events.Add("OnGetProduct", string.Join(",", Enumerable.Range(0, products.Count).Select(i => products[i].Name)));
             Scale.OnGetFactor += factor => Events.Add("OnGetFactor", factor.MemoryNumber, factor.Number, factor.SumAll,
                 string.Join(",", Enumerable.Range(0, factor.Items.Count).Select(i => factor.Items[i].ProductCode)));
@@ -75,6 +76,8 @@ namespace Calbevan.Tray.Interop.Tests
             var products = new ScaleProductCollection(new System.Collections.Generic.List<ScaleProduct>());
             products.Add(new ScaleProduct { MemoryNumber = "5", Code = "105", Name = "Panir", Price = "120000", BarCode = "", Type = EnProductType.Weight, ScaleName = "1" });
             Scale.SetProducts(DeviceID, products);
+            // its event (EnEvent value 3, whichever of its alias names is printed) is the delivery, not a product read
+            Assert.Equal("OnDeliveredProductToScale|Panir", connected.Events.WaitFor("OnDeliveredProductToScale"));
             Events.Retry(() =>
             {
                 lock (connected.Device.Products)

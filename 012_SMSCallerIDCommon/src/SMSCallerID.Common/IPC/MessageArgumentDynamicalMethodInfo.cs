@@ -50,7 +50,7 @@ namespace Calbevan.Communication.IPC
             Type type = typeof(T);
             Items = new List<T>();
             foreach (var value in (object[])dictionary["Items"])
-                Items.Add((T)Activator.CreateInstance(type, value));
+                Items.Add(value is T item ? item : (T)Activator.CreateInstance(type, value));
         }
 
         public MessageArgumentDynamicalMethodInfoItems()

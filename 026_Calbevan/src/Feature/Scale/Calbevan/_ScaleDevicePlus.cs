@@ -567,7 +567,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                                     BarCode = BarCode,
                                     Code = "",
                                     Name = Name,
-                                    Price = UnitPrice.ToString(),
+                                    Price = ((long)UnitPrice * PriceDivTo).ToString(),
                                     ScaleID = ScaleID.ToString(),
                                     ScaleName = Detail.Name,
                                     Type = ProductTypeName == "بله" ? EnProductType.Weighted : EnProductType.Packaged
@@ -1197,7 +1197,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                                 BarCode = ProductBarCode,
                                 Code = "",
                                 Name = ProductName,
-                                Price = UnitPrice.ToString(),
+                                Price = (UnitPrice * PriceDivTo).ToString(),
                                 ScaleID = ScaleID.ToString(),
                                 ScaleName = Detail.Name,
                                 Type = ProductTypeName == "وزنی" ? EnProductType.Weighted : EnProductType.Packaged

@@ -16,6 +16,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading;
 using MethodInfo = Calbevan.Feature.Base.MethodInfo;
+using ScaleEvent = Calbevan.Feature.Base.Scale.EnEvent;
 
 namespace Calbevan.Tray.Service.WCF
 {
@@ -159,7 +160,10 @@ namespace Calbevan.Tray.Service.WCF
                 else
                     return;
                 var data = argument == null ? null : argument.ContainsKey("Items") ? argument["Items"] : Value(argument, "Item");
-                var Is = (Func<string, bool>)(word => name.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0);
+                // a value of the scale's EnEvent prints any one of its names (aliases): such an event is read by all the names of its value
+                var names = callback is IFeatureScaleClientCallback && Enum.IsDefined(typeof(ScaleEvent), name)
+                    ? Enum.GetNames(typeof(ScaleEvent)).Where(n => Enum.Parse(typeof(ScaleEvent), n).Equals(Enum.Parse(typeof(ScaleEvent), name))) : new[] { name };
+                var Is = (Func<string, bool>)(word => names.Any(n => n.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0));
                 var deviceID = item.settings.DeviceID;
                 Log.Instance.WriteNew(LogMesssageType.Debug, section, "OnDeviceMessage", deviceID, name);
 

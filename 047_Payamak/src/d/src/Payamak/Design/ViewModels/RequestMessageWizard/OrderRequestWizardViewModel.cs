@@ -237,6 +237,7 @@ namespace Sms.Design.ViewModels.RequestMessageWizard
                         }
                         KeyList.Remove((ListItem)_selKeyList);
                         KeyList.Insert(st - 1, item);
+                        UpdateRequestPatern();
                     });
                 }
                 return _upCommand;
@@ -263,6 +264,7 @@ namespace Sms.Design.ViewModels.RequestMessageWizard
                         }
                         KeyList.Remove((ListItem)_selKeyList);
                         KeyList.Insert(st + 1, item);
+                        UpdateRequestPatern();
                     });
                 }
                 return _downCommand;
