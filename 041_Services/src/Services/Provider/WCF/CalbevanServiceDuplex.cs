@@ -161,8 +161,8 @@ namespace Calbevan.Tray.Service.WCF
                     return;
                 var data = argument == null ? null : argument.ContainsKey("Items") ? argument["Items"] : Value(argument, "Item");
                 // a value of the scale's EnEvent prints any one of its names (aliases): such an event is read by all the names of its value
-                var names = callback is IFeatureScaleClientCallback && Enum.IsDefined(typeof(ScaleEvent), name)
-                    ? Enum.GetNames(typeof(ScaleEvent)).Where(n => Enum.Parse(typeof(ScaleEvent), n).Equals(Enum.Parse(typeof(ScaleEvent), name))) : new[] { name };
+                var scaleEvent = callback is IFeatureScaleClientCallback && Enum.IsDefined(typeof(ScaleEvent), name) ? Enum.Parse(typeof(ScaleEvent), name) : null;
+                var names = scaleEvent == null ? new[] { name } : Enum.GetNames(typeof(ScaleEvent)).Where(n => Enum.Parse(typeof(ScaleEvent), n).Equals(scaleEvent)).ToArray();
                 var Is = (Func<string, bool>)(word => names.Any(n => n.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0));
                 var deviceID = item.settings.DeviceID;
                 Log.Instance.WriteNew(LogMesssageType.Debug, section, "OnDeviceMessage", deviceID, name);
