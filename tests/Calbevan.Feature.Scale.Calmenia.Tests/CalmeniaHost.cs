@@ -28,7 +28,8 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lan");
             Directory.CreateDirectory(folder);
             var arp = Path.Combine(folder, "arp");
-            File.WriteAllText(arp, $"#!/bin/sh\necho \"  {NetworkAddress}          {NetworkMac.Replace(":", "-")}     dynamic\"\n");
+            File.WriteAllText(arp, $"#!/bin/sh\necho \"  {NetworkAddress}          {NetworkMac.Replace(":", "-")}     dynamic\"\n" +
+                $"echo \"  {SecondAddress}          {SecondMac.Replace(":", "-")}     dynamic\"\n");
             Process.Start("chmod", $"+x \"{arp}\"").WaitForExit();
             Environment.SetEnvironmentVariable("PATH", folder + ":" + Environment.GetEnvironmentVariable("PATH"));
             Environment.SetEnvironmentVariable("LD_PRELOAD", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libptymodem.so"));
@@ -37,12 +38,15 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
         private static readonly int Run = new Random().Next(2, 250);
         public static readonly string NetworkAddress = $"127.0.86.{Run}";
         public static readonly string NetworkMac = $"02:CA:1E:00:86:{Run:X2}";
+        /// <summary> A second scale on the simulated LAN, for the tests that drop its line </summary>
+        public static readonly string SecondAddress = $"127.0.87.{Run}";
+        public static readonly string SecondMac = $"02:CA:1E:00:87:{Run:X2}";
 
-        public Dictionary<string, object> Event(EnEvent name, int timeoutMilliseconds = 20000)
+        public Dictionary<string, object> Event(EnEvent name, int timeoutMilliseconds = 20000, RequestHandlerItem requester = null)
         {
             var until = DateTime.Now.AddMilliseconds(timeoutMilliseconds);
             Dictionary<string, object> message;
-            while ((message = Host.WaitFor(Requester, "Event", Math.Max(0, (int)(until - DateTime.Now).TotalMilliseconds))) != null)
+            while ((message = Host.WaitFor(requester ?? Requester, "Event", Math.Max(0, (int)(until - DateTime.Now).TotalMilliseconds))) != null)
             {
                 var item = (Dictionary<string, object>)((Dictionary<string, object>)message["Argument"])["Item"];
                 if ((EnEvent)Enum.Parse(typeof(EnEvent), (string)item["Name"]) == name)

@@ -157,6 +157,16 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
         }
 
         [Fact]
+        public void ScaleThatDropsItsLine_GivesItsRequesterTheDisconnect()
+        {
+            var deviceID = CalmeniaHost.SecondMac.Replace(":", "");
+            var other = feature.Host.AddRequester(deviceID, "1", "Network", "BaudRate_115200", "1");
+            using (SimulatedCalmeniaScale.ConnectTo(NetworkCalmeniaHost.Port, CalmeniaHost.SecondAddress))
+                Assert.Equal(deviceID, feature.Event(EnEvent.OnScaleConnect, 30000, other)["MacAddress"]);
+            Assert.Equal(deviceID, feature.Event(EnEvent.OnScaleDisconnect, 30000, other)["MacAddress"]);
+        }
+
+        [Fact]
         public void ScaleThatIsNotConnected_IsRefused()
         {
             var other = feature.Host.AddRequester("02CA1E00FFFF", "1", "Network", "BaudRate_115200", "1");

@@ -342,7 +342,7 @@ namespace Calbevan.Feature.Scale.Calmenia
                         MacAddress = unique.UniqueAddress
                     }
                 };
-                SendEvent(GetUnigueArray(scaleIp), Data);
+                SendEvent(GetUnigueArray(unique.UniqueAddress), Data);
             }
             catch (Exception ex)
             {
