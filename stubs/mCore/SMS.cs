@@ -3,7 +3,8 @@
 // of 3GPP TS 27.005/27.007: +CMGS sends, +CUSD asks USSD, +CMGL/+CMGD read and delete the SIM inbox, +CSCA? reads the
 // SMS centre; the modem's +CMTI, +CDS and +CUSD indications raise NewMessageReceived, NewDeliveryReport and NewUSSDReceived.
 // With Encoding.Unicode the character set is UCS2: phone numbers, texts and USSD strings travel as hex.
-// Sending is done at once (the queue flag is kept); a pseudo-terminal, which has no modem lines, is opened as a plain file.
+// Sending is done at once (the queue flag is kept); a pseudo-terminal, which has no modem lines, is opened as a plain file,
+// once to read and once to write (a FileStream's one buffer is not shared safely by the reader thread and a command).
 // ISMS is the interface Sms.DAL (051 ModemCalbevan) drives the same object through.
 using System;
 using System.Collections.Generic;
@@ -72,6 +73,7 @@ namespace mCore
         private readonly List<string> replies = new List<string>();
         private SerialPort serial;
         private Stream stream;
+        private Stream output;
         private Inbox numberedInbox;
 
         public Queue Queue() { return queue; }
@@ -81,8 +83,12 @@ namespace mCore
             try
             {
                 serial = new SerialPort(Port, (int)BaudRate, (System.IO.Ports.Parity)Parity, (int)DataBits, (System.IO.Ports.StopBits)StopBits) { Handshake = (Handshake)FlowControl };
-                try { serial.Open(); stream = serial.BaseStream; }
-                catch (IOException) { stream = new FileStream(Port, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1); }
+                try { serial.Open(); stream = output = serial.BaseStream; }
+                catch (IOException)
+                {
+                    stream = new FileStream(Port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+                    output = new FileStream(Port, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+                }
                 IsConnected = true;
                 new Thread(Read) { IsBackground = true }.Start();
                 Command("ATE0");
@@ -102,8 +108,8 @@ namespace mCore
         public bool Disconnect()
         {
             IsConnected = false;
-            if (serial != null && serial.IsOpen) serial.Close(); else stream?.Dispose();
-            stream = null;
+            if (serial != null && serial.IsOpen) serial.Close(); else { stream?.Dispose(); output?.Dispose(); }
+            stream = output = null;
             return true;
         }
 
@@ -179,8 +185,8 @@ namespace mCore
         private void Write(string text)
         {
             var bytes = System.Text.Encoding.ASCII.GetBytes(text);
-            stream.Write(bytes, 0, bytes.Length);
-            stream.Flush();
+            output.Write(bytes, 0, bytes.Length);
+            output.Flush();
         }
 
         private void Read()
