@@ -12,6 +12,15 @@ namespace componentnew
     {
         [DllImport("Gdi32.dll")]
         static extern IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse);
+        [DllImport("Gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
+        private static void setregion(Control ctl, IntPtr hrgn)
+        {
+            Region old = ctl.Region;
+            ctl.Region = Region.FromHrgn(hrgn);
+            DeleteObject(hrgn);
+            if (old != null) old.Dispose();
+        }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public List<componentnew.ShortcutKey> shortcut
         {
@@ -200,9 +209,9 @@ namespace componentnew
                     Controls["panel1"].Top = 41;
                     Controls["panel1"].Height = Height - (tblpanelheaderform.Top + tblpanelheaderform.Height) - 2 + 1;
                     Controls["panel1"].Width = tblpanelheaderform.Width + 1;
-                    Region = Region.FromHrgn(createroundrectrgn(0, 0, Width , Height, 4, 4));
-                    tblpanelheaderform.Region = Region.FromHrgn(createroundrectrgn(0, 0, tblpanelheaderform.Width+1, tblpanelheaderform.Height + 11, 4, 4));
-                    Controls["panel1"].Region = Region.FromHrgn(createroundrectrgn(0, -3, Controls["panel1"].Width, Controls["panel1"].Height, 4, 4));
+                    setregion(this, createroundrectrgn(0, 0, Width , Height, 4, 4));
+                    setregion(tblpanelheaderform, createroundrectrgn(0, 0, tblpanelheaderform.Width+1, tblpanelheaderform.Height + 11, 4, 4));
+                    setregion(Controls["panel1"], createroundrectrgn(0, -3, Controls["panel1"].Width, Controls["panel1"].Height, 4, 4));
                 }
                 for (int i = 0; i < Controls["panel1"].Controls.Count; i++)
                 {

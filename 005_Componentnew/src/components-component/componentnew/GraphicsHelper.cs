@@ -10,6 +10,8 @@ namespace componentnew
     {
         [DllImport("Gdi32.dll")]
         public static extern IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse);
+        [DllImport("Gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
 
         // Product number handed to Training.exe by FormBase on F1; the program that hosts the forms sets it.
         public static string PackNumber;

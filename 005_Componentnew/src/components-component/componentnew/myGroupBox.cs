@@ -52,7 +52,11 @@ namespace componentnew {
                 this.Controls[0].Top =15;
             }
 
-               this.Controls[0].Region = System.Drawing.Region.FromHrgn(GraphicsHelper.CreateRoundRectRgn(0, 0, this.Controls[0].Width + 1, this.Controls[0].Height + 1, 4, 4));
+               IntPtr hrgn = GraphicsHelper.CreateRoundRectRgn(0, 0, this.Controls[0].Width + 1, this.Controls[0].Height + 1, 4, 4);
+               System.Drawing.Region old = this.Controls[0].Region;
+               this.Controls[0].Region = System.Drawing.Region.FromHrgn(hrgn);
+               GraphicsHelper.DeleteObject(hrgn);
+               if (old != null) old.Dispose();
 
         }
          GraphicsHelper c = new GraphicsHelper();
