@@ -440,6 +440,8 @@ namespace componentnew.NumberCreator
                     {
                         if ((num.Length - 1) >= (page * 500) + (i + 1))
                         {
+                            if (listnumber.Controls.Count == 0) createcontent500();
+                            while (listnumber.Controls.Count <= i) Thread.Sleep(10);
                             this.listnumber.Invoke((MethodInvoker)delegate
                             {
                                 if (listnumber.Controls.Count == 0)
@@ -463,7 +465,7 @@ namespace componentnew.NumberCreator
                             for (int i1 = i; i1 < 500; i1++)
                             {
 
-                                if (listnumber.Controls.Count < i1) createcontent500();
+                                while (listnumber.Controls.Count <= i1) Thread.Sleep(10);
                                 if (listnumber.Controls[i1].Visible == true)
                                 {
                                     this.listnumber.Invoke((MethodInvoker)delegate
