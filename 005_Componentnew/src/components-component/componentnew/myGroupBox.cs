@@ -128,7 +128,7 @@ namespace componentnew {
             return path;
         }
           protected override void OnPaint(PaintEventArgs e) {
-            Rectangle rectangle = e.ClipRectangle;
+            Rectangle rectangle = this.ClientRectangle;
             GraphicsPath path2 = CreatePath((float)2f, (float)rectangle.Y+15, (float)(this.Width - 5), (float)rectangle.Height-18, (float)((float)4f), true, true, true, true);
             e.Graphics.FillPath(new SolidBrush(this.ActualBackColor), path2);
             e.Graphics.DrawPath(new Pen(c.colors_Prog_1), path2);
