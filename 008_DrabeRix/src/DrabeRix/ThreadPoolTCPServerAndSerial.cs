@@ -72,6 +72,8 @@ namespace DrabeRix
         public event Calmenia.OnGetPhone3ClientDelegate OnGetPhone3;
         public event Calmenia.OnGetHeaderLine1ClientDelegate OnGetHeaderLine1;
         public event Calmenia.OnGetHeaderLine2ClientDelegate OnGetHeaderLine2;
+        public event Calmenia.OnGetFooterLine1ClientDelegate OnGetFooterLine1;
+        public event Calmenia.OnGetFooterLine2ClientDelegate OnGetFooterLine2;
 
         public ThreadPoolTCPServerAndSerial(ConnectionType connectionType)
         {
@@ -233,6 +235,10 @@ namespace DrabeRix
                         OnGetHeaderLine1?.Invoke(name, scaleAddress, data);
                     else if (argument == "4")
                         OnGetHeaderLine2?.Invoke(name, scaleAddress, data);
+                    else if (argument == "5")
+                        OnGetFooterLine1?.Invoke(name, scaleAddress, data);
+                    else if (argument == "6")
+                        OnGetFooterLine2?.Invoke(name, scaleAddress, data);
                     break;
                 case "107":
                     OnGetDailySaleState?.Invoke(name, scaleAddress, (DailySaleStatus)int.Parse(argument));

@@ -75,6 +75,8 @@ namespace DrabeRix
             CalmeniaThreadPool.OnGetPhone3 += GetPhone3;
             CalmeniaThreadPool.OnGetHeaderLine1 += GetHeaderLine1;
             CalmeniaThreadPool.OnGetHeaderLine2 += GetHeaderLine2;
+            CalmeniaThreadPool.OnGetFooterLine1 += GetFooterLine1;
+            CalmeniaThreadPool.OnGetFooterLine2 += GetFooterLine2;
             CalmeniaThreadPool.OnClearAllMemory += ClearAllMemory;
 
 
@@ -261,7 +263,7 @@ namespace DrabeRix
                 Log.Instance.WriteNew(LogMesssageType.Information, "ConnectCalmeniaClient(" + ScaleAddress + "," + scalePort + ")", "Event exist and rise");
                 OnConnectCalmeniaClient(ScaleAddress, scalePort);
             }
-            int searchClientCount = ClientList.Where(clientList => clientList.Equals(ScaleAddress))
+            int searchClientCount = ClientList.Where(clientList => clientList.Ip == ScaleAddress)
                               .ToList()
                               .Count();
 
@@ -278,9 +280,9 @@ namespace DrabeRix
             }
             else if (searchClientCount == 1)
             {
-                ClientList.FirstOrDefault(clientList => clientList.Equals(ScaleAddress)).Ip = ScaleAddress;
-                ClientList.FirstOrDefault(clientList => clientList.Equals(ScaleAddress)).Port = scalePort;
-                ClientList.FirstOrDefault(clientList => clientList.Equals(ScaleAddress)).Status = ClientStatus.Live;
+                ClientList.FirstOrDefault(clientList => clientList.Ip == ScaleAddress).Ip = ScaleAddress;
+                ClientList.FirstOrDefault(clientList => clientList.Ip == ScaleAddress).Port = scalePort;
+                ClientList.FirstOrDefault(clientList => clientList.Ip == ScaleAddress).Status = ClientStatus.Live;
             }
             Log.Instance.WriteNew(LogMesssageType.Information, "ConnectCalmeniaClient(" + ScaleAddress + "," + scalePort + ")", "Done");
         }
@@ -470,6 +472,7 @@ namespace DrabeRix
             catch (Exception ex)
             {
                 Log.Instance.WriteNew(ex);
+                return false;
             }
             return true;
         }
