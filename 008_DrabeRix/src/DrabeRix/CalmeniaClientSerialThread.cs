@@ -108,14 +108,16 @@ namespace DrabeRix
                     {
                         byte[] buffer = new byte[1024];
 
-                        if (stream.Read(buffer, 0, buffer.Length) == 0)
+                        int count = stream.Read(buffer, 0, buffer.Length);
+                        if (count == 0)
                             break;
 
                         try
                         {
-                            temp = Encoding.GetEncoding(1256).GetString(buffer);
+                            temp = Encoding.GetEncoding(1256).GetString(buffer, 0, count);
 
-                            BufferData += temp.Substring(0, temp.IndexOf("\0")).Replace("\r", "").Replace("\n", "");
+                            int end = temp.IndexOf("\0");
+                            BufferData += (end >= 0 ? temp.Substring(0, end) : temp).Replace("\r", "").Replace("\n", "");
 
                             if ((OnReciveDataFromClient != null) && (BufferData != null))
                             {
