@@ -42,7 +42,7 @@ namespace Calbevan.CallerID
             Type = CallerIDType;
             this.LineNumber = LineNumber;
             IP = IPAddress.Parse(IPService);
-            string path = Environment.CurrentDirectory;
+            string path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             try
             {
                 Process.Start($@"{path}\Mahak.Tray.exe").WaitForExit(2000);
