@@ -132,9 +132,16 @@ namespace Calbevan.Common
             }
 
             // بررسی سایر آی پی ها به هر طریقی متعلق به این سیستم هستند یا خیر
-            if (Dns.GetHostEntry(serviceLocation).AddressList.Any(i => IsMyIp(i)))
+            try
             {
-                return true;
+                if (Dns.GetHostEntry(serviceLocation).AddressList.Any(i => IsMyIp(i)))
+                {
+                    return true;
+                }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return false;
             }
 
             return false;
