@@ -11,6 +11,7 @@ namespace Calbevan.Common.Exceptions
         {
         }
         public ExceptionCantUpdateMacIp(Exception ex)
+            : base(ex == null ? null : ex.Message, ex)
         {
             this.ex = ex;
         }

@@ -8,6 +8,7 @@ namespace Calbevan.Feature.Router.TraySide
         private Exception ex;
 
         public ExceptionCantSendArgumentToFeatureDeviceSide(string v, Exception ex)
+            : base(v, ex)
         {
             this.v = v;
             this.ex = ex;
