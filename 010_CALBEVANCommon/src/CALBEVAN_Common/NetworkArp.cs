@@ -112,13 +112,12 @@ namespace Calbevan.Common
                 //Log any thrown exceptions
                 try
                 {
-                    FreeMibTable(ptrTable);
+                    Marshal.FreeCoTaskMem(ptrTable);
                 }
                 catch (Exception ex)
                 {
                     Log.Instance.WriteNew(ex);
                 }
-                Marshal.FreeCoTaskMem(ptrTable);
             }
         }
     }
