@@ -74,18 +74,22 @@ namespace Calbevan.Communication.IPC.Client
                 {
 
                     IPCMessage<MessageParameterItem<MessageArgumentParameter<object>>> msg;
-                    if (message is IPCMessage<object>)
+                    if (message is IPCMessage<MessageParameterItem<MessageArgumentParameter<object>>>)
                     {
                         msg = (IPCMessage<MessageParameterItem<MessageArgumentParameter<object>>>)message;
 
                     }
-                    else
+                    else if (message is System.Collections.Generic.Dictionary<string, dynamic>)
                     {
                         msg = new IPCMessage<MessageParameterItem<MessageArgumentParameter<object>>>((System.Collections.Generic.Dictionary<string, dynamic>)message);
 
                     }
+                    else
+                    {
+                        msg = null;
+                    }
 
-                    if (SyncEvents.ContainsKey(msg.RefID))
+                    if (msg != null && SyncEvents.ContainsKey(msg.RefID))
                     {
                         SyncEventResults.Add(msg.RefID, msg);
                         SyncEvents[msg.RefID].Set();
@@ -147,6 +151,11 @@ namespace Calbevan.Communication.IPC.Client
 
             long id= Convert.ToInt64(message["ID"]);
 
+           var stuff = new AutoResetEvent(false);
+            IIPCMessage<MessageParameterItem<MessageArgumentParameter<object>>> result;
+           lock (SyncEvents)
+                SyncEvents.Add(id, stuff);
+
             try
             {
                
@@ -157,15 +166,12 @@ namespace Calbevan.Communication.IPC.Client
             catch (Exception e)
             {
                 Log.Instance.WriteNew(e);
+                lock (SyncEvents)
+                    SyncEvents.Remove(id);
 
                 throw new Exception("Cant Write or Didnt get response from Pipe .", e);
 
             }
-
-           var stuff = new AutoResetEvent(false);
-            IIPCMessage<MessageParameterItem<MessageArgumentParameter<object>>> result;
-           lock (SyncEvents)
-                SyncEvents.Add(id, stuff);
 
             
 
