@@ -44,6 +44,11 @@ namespace Calbevan.Communication.IPC
         void _Pipe_Disconnected(NamedPipeConnection<IPCMessage, IPCMessage> connection)
         {            
             _IsConnected = false;
+
+            if (this.OnDisconnect != null)
+            {
+                this.OnDisconnect(connection, EventArgs.Empty);
+            }
         }
 
         public void Connect(bool TryOnDisconnect = true)
