@@ -246,6 +246,8 @@ namespace Calbevan.Communication.IPC
             : base(dictionary)
         {
             this.Status = (bool)dictionary["Status"];
+            this.SendDateTime = Convert.ToDateTime(dictionary["SendDateTime"], System.Globalization.CultureInfo.InvariantCulture);
+            this.DeliveryDateTime = Convert.ToDateTime(dictionary["DeliveryDateTime"], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         [DataMember]
