@@ -27,7 +27,7 @@ namespace Calbevan.Communication.IPC
             Type type = typeof(T);
             Items = new List<T>();
             foreach (var value in (IEnumerable<object>)dictionary["Items"])
-                Items.Add((T)Activator.CreateInstance(type, value));
+                Items.Add(value is T ? (T)value : (T)Activator.CreateInstance(type, value));
         }
 
         [DataMember]
