@@ -65,19 +65,22 @@ namespace Calbevan.Feature.CallerID.DanjehOld
                         phone.HookOff();
                         Log.Instance.WriteNew(LogMesssageType.CallerID1, SerialNumber, phone.ToString());
                         if (OnHookOff != null)
-                            OnHookOff.BeginInvoke(this, new EventArgPhone(phone), null, null);
+                            foreach (EventHandler<EventArgPhone> handler in OnHookOff.GetInvocationList())
+                                handler.BeginInvoke(this, new EventArgPhone(phone), null, null);
                         break;
                     case "Onhook":
                         phone.HookOn();
                         Log.Instance.WriteNew(LogMesssageType.CallerID1, SerialNumber, phone.ToString());
                         if (OnHookOn != null)
-                            OnHookOn.BeginInvoke(this, new EventArgPhone(phone), null, null);
+                            foreach (EventHandler<EventArgPhone> handler in OnHookOn.GetInvocationList())
+                                handler.BeginInvoke(this, new EventArgPhone(phone), null, null);
                         break;
                     default:
                         {
                             phone.PhoneRecive(Number);
                             if (OnCallerIDRecive != null)
-                                OnCallerIDRecive.BeginInvoke(this, new EventArgPhone(phone), null, null);
+                                foreach (EventHandler<EventArgPhone> handler in OnCallerIDRecive.GetInvocationList())
+                                    handler.BeginInvoke(this, new EventArgPhone(phone), null, null);
                         }
                         break;
                 }
