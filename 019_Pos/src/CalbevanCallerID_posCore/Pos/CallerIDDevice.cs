@@ -28,7 +28,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhone args = new EventArgPhone(telCall);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, String.Format("Rings {0}", rings));
             if (OnRing != null)
-                OnRing.BeginInvoke(this, args, null, null);
+                OnRing(this, args);
         }
         public virtual void OnCallerIDReciveRise(int line, String number, String datetime) 
         {
@@ -38,7 +38,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhone args = new EventArgPhone(telCall);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Call " + number + " Datetime " + datetime);
             if(OnCallerIDRecive != null)
-                OnCallerIDRecive.BeginInvoke(this, args, null, null);
+                OnCallerIDRecive(this, args);
         }
 
         public virtual void OnLineDisconnectedRise(int line) 
@@ -48,7 +48,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhone args = new EventArgPhone(telCall);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Disconnect ");
             if (OnLineDisconnected != null)
-                OnLineDisconnected.BeginInvoke(this, args, null, null);
+                OnLineDisconnected(this, args);
         }
         public virtual void OnDeviceDisconnectedRise() 
         {
@@ -56,7 +56,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgDevice args = new EventArgDevice(this);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, "Device Disconnect ");
             if (OnDeviceDisconnected != null)
-                OnDeviceDisconnected.BeginInvoke(this, args, null, null);
+                OnDeviceDisconnected(this, args);
         }
         public virtual void OnDeviceConnectedRise() 
         {
@@ -64,7 +64,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgDevice args = new EventArgDevice(this);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, "Line Connect ");
             if (OnDeviceConnected != null)
-                OnDeviceConnected.BeginInvoke(this, args, null, null);
+                OnDeviceConnected(this, args);
         }
         public virtual void OnHookOffRise(int line) 
         {
@@ -73,7 +73,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhone args = new EventArgPhone(telLine);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook Off ");
             if (OnHookOff != null)
-                OnHookOff.BeginInvoke(this, args, null, null);
+                OnHookOff(this, args);
         }
         public virtual void OnHookOnRise(int line) 
         {
@@ -82,7 +82,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhone args = new EventArgPhone(telLine);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook On ");
             if (OnHookOn != null)
-                OnHookOn.BeginInvoke(this, args, null, null);
+                OnHookOn(this, args);
         }
         public virtual void OnKeyPressedRise(int line, String key) 
         {
@@ -91,7 +91,7 @@ namespace Calbevan.Feature.CallerID.Pos
             EventArgPhoneKeyPress args = new EventArgPhoneKeyPress(telLine,key);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Key Pressed " + key + " ");
             if (OnKeyPressed != null)
-                OnKeyPressed.BeginInvoke( this, args, null, null);
+                OnKeyPressed(this, args);
         }
 
         #region Event Member
