@@ -152,7 +152,8 @@ namespace Calbevan.Feature.Communication.Gsm.Requires
             try
             {
                 Terminated = true;
-                _Connected = false;
+                device.Disconnect();
+                IsConnected = false;
             }
             catch (Exception ex)
             {
