@@ -136,7 +136,7 @@ namespace Calbevan.Feature.Router.FeatureSide
                             var findResult = Requests.Last().WriteMessageToDevice(messageToDevice);
                             var messageReceived = new IPCMessage<Dictionary<string, object>>(messageToDevice);
                             var result = new MessageParameterItem<MessageArgumentParameter<object>>() { Item = new MessageArgumentParameter<object>() };
-                            if (typeof(IEnumerable).IsAssignableFrom(findResult.GetType()))
+                            if (!(findResult is string) && typeof(IEnumerable).IsAssignableFrom(findResult.GetType()))
                             {
                                 foreach (var cell in (IEnumerable)findResult)
                                 {
