@@ -309,6 +309,12 @@ namespace Calbevan.Feature.Router.TraySide
                     }
                     ResponseEvents[value.ID].Wait(5000);
                     var dic = (Dictionary<string, object>)ResponseEvents[value.ID].Response;
+                    if (dic == null)
+                    {
+                        lock (ResponseEvents)
+                            ResponseEvents.Remove(value.ID);
+                        throw new TimeoutException("Device side did not respond in time!");
+                    }
                     m = new IPCMessage<MessageParameterItem<MessageArgumentParameter<object>>>(dic);
                     lock (ResponseEvents)
                         ResponseEvents.Remove(value.ID);
@@ -319,7 +325,7 @@ namespace Calbevan.Feature.Router.TraySide
 
         public bool IsConnectedToDevice()
         {
-            return SocketToDeviceSide.isConnected;
+            return SocketToDeviceSide?.isConnected ?? false;
         }
 
         private static Dictionary<long, ResponseEvent> ResponseEvents = new Dictionary<long, ResponseEvent>();
@@ -357,7 +363,7 @@ namespace Calbevan.Feature.Router.TraySide
 
         public override int GetHashCode()
         {
-            int num = Handle;
+            int num = 0;
             foreach (var item in Arguments)
             {
                 num = num * -1324214452 + EqualityComparer<string>.Default.GetHashCode(item.ToString().ToLower());
