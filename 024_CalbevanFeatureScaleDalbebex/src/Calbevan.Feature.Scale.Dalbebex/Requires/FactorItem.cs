@@ -31,7 +31,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
         public override string WeightOrCount
         {
             get { return ((double)(item.goodWeightOrCount / (item.goodWeightOrCountType == 0 ? 1000.00 : 1.00))).ToString(); }
-            set { item.goodWeightOrCount = Convert.ToDouble(value, CultureInfo.InvariantCulture.NumberFormat); }
+            set { item.goodWeightOrCount = Convert.ToDouble(value, CultureInfo.InvariantCulture.NumberFormat) * (item.goodWeightOrCountType == 0 ? 1000.00 : 1.00); }
         }
 
         [DataMember]
