@@ -58,11 +58,11 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
         {
             get
             {
-                return (ScaleProductDalbebex.Price).ToString();
+                return (ScaleProductDalbebex.Price * 100).ToString();
             }
             set
             {
-                ScaleProductDalbebex.Price = (Convert.ToDouble(value) / 1000);
+                ScaleProductDalbebex.Price = (Convert.ToDouble(value) / 100);
             }
         }
         [System.Runtime.Serialization.DataMember]
