@@ -192,6 +192,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
 			{
 				Log.Instance.WriteNew(e);
 				Log.Instance.WriteNew(LogMesssageType.Debug, "Dalbebex", "Adapter", "Memove memory " + MemoryNumber + " Failed.");
+				throw;
 			}
 		}
 
