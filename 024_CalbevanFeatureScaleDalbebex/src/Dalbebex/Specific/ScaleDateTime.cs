@@ -10,7 +10,7 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
             try
             {
                 CultureInfo culture = new CultureInfo("fa-IR");
-                return DateTime.ParseExact(DateTimeDevice, "yy/MM/dd hh:mm:ss", culture);
+                return DateTime.ParseExact(DateTimeDevice, "yy/MM/dd HH:mm:ss", culture);
             }
             catch { }
 
