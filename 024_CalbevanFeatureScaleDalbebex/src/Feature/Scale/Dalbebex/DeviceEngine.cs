@@ -86,7 +86,7 @@ namespace Calbevan.Feature.Scale.Dalbebex
             {
                 SendEvent(GetUnigueArray(device.Detail.Mac), new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItems<IScaleProduct>>()
                 {
-                    Name = EnEvent.OnGetWeight.ToString(),
+                    Name = EnEvent.OnGetProduct.ToString(),
                     Item = new MessageArgumentNetworkScaleInfoItems<IScaleProduct>()
                     {
                         MacAddress = device.Detail.Mac,
