@@ -581,8 +581,17 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
         public void Connect(bool TryAutoReconnect)
         {
             Log.Instance.WriteNew(LogMesssageType.Information, string.Format("Thread status = {0}", ThreadEngineResive.ThreadState));
-            if (ThreadEngineResive.ThreadState != ThreadState.Running)
+            if ((ThreadEngineResive.ThreadState & ThreadState.Unstarted) != 0)
             {
+                ThreadEngineResive.Start();
+            }
+            else if (!ThreadEngineResive.IsAlive)
+            {
+                Terminated = false;
+                ThreadEngineResive = new Thread(new ThreadStart(ReceiveRegisters))
+                {
+                    IsBackground = true,
+                };
                 ThreadEngineResive.Start();
             }
         }
@@ -653,14 +662,6 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
                 ProductStorage.Remove(Detail.Mac, Convert.ToInt32(MemoryNumber));
                 OnClearMemoryByNumber?.Invoke(this, MemoryNumber);
 
-                try
-                {
-                    ProductStorage.Clear(Detail.Mac);
-                }
-                catch (Exception ex)
-                {
-                    Log.Instance.WriteNew(ex);
-                }
                 Log.Instance.WriteNew(LogMesssageType.Information, "Dalbebex", "ScaleDevice", "Memove memory " + MemoryNumber + " Done.");
             }
             catch (Exception ex)
@@ -790,6 +791,10 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
             catch (Exception ex)
             {
                 Log.Instance.WriteNew(ex);
+                lock (SendproductQueue)
+                {
+                    SendproductQueue.InsertRange(0, productList);
+                }
             }
         }
 
