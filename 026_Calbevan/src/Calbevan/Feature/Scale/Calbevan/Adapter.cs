@@ -98,7 +98,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
             Common.NetworkTools.IPs.Instance.SetUniqueIDToDB(ipMac);
             try
             {
-                newDevice = Devices.FirstOrDefault(item => ipMac.Equals(item.Detail.Mac));
+                newDevice = Devices.FirstOrDefault(item => string.Equals(ipMac.UniqueAddress, item.Detail.Mac, StringComparison.CurrentCultureIgnoreCase));
             }
             catch (Exception ex)
             {
@@ -118,7 +118,10 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                 newDevice.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
                 newDevice.OnGetProductFromScale += SC_OnGetProductFromScale;
                 newDevice.OnGetWeight += SC_OnGetWeight;
-                Devices.Add(newDevice);
+                lock (Devices)
+                {
+                    Devices.Add(newDevice);
+                }
                 lock (this.ConnectionPeidingDevices)
                 {
                     if (ConnectionPeidingDevices.ContainsKey(ipMac.UniqueAddress))
