@@ -10,7 +10,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
             try
             {
                 CultureInfo ci = new CultureInfo("fa-IR");
-                return DateTime.ParseExact(CalmeniaDateTime, "yy/MM/dd hh:mm:ss", ci);
+                return DateTime.ParseExact(CalmeniaDateTime, "yy/MM/dd HH:mm:ss", ci);
             }
             catch
             { }
