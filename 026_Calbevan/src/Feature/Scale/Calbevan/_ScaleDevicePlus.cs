@@ -1973,6 +1973,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
                                 }
                                 catch (Exception ex)
                                 {
+                                    isSended = false;
                                     Exception e = new Exception("Calbevan Scale Dll Has Error:\n" + ex.Message);
                                     Log.Log.Instance.WriteNew(e);
                                 }
