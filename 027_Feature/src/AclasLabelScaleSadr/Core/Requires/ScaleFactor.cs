@@ -44,7 +44,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 		[DataMember]
 		public override string Date { get => GetPersianDate_v8(factor.SaleTime); set => factor.SaleTime = value + " " + Time; }
 		[DataMember]
-		public override string Time { get => GetTime(factor.SaleTime); set => factor.SaleTime = factor.SaleTime + " " + value; }
+		public override string Time { get => GetTime(factor.SaleTime); set => factor.SaleTime = (factor.SaleTime ?? "").Split(' ')[0] + " " + value; }
 		[DataMember]
 		public override string ScaleName { get; set; }
 		[DataMember]
