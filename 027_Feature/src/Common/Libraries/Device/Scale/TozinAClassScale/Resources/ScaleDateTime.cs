@@ -16,7 +16,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
             {
                 CultureInfo culture = new CultureInfo("fa-IR");
                 return
-                    DateTime.ParseExact(TozinAClassDateTime, "yy/MM/dd hh:mm:ss", culture);
+                    DateTime.ParseExact(TozinAClassDateTime, "yy/MM/dd HH:mm:ss", culture);
             }
             catch
             { }
