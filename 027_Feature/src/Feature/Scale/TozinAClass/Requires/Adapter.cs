@@ -27,6 +27,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
         public void ConnectToScale(string mac, int ScaleNumber)
         {
             IScaleDevice sc = null;
+            bool isNew = false;
             Log.Instance.WriteNew(LogMesssageType.Information, new object[]
             {
                 "TozinAdapter",
@@ -49,20 +50,24 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
                 {
                     sc = new ScaleDevice(mac, ScaleNumber);
                     Devices.Add(sc);
+                    isNew = true;
                 }
             }
 
             // attach events
-            sc.OnDeviceDisconnect += SC_DeviceDisconected;
-            sc.OnClearAllMemory += SC_OnClearAllMemory;
-            sc.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
-            sc.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
-            sc.OnDeviceConnected += SC_OnDeviceConnected;
-            sc.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
-            sc.OnGetDateTime += SC_OnGetDateTime;
-            sc.OnGetFactorFromScale += SC_OnGetFactorFromScale;
-            sc.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
-            sc.OnGetProductFromScale += SC_OnGetProductFromScale;
+            if (isNew)
+            {
+                sc.OnDeviceDisconnect += SC_DeviceDisconected;
+                sc.OnClearAllMemory += SC_OnClearAllMemory;
+                sc.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
+                sc.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
+                sc.OnDeviceConnected += SC_OnDeviceConnected;
+                sc.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
+                sc.OnGetDateTime += SC_OnGetDateTime;
+                sc.OnGetFactorFromScale += SC_OnGetFactorFromScale;
+                sc.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
+                sc.OnGetProductFromScale += SC_OnGetProductFromScale;
+            }
 
             sc.Connect(true);
         }
