@@ -43,7 +43,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
         [DataMember]
         public override string Date { get => GetPersianDate_v8(factor.DateTime); set => factor.DateTime = value + " " + Time; }
         [DataMember]
-        public override string Time { get => GetTime(factor.DateTime); set => factor.DateTime = factor.DateTime + " " + value; }
+        public override string Time { get => GetTime(factor.DateTime); set => factor.DateTime = (factor.DateTime ?? string.Empty).Split(' ')[0] + " " + value; }
         [DataMember]
         public override string ScaleName { get; set; }
         [DataMember]
