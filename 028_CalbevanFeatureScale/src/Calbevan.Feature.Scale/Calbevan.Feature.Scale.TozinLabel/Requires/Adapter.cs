@@ -35,6 +35,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
         public void ConnectToScale(string mac, int port)
         {
             IScaleDevice scale = null;
+            var isNew = false;
             Log.Instance.WriteNew(LogMesssageType.Debug, "TozinAdapter", nameof(ConnectToScale), mac, port);
             lock (Devices)
             {
@@ -51,19 +52,23 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
                 {
                     scale = new ScaleDevice(mac, port);
                     Devices.Add(scale);
+                    isNew = true;
                 }
             }
-            scale.OnDeviceDisconnect += SC_DeviceDisconected;
-            scale.OnClearAllMemory += SC_OnClearAllMemory;
-            scale.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
-            scale.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
-            scale.OnDeviceConnected += SC_OnDeviceConnected;
-            scale.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
-            scale.OnGetDateTime += SC_OnGetDateTime;
-            scale.OnGetFactorFromScale += SC_OnGetFactorFromScale;
-            scale.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
-            scale.OnGetProductFromScale += SC_OnGetProductFromScale;
-            scale.OnDeviceInfo += SC_OnDeviceInfo;
+            if (isNew)
+            {
+                scale.OnDeviceDisconnect += SC_DeviceDisconected;
+                scale.OnClearAllMemory += SC_OnClearAllMemory;
+                scale.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
+                scale.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
+                scale.OnDeviceConnected += SC_OnDeviceConnected;
+                scale.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
+                scale.OnGetDateTime += SC_OnGetDateTime;
+                scale.OnGetFactorFromScale += SC_OnGetFactorFromScale;
+                scale.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
+                scale.OnGetProductFromScale += SC_OnGetProductFromScale;
+                scale.OnDeviceInfo += SC_OnDeviceInfo;
+            }
             scale.Connect(true);
         }
 
