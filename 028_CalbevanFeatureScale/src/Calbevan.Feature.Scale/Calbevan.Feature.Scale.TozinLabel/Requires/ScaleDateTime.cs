@@ -16,7 +16,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
                 // اگر فرمت تاریخ مانند نقل شده در زیر نباشد
                 // یک خطای تبدیل فرمت ایجاد می شود
 
-                return DateTime.ParseExact(CalmeniaDateTime, "yy/MM/dd hh:mm:ss", _Culture);
+                return DateTime.ParseExact(CalmeniaDateTime, "yy/MM/dd HH:mm:ss", _Culture);
             }
             catch
             {
