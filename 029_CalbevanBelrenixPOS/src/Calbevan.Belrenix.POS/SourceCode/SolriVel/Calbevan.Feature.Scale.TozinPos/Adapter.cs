@@ -34,6 +34,7 @@ namespace Calbevan.Feature.Scale.TozinPos.Requires
         public void ConnectToScale(string macAddress, int baudRate)
         {
             IScaleDevice srv = null;
+            bool isNew = false;
             lock (Devices)
             { 
                 srv = Devices.FirstOrDefault(item => item.Detail.Mac == macAddress);
@@ -41,19 +42,23 @@ namespace Calbevan.Feature.Scale.TozinPos.Requires
                 {
                     srv = new ScaleDevice(macAddress, baudRate);
                     Devices.Add(srv);
+                    isNew = true;
                 }
             }
-            srv.OnDeviceDisconnect += SC_DeviceDisconected;
-            srv.OnClearAllMemory += SC_OnClearAllMemory;
-            srv.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
-            srv.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
-            srv.OnDeviceConnected += SC_OnDeviceConnected;
-            srv.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
-            srv.OnGetDateTime += SC_OnGetDateTime;
-            srv.OnGetFactorFromScale += SC_OnGetFactorFromScale;
-            srv.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
-            srv.OnGetProductFromScale += SC_OnGetProductFromScale;
-            srv.OnGetWeight += SC_OnGetWeight;
+            if (isNew)
+            {
+                srv.OnDeviceDisconnect += SC_DeviceDisconected;
+                srv.OnClearAllMemory += SC_OnClearAllMemory;
+                srv.OnClearMemoryByNumber += SC_OnClearMemoryByNumber;
+                srv.OnDeliveredProductToDevice += SC_OnDeliveredProductToDevice;
+                srv.OnDeviceConnected += SC_OnDeviceConnected;
+                srv.OnGetBlankMemoryNumber += SC_OnGetBlankMemoryNumber;
+                srv.OnGetDateTime += SC_OnGetDateTime;
+                srv.OnGetFactorFromScale += SC_OnGetFactorFromScale;
+                srv.OnGetOneProductFromScale += SC_OnGetOneProductFromScale;
+                srv.OnGetProductFromScale += SC_OnGetProductFromScale;
+                srv.OnGetWeight += SC_OnGetWeight;
+            }
             srv.Connect(true);
 
         }
