@@ -510,7 +510,7 @@ namespace Calbevan.Telegram.Core
 
                 var inputMessageContent = new InputMessageText(new FormattedText(Tools.StringFormat.UnicodeToUtf16(message), null), disableWebPagePreview: false, clearDraft: true);
 
-                client.Send(new SendMessage(chatId, 0, false, false, replyMarkup, inputMessageContent), defaultHandler);
+                client.Send(new SendMessage(chatId, 0, false, false, null, inputMessageContent), defaultHandler);
             }
             ));
         }
@@ -617,6 +617,8 @@ namespace Calbevan.Telegram.Core
                 {
                     _currentSession = null;
                     DeleteSessionFiles();
+                    Users.Clear();
+                    Chats.Clear();
                     client.Send(new global::Telegram.Td.Api.LogOut(), defaultHandler);
                 }
 
