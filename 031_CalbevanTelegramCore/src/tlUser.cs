@@ -43,6 +43,7 @@ namespace Calbevan.Telegram.Core
         {
             FirstName = e.FirstName;
             LastName = e.LastName;
+            Username = e.Username;
             PhoneNumber = e.PhoneNumber;
             IsVerified = e.IsVerified;
             RestrictionReason = e.RestrictionReason;
