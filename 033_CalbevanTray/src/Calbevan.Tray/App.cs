@@ -260,11 +260,13 @@ namespace Calbevan.Tray
         {
             ServiceController sc = new ServiceController("Calbevan.Service");
 
-            if (sc.Status == ServiceControllerStatus.Running)
                 try
                 {
-                    sc.Stop();
-                    TimerServiceStatus_Tick(this, new EventArgs());
+                    if (sc.Status == ServiceControllerStatus.Running)
+                    {
+                        sc.Stop();
+                        TimerServiceStatus_Tick(this, new EventArgs());
+                    }
 
                 }
                 catch (Exception ex)
