@@ -72,9 +72,20 @@ namespace Calbevan.Tray.Common
             && thisValueEnumInt != value)
             return false;
         }
-        else if (!item.Value.Equals(thisValue)) return false;
+        else if (!ValuesEqual(item.Value, thisValue)) return false;
       }
       return true;
+    }
+    private static bool ValuesEqual(object parsed, object current)
+    {
+      if (parsed.Equals(current)) return true;
+      if ((parsed is long || parsed is double) && current != null
+        && current.GetType().IsPrimitive && !(current is bool) && !(current is char))
+      {
+        try { return Convert.ToDecimal(parsed) == Convert.ToDecimal(current); }
+        catch (OverflowException) { return false; }
+      }
+      return false;
     }
     protected object GetValue(string v)
     {
