@@ -9,7 +9,7 @@ namespace Calbevan.Tray.Service.Communication.Data
         public CommunicationDevice(Dictionary<string, object> value)
         {
             Name = (string)value["Name"];
-            Status = (string)value["Name"];
+            Status = (string)value["Status"];
             DeviceID = (string)value["DeviceID"];
             ID = (int)value["ID"];
             Port = (int)value["Port"];
