@@ -94,6 +94,7 @@ namespace Calbevan.Tray.sms
 
             this.DoSmsActions();
             var sendmessages = DataAccess.GetMessageQueue(this.ConnectionString, true);
+            var sentIds = new HashSet<object>();
             foreach (var config in cfgs)
             {
                 try
@@ -110,11 +111,12 @@ namespace Calbevan.Tray.sms
                     }
                     
                     foreach (var sendMessage in sendmessages.Where(w => !(w.Type == 241) &&
-                                        w.SendDeviceType == deviceType))
+                                        w.SendDeviceType == deviceType && !sentIds.Contains(w.ID)))
                     {
                         try
                         {
                             var responseMessage = HostClient.SendMessage(device.UniqueID, sendMessage.MobileNum, sendMessage.MessageText);
+                            sentIds.Add(sendMessage.ID);
                             DataAccess.InsertFreeSms(this.ConnectionString, sendMessage, responseMessage);
                             
                         }
