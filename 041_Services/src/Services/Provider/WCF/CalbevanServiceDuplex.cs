@@ -27,7 +27,7 @@ namespace Calbevan.Tray.Service.WCF
     /// Calls go to the feature's DeviceEngine by method name; its events come back as the callbacks of the client that connected the device.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple, IncludeExceptionDetailInFaults = true)]
-    public class CalbevanServiceDuplex : IFeatureScaleClient, IFeatureCallerIDClient, IFeatureCommunicationClient, IFeatureGeneralClient
+    public class CalbevanServiceDuplex : IFeatureScaleClient, IFeatureCallerIDClient, IFeatureCommunicationClient, IFeatureGeneralClient, IDisposable
     {
         private readonly string section = "CalbevanServiceDuplex";
 
@@ -97,6 +97,19 @@ namespace Calbevan.Tray.Service.WCF
                     item.requester.Dispose();
                     Requesters.Remove(DeviceID);
                 }
+        }
+
+        /// <summary> Closes every device this client connected, when its session ends </summary>
+        public void Dispose()
+        {
+            List<ClientRequester> items;
+            lock (Requesters)
+            {
+                items = Requesters.Values.ToList();
+                Requesters.Clear();
+            }
+            foreach (var item in items)
+                item.requester.Dispose();
         }
 
         /// <summary> A two-way call: the method's return value </summary>
