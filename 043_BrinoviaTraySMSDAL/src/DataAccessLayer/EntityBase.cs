@@ -38,7 +38,11 @@ namespace Calbevan.Tray.Sms.DAL
             }
 
             // get the actual property value
-            var value = propertyDescriptor.GetValue(this);
+            object value;
+            if (!Values.TryGetValue(propertyName, out value))
+            {
+                return default(T);
+            }
 
             // return the value
             return (T)value;
