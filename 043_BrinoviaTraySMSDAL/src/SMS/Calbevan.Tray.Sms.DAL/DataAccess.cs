@@ -258,7 +258,7 @@ namespace Calbevan.Tray.Sms.DAL
 
                 var linqr = gp.Select(g => new { Text = g.Key, Count = g.Count() }).OrderByDescending(o => o.Count);
 
-                return linqr.FirstOrDefault().Text;
+                return linqr.Select(o => o.Text).FirstOrDefault();
             }
         }
 
