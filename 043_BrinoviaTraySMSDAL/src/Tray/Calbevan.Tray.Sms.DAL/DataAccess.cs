@@ -47,7 +47,7 @@ namespace Calbevan.Tray.Sms.DAL
             {
 
                 PerInf Olduser = DbContext.PerInfs
-                    .Where(t => t.UserName.Equals(pUserName,StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                    .Where(t => t.UserName.ToLower() == pUserName.ToLower()).FirstOrDefault();
                 if (Olduser != null)
                     return Olduser;
 
