@@ -46,7 +46,7 @@ namespace Calbevan.UnhandledExceptionHandler
             var cmd = new SqlCommand();
             try
             {
-            cmd.CommandText = $@"INSERT INTO SoftwareErrorLog (ErrorMessage,ErrorType,Comment,OccurrenceDate,Screenshot,CompanyName,UserID) VALUES ({insertValues});";
+            cmd.CommandText = "SELECT SERVERPROPERTY('MachineName')";
             cmd.CommandType = CommandType.Text;
             cmd.Connection = conn;
             if (conn.State == ConnectionState.Closed) conn.Open();
@@ -74,7 +74,7 @@ namespace Calbevan.UnhandledExceptionHandler
             {
                 Log.Instance.WriteNew(LogMesssageType.Error, exc);
             }
-            cmd.CommandText = "USE [" + _databaseName.Replace("]", "]]") + $@"]; INSERT INTO SoftwareErrorLog (ErrorMessage,ErrorType,Comment,OccurrenceDate,Screenshot,CompanyName,UserID) VALUES ({insertValues})";
+            cmd.CommandText = "USE [" + _databaseName.Replace("]", "]]") + $@"]; INSERT INTO SoftwareErrorLog (ErrorMessage,ErrorType,Comment,OccurrenceDate,Screenshot,CompanyName,UserID) VALUES ({insertValues}); SELECT SCOPE_IDENTITY();";
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.AddWithValue("@ErrorMessage", ErrorMessage);
             cmd.Parameters.AddWithValue("@ErrorType", _errorType);
@@ -234,9 +234,9 @@ namespace Calbevan.UnhandledExceptionHandler
                 return "";
             try
             {
-                var indexOfStart = _connectionString.IndexOf("=", indexOfTempSql, StringComparison.Ordinal);
+                var indexOfStart = _connectionString.LastIndexOf("=", indexOfTempSql, StringComparison.Ordinal);
                 return _connectionString.Substring(indexOfStart + 1,
-                    _connectionString.IndexOf(@"\Mahak\DbFiles", indexOfTempSql, StringComparison.Ordinal) - indexOfStart - 1).Trim();
+                    _connectionString.IndexOf(@"\Mahak\DbFiles", indexOfStart + 1, StringComparison.Ordinal) - indexOfStart - 1).Trim();
             }
             catch (Exception exception)
             {
@@ -266,7 +266,7 @@ namespace Calbevan.UnhandledExceptionHandler
                                  $"&ServerError={serverMessage}";
 
                 var c = new StringContent(dataToSend);
-                var d = new ByteArrayContent(_screenshot);
+                var d = new ByteArrayContent(_screenshot ?? new byte[0]);
                 using (var httpClient = new HttpClient())
                 {
                     using (var formData = new MultipartFormDataContent())
