@@ -513,7 +513,7 @@ namespace SolriVel
                 Byte RequestLen = 4;
                 Byte[] RequestByte = new Byte[4];
                 RequestByte[0] = UniqueCodePC;
-                RequestByte[2] = 5;
+                RequestByte[2] = 4;
                 RequestByte[3] = 49;
                 RequestByte[1] = BSD(RequestByte);
                 char[] RequestChar = System.Text.Encoding.GetEncoding(1256).GetChars(RequestByte);
@@ -624,7 +624,7 @@ namespace SolriVel
                 RequestByte[5] = (Activity == true) ? (Byte)0xAA : (Byte)0x00;
                 for (int iCounter = 0; iCounter < ByteArrayStrings.Length; iCounter++)
                 {
-                    if (iCounter > 24) break;
+                    if (iCounter > 21) break;
                     RequestByte[iCounter + 6] = Convert.ToByte(ByteArrayStrings[iCounter]);
                 }
                 RequestByte[1] = BSD(RequestByte);
