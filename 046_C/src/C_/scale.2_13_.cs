@@ -96,7 +96,7 @@ namespace NewDLL
                             isExistValue = true;
                         }
                     }
-                    if (counter == 255 &  isExistValue)
+                    if (isExistValue)
                     {
                             if (PrefillScaleForm(-1, "",  ComPort, false,BaudRate))
                             {
@@ -201,7 +201,9 @@ namespace NewDLL
                     catch (Exception) { }
                     try { tcpListener.Stop(); }
                     catch (Exception) { }
-                    try { threadFillGridDailySale.Abort(); }
+                    try { threadFillGridDailySale.Abort();
+                          threadFillGridDailySale = null;
+                        }
                     catch (Exception) { }
                     try { threadFoundScales.Abort(); }
                     catch (Exception) { }
@@ -296,7 +298,7 @@ namespace NewDLL
             Serial = "";
             SIndex = "";
             FactorNo = "";
-            Boolean result = true;
+            Boolean result = false;
            
             TcpClient client=new TcpClient ();
             if (strPort != "") this.selectedScaleID = Convert.ToInt32(strPort.Substring(3, 1).ToString());
@@ -346,10 +348,10 @@ namespace NewDLL
         private void FoundScales(string serverIP, int PortNumber)
         {
             string ipAddress = "";
-            IPAddress ListenAddress = IPAddress.Parse(serverIP);
-            tcpListener = new TcpListener(ListenAddress, PortNumber);
             try
             {
+                 IPAddress ListenAddress = IPAddress.Parse(serverIP);
+                 tcpListener = new TcpListener(ListenAddress, PortNumber);
                  tcpListener.Start();  
             }
             catch (Exception ex)
@@ -850,8 +852,10 @@ namespace NewDLL
                             if ((solriVels[scaleID].isNewProtocol && solriVels[scaleID].Version1 >= 15) || (solriVels[scaleID].NewVersion && solriVels[scaleID].Version1>=130))
                             {
                                 if (Convert.ToInt32(result.Count / intMunitSaleDataElement) == failedSaleConter)
+                                {
                                     if (failedSaleConter > 0)
                                     { isok = solriVels[scaleID]._MoveFactorItemsPointer(false, true, Convert.ToByte(failedSaleConter)); }
+                                }
                                     else if (insertedSaleNumber > 0)
                                     { isok = solriVels[scaleID]._MoveFactorItemsPointer(false, true, Convert.ToByte(insertedSaleNumber)); }
                             }
