@@ -196,7 +196,7 @@ namespace Sms.Design.ViewModels.FromDatabaseFile
         private bool CanImport()
         {
             if((_filePath == string.Empty || _filePath == null) ||
-               (_query == string.Empty || _query == null) || _selectedColumnList == null)
+               (_query == string.Empty || _query == null) || _selectedColumnList == null || _dataList == null)
                 return false;
 
             return true;
