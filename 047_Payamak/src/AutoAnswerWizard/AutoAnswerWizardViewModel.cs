@@ -90,7 +90,7 @@ namespace Sms.Design.ViewModels.AutoAnswerWizard
 
                 ChangeStepProperty(value);
                 
-                RaisePropertyChanged("StringNextPage");
+                RaisePropertyChanged("CurrentStep");
             }
         }
         public string StringNextPage
