@@ -209,16 +209,16 @@ namespace Sms.Design.ViewModels
             }
             if (vwPersonList.txtFromPrice.Text != string.Empty)
             {
-                if (int.Parse(vwPersonList.txtFromPrice.Text) != 0)
+                if (decimal.TryParse(vwPersonList.txtFromPrice.Text, out var fromPrice) && fromPrice != 0)
                 {
-                    list = list.Where(s => s.AccountRemain >= (decimal)int.Parse(vwPersonList.txtFromPrice.Text)).ToList();
+                    list = list.Where(s => s.AccountRemain >= fromPrice).ToList();
                 }
             }
             if (vwPersonList.txtToPRice.Text != string.Empty)
             {
-                if (int.Parse(vwPersonList.txtToPRice.Text) != 0)
+                if (decimal.TryParse(vwPersonList.txtToPRice.Text, out var toPrice) && toPrice != 0)
                 {
-                    list = list.Where(s => s.AccountRemain <= (decimal)int.Parse(vwPersonList.txtToPRice.Text)).ToList();
+                    list = list.Where(s => s.AccountRemain <= toPrice).ToList();
                 }
             }
             if (vwPersonList.comAccountStatus.SelectedValue != null && (int.Parse(vwPersonList.comAccountStatus.SelectedValue.ToString()) >= 0))
