@@ -57,7 +57,7 @@ namespace Sms.Design.Views.Widgets
         {
             if (o.OldValue != null)
             {
-                if (int.Parse(o.NewValue.ToString()) == int.Parse(o.OldValue.ToString())) return;
+                if (ReferenceEquals(o.NewValue, o.OldValue)) return;
             }
             StepsChange("Steps");
         }
@@ -86,6 +86,8 @@ namespace Sms.Design.Views.Widgets
         {
             if (Steps == null) return;
             var largButtonTemplate = FindResource("LargeButtonControlTemplate") as ControlTemplate;
+            Grid1.Children.Clear();
+            Grid1.ColumnDefinitions.Clear();
             for (var i = 0; i < Steps.Count; i++)
             {
                 Grid1.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50, GridUnitType.Star) });
