@@ -181,14 +181,14 @@ namespace Sms.Design.ViewModels
 				bool flag = result != "PerformValidation" && result != "1";
 				if (flag)
 				{
-					this._smsCreatorDataContext = new SmsCreatorViewModel(this._messageBoxService, this._navigationService);
+					this.SmsCreatorDataContext = new SmsCreatorViewModel(this._messageBoxService, this._navigationService);
 					this._smsCreatorDataContext.PatternClick += new SmsCreatorViewModel.PatternClickHandler(this.SendMessageTemplateClick);
 				}
 				bool flag2 = result != "ClearData" && result != "ClearViewModel" && result != "ClearList" && result != "GotoInbox" && result != "ClearNumberList"
 					&& result != "2" && result != "MainWindow" && result != "EnterSMSText" && result != "FromAccessFile" && result != "FromExcelFile";
 				if (flag2)
 				{
-					this._showNumberDataContext = new ShowNumberViewModel(this._messageBoxService, this._navigationService);
+					this.ShowNumberDataContext = new ShowNumberViewModel(this._messageBoxService, this._navigationService);
 					this._showNumberDataContext.AddNumber += new ShowNumberViewModel.AddNumberHandler(this.AddedNumberHeandle);
 				}
 			}
