@@ -32,6 +32,7 @@ namespace Sms.Design
             HwndSource? source = HwndSource.FromHwnd(handle);
             if (source == null)
                 return;
+            source.AddHook(HookProc);
         }
         static IntPtr HookProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handle)
         {
