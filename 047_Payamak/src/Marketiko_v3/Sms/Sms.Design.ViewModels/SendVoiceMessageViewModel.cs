@@ -34,8 +34,8 @@ namespace Sms.Design.ViewModels
                                                     {
                                                         if (_navigationService.CurrentViewKey == Views.SendMessage)
                                                         {
-                                                            this._showNumberDataContext = new ShowNumberViewModel(_messageBoxService, _navigationService);
-                                                            this._voiceSmsCreatorDataContext = new VoiceSmsCreatorViewModel(_messageBoxService, _navigationService);
+                                                            this.ShowNumberDataContext = new ShowNumberViewModel(_messageBoxService, _navigationService);
+                                                            this.VoiceSmsCreatorDataContext = new VoiceSmsCreatorViewModel(_messageBoxService, _navigationService);
                                                         }
                                                     };
             
