@@ -88,7 +88,7 @@ namespace Sms.Design.ViewModels.MatchWizard
                 if (_isValidMatch == value)
                     return;
                 _isValidMatch = value;
-                RaisePropertyChanged("CheckFieldCommand");
+                RaisePropertyChanged("IsValidMatch");
             }
         }
 
