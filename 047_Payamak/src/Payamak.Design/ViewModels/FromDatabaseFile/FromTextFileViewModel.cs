@@ -226,6 +226,7 @@ namespace Sms.Design.ViewModels.FromDatabaseFile
             try
             {
                 DataList = null;
+                SelColumnList = null;
                 using (OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=\"" + FilePath.Replace(FileName, "") + "\";Extended Properties=\"text;HDR=NO;IMEX=" + 1 + ";FMT=" + exte + "\""))
                 using (OleDbCommand cmd = new OleDbCommand(string.Format("SELECT * FROM [{0}]", FileName), conn))
                 {
@@ -276,7 +277,7 @@ namespace Sms.Design.ViewModels.FromDatabaseFile
             try
             {
                 if (Convert.ToInt32(SelSepratorList) == 1)
-                    strRes = "Delimited(())";
+                    strRes = "Delimited(,)";
                 else if (Convert.ToInt32(SelSepratorList) == 2)
                     strRes = "Delimited({Tab})";
                 else
