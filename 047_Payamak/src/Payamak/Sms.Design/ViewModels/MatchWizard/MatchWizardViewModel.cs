@@ -143,6 +143,10 @@ namespace Sms.Design.ViewModels.MatchWizard
                     {
                         LotteryMatchWizardViewModel = new LotteryMatchWizardViewModel(SmsMatch, SmsMatchAnswers);
                     }
+                    if (AnswerMatchWizardViewModel == null)
+                    {
+                        AnswerMatchWizardViewModel = new AnswerMatchWizardViewModel(_messageBoxService, SmsMatchAnswers);
+                    }
                     LotteryMatchWizardViewModel.SwitchList = AnswerMatchWizardViewModel.SwitchList;
                     break;
 
@@ -381,6 +385,8 @@ namespace Sms.Design.ViewModels.MatchWizard
                                         InfoMatchWizardViewModel.SelDeviceTypeList.ToString()
                                         );
 
+                                if (!UpdateMatchRes)
+                                    throw new Exception("ذخیره سازی مسابقه انجام نشد");
 
                                 #endregion
 
