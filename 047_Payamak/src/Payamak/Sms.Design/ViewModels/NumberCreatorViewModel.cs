@@ -38,7 +38,7 @@ namespace Sms.Design.ViewModels
             {
                 from = long.Parse(FromNum.Replace(".", "").Replace(",", ""));
                 to = long.Parse(ToNum.Replace(".", "").Replace(",", ""));
-                CountNumber = Convert.ToInt32(to - from + 1).ToString();
+                CountNumber = (to - from + 1).ToString();
             }
         }
 
@@ -107,21 +107,21 @@ namespace Sms.Design.ViewModels
                         to = long.Parse(ToNum.Replace(".", "").Replace(",", ""));
                         Style style = (Style)Application.Current.FindResource("MetroButtonWhiteStyle");
                         Thickness margin = new Thickness(0, 2.5, 0, 0);
-                        int rangeCount = Convert.ToInt32(to - from + 1);
+                        long rangeCount = to - from + 1;
                         CursorService.SetBusyState();
-                        if (Convert.ToInt32(CountNumber) == 0)
+                        if (Convert.ToInt64(CountNumber) == 0)
                         {
                             _messageBoxService.Show("همه شماره ها در لیست وجود دارند!", "خطا",
                                 GenericMessageBoxButton.Ok);
                             return;
                         }
-                        if (Convert.ToInt32(CountNumber) > rangeCount)
+                        if (Convert.ToInt64(CountNumber) > rangeCount)
                         {
                             _messageBoxService.Show("شماره قبلا اضافه شده است!", "خطا",
                                GenericMessageBoxButton.Ok);
                             return;
                         }
-                        if (Convert.ToInt32(CountNumber) == rangeCount)
+                        if (Convert.ToInt64(CountNumber) == rangeCount)
                         {
                             long current = from;
                             while (current <= to)
@@ -148,13 +148,13 @@ namespace Sms.Design.ViewModels
                             }
                             NumberList = new List<BasicButton>(numberList);
                         }
-                        else if (Convert.ToInt32(CountNumber) < rangeCount)
+                        else if (Convert.ToInt64(CountNumber) < rangeCount)
                         {
                             string new_number = "";
                             long index = 1;
                             Stopwatch stopwatch = new Stopwatch();
                             stopwatch.Start();
-                            while (index <= Convert.ToInt32(CountNumber) && stopwatch.Elapsed.TotalSeconds < 15)
+                            while (index <= Convert.ToInt64(CountNumber) && stopwatch.Elapsed.TotalSeconds < 15)
                             {
                                 new_number = CommonFunc.GetLongRandom(from, to, random).ToString();
                                 btn = new BasicButton();
@@ -162,7 +162,7 @@ namespace Sms.Design.ViewModels
                                 btn.Width = (Convert.ToString(new_number).Length) * 5 + 40;
                                 btn.Content = Convert.ToString(new_number);
                                 btn.HiddenValueMe = "-1;" + Convert.ToString(new_number);
-                                btn.IsSelected = index == Convert.ToInt32(CountNumber) ? true : false;
+                                btn.IsSelected = index == Convert.ToInt64(CountNumber) ? true : false;
                                 btn.Style = style;
                                 btn.Margin = margin;
                                 btn.IsTabStop = false;
