@@ -50,6 +50,7 @@ namespace Sms.Design.ViewModels
                 catch (Exception ex)
                 {
                     Log.Instance.WriteNew(LogMesssageType.Error, ex);
+                    Thread.Sleep(5000);
                 }
             }
         }
