@@ -224,7 +224,7 @@ namespace Sms.Design.ViewModels.MatchWizard
                 }
 
                 _isValidMatch = value;
-                RaisePropertyChanged("IsValidSwitch");
+                RaisePropertyChanged("IsValidMatch");
             }
         }
 
