@@ -117,7 +117,16 @@ namespace Sms.Design.ViewModels
         }
         private static void LogWrite(string URL, string LogContents)
         {
-            File.AppendAllText(@URL, LogContents);
+            try
+            {
+                File.AppendAllText(@URL, LogContents + Environment.NewLine);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
