@@ -72,7 +72,7 @@ namespace Sms.Design.ViewModels
                     ToMobile = "";
                     FromDate = DateTime.Now;
                     ToDate = DateTime.Now;
-                    GetRecievedMessages();
+                    RecievedMessageList = new List<TextAndVoiceMessage>(GetRecievedMessages());
                 }
             });
         }
@@ -96,7 +96,7 @@ namespace Sms.Design.ViewModels
                 switch ((int)SelSearchTypeList)
                 {
                     case 1:
-                        list = list.Where(x => x.MessageText.Contains(SearchText)).ToList();
+                        list = list.Where(x => x.MessageText != null && x.MessageText.Contains(SearchText)).ToList();
                         _lblCountResult += (string)System.Windows.Application.Current.FindResource(CaptionResources.MessageText) + ": " + SearchText + "  ";
                         break;
                     case 2:
