@@ -263,6 +263,10 @@ namespace Sms.Design.ViewModels.MatchWizard
                 {
                     IsValidMatch = true;
                 }
+                else
+                {
+                    IsValidMatch = false;
+                }
             }
             else
             {
