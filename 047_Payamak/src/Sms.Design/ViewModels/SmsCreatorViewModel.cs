@@ -63,7 +63,7 @@ namespace Sms.Design.ViewModels
 				
 			Style addButtonStyle = (Style)Application.Current.FindResource("addButton");
 			Thickness m = new Thickness(0, 2.5, 0, 0);
-			paramList = new List<BasicButton>();
+			PatternList = new List<BasicButton>();
 			if (sendSMSGetParamList == null || sendSMSGetParamList.Count == 0)
 				return;
 			foreach (Parameter param in sendSMSGetParamList)
