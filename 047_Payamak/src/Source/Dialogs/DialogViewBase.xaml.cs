@@ -61,7 +61,7 @@ namespace Sms.Design.Views.Dialogs
             InitializeComponent();
 
             ContentRoot.Content = contentRoot;
-            contentRoot.Accepted += (sender, e) => { DialogResult = true; Close(); };
+            contentRoot.Accepted += (sender, e) => { DialogResult = true; if (IsDialog) base.DialogResult = true; Close(); };
             contentRoot.Closing += (sender, e) => { DialogResult = false; Close(); };
 
             WpfHelpers.ShowOrHideOverlay(Application.Current.MainWindow, this);
@@ -104,9 +104,9 @@ namespace Sms.Design.Views.Dialogs
             if (!isAlphabetical && !isPunctuation)
                 return;
 
-            if (focusedElement.ToString().Contains("TextBoxBase")
-                || focusedElement.ToString().Contains("TextBoxBase")
-                || focusedElement.ToString().Contains("TextBoxBase"))
+            if (focusedElement is System.Windows.Controls.Primitives.TextBoxBase
+                || focusedElement is System.Windows.Controls.PasswordBox
+                || focusedElement is TextBoxBase)
                 return;
 
             var textbox = this.FindVisualChildren<TextBoxBase>().FirstOrDefault();
