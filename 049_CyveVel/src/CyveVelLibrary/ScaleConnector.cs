@@ -30,6 +30,7 @@ namespace CyveVel
         internal MemoryStream MemoryStream = null;
         internal Ping ping = null;
         internal Model ScaleModel;
+        private readonly object _tcpLock = new object();
 
         public IPAddress IP
         {
@@ -87,11 +88,20 @@ namespace CyveVel
             CheckLogs.Elapsed += new ElapsedEventHandler(CheckLogs_Elapsed);
         }
 
+        private bool TryBeginTcpTransaction()
+        {
+            lock (_tcpLock)
+            {
+                if (!TcpConnectDone) return false;
+                TcpConnectDone = false;
+                return true;
+            }
+        }
+
         internal string TCPConnectionGetData(string Command, string BeginData, string EndData)
         {
             string ResultScale = string.Empty;
-            if (!TcpConnectDone) { return ResultScale; }
-            TcpConnectDone = false;
+            if (!TryBeginTcpTransaction()) { return ResultScale; }
             try
             {
                 byte[] CommandBytes = System.Text.Encoding.UTF8.GetBytes(Command);
@@ -103,6 +113,7 @@ namespace CyveVel
                 while (true)
                 {
                     int numBytesRead = Stream.Read(readBuffer, 0, readBuffer.Length);
+                    if (numBytesRead == 0) throw new IOException("Connection closed by scale");
                     MemoryStream.Write(readBuffer, 0, numBytesRead);
                     ReceipData = System.Text.Encoding.UTF8.GetString(MemoryStream.ToArray());
                     ExtractData = ExtractString(ReceipData, BeginData, EndData);
@@ -127,8 +138,7 @@ namespace CyveVel
         internal string TCPConnectionGetScaleData(string Command, string EndData)
         {
             string ResultScale = string.Empty;
-            if (!TcpConnectDone) { return ResultScale; }
-            TcpConnectDone = false;
+            if (!TryBeginTcpTransaction()) { return ResultScale; }
             string result = "";
             try
             {
@@ -140,6 +150,7 @@ namespace CyveVel
                 while (true)
                 {
                     int numBytesRead = Stream.Read(readBuffer, 0, readBuffer.Length);
+                    if (numBytesRead == 0) throw new IOException("Connection closed by scale");
                     MemoryStream.Write(readBuffer, 0, numBytesRead);
                     ReceipData = System.Text.Encoding.UTF8.GetString(MemoryStream.ToArray());
 
@@ -167,8 +178,7 @@ namespace CyveVel
 
         internal int TCPConnectionSendData(string Command, int Timeout)
         {
-            if (!TcpConnectDone) { return 4; }
-            TcpConnectDone = false;
+            if (!TryBeginTcpTransaction()) { return 4; }
             try
             {
                 byte[] CommandBytes = System.Text.Encoding.UTF8.GetBytes(Command);
@@ -210,6 +220,7 @@ namespace CyveVel
             while (CheckAutoStatus)
             {
                 Thread.Sleep(3000);
+                if (!CheckAutoStatus) break;
                 try
                 {
 
@@ -406,6 +417,7 @@ namespace CyveVel
                     ScaleConnected = true;
                     CheckAutoStatus = true;
                     Connected = new Thread(new ThreadStart(this.CheckScaleConnection));
+                    Connected.IsBackground = true;
                     Connected.Start();
                     ResultC = ResultC.Substring(ResultC.IndexOf("INF") + 1, ResultC.Length - ResultC.IndexOf("INF") - 1);
                     string ResultD = ResultC.Substring(ResultC.IndexOf("INM") + 1, ResultC.Length - ResultC.IndexOf("INM") - 1);
@@ -473,6 +485,7 @@ namespace CyveVel
             try
             {
                 ScaleConnected = false;
+                CheckAutoStatus = false;
                 CheckLogs.Enabled = false;
                 TcpClient.Close();
                 MemoryStream.Close();
@@ -526,13 +539,13 @@ namespace CyveVel
                 return;
             _transactionDone = false;
             string ResultC = string.Empty;
-            TcpClient.ReceiveTimeout = 1000000000;
-            TcpClient.SendTimeout = 1000000000;
-            ResultC = TCPConnectionGetData("UPL\tREP\t1\t\r\n",
-                                                                "\r\nDWL\tREP",
-                                                                            "END\tREP\t\r\n");
             try
             {
+                TcpClient.ReceiveTimeout = 1000000000;
+                TcpClient.SendTimeout = 1000000000;
+                ResultC = TCPConnectionGetData("UPL\tREP\t1\t\r\n",
+                                                                "\r\nDWL\tREP",
+                                                                            "END\tREP\t\r\n");
                 if (ResultC.IndexOf("REE\t") > 0)
                 {
                     int unit = 0;
@@ -1069,6 +1082,7 @@ namespace CyveVel
             _transactionDone = false;
             List<HotKeyItem> hotkeys = new List<HotKeyItem>();
             string Command = "";
+            string CommandCLR = "";
             string TextCommand = "";
             string TypeOfSend = "";
             int numOfsend = 0;
@@ -1081,7 +1095,7 @@ namespace CyveVel
                     HotKeyItem hotkey = new HotKeyItem();
                     TypeOfSend = item.SendType.ToString();
                     if (TypeOfSend == "CLR")
-                        Command = Command + "CLR\tPLU\t" + item.PluNo;
+                        CommandCLR = CommandCLR + "CLR\tPLU\t" + item.PluNo + "\t\r\nCLR\tEND\t\r\n";
                     else
                     {
                         Command = Command + "PLU" + "\t";
@@ -1147,14 +1161,14 @@ namespace CyveVel
                         if (item.HotKey > 63 && item.HotKey < 127)
                         {
                             hotkey.PageNo = 1;
-                            hotkey.KeyNo = (item.HotKey) / 2;
+                            hotkey.KeyNo = (item.HotKey) - 63;
                             hotkey.PluNo = item.PluNo;
                             hotkeys.Add(hotkey);
                         }
                         if (item.HotKey > 126 && item.HotKey < 190)
                         {
                             hotkey.PageNo = 2;
-                            hotkey.KeyNo = (item.HotKey) / 3;
+                            hotkey.KeyNo = (item.HotKey) - 126;
                             hotkey.PluNo = item.PluNo;
                             hotkeys.Add(hotkey);
                         }
@@ -1171,23 +1185,22 @@ namespace CyveVel
                         if (item.HotKey > 40 && item.HotKey < 81)
                         {
                             hotkey.PageNo = 1;
-                            hotkey.KeyNo = (item.HotKey) / 2;
+                            hotkey.KeyNo = (item.HotKey) - 40;
                             hotkey.PluNo = item.PluNo;
                             hotkeys.Add(hotkey);
                         }
                         if (item.HotKey > 80 && item.HotKey < 121)
                         {
                             hotkey.PageNo = 2;
-                            hotkey.KeyNo = (item.HotKey) / 3;
+                            hotkey.KeyNo = (item.HotKey) - 80;
                             hotkey.PluNo = item.PluNo;
                             hotkeys.Add(hotkey);
                         }
                     }
                 }
-                if (TypeOfSend == "DWL")
-                    TextCommand = TypeOfSend + "\t" + "PLU" + "\t" + "\r\n" + Command + "END" + "\t" + TypeOfSend + "\t" + "\r\n";
-                else
-                    TextCommand = Command + "\t" + "\r\nCLR" + "\t" + "END" + "\t\r\n";
+                TextCommand = CommandCLR;
+                if (Command != "")
+                    TextCommand = TextCommand + "DWL" + "\t" + "PLU" + "\t" + "\r\n" + Command + "END" + "\t" + "DWL" + "\t" + "\r\n";
             }
             catch (Exception ex)
             {
