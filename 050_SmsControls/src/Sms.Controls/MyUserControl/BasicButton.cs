@@ -135,7 +135,7 @@ namespace Sms.Controls.MyUserControl
             DependencyProperty.Register("ShortcutKey", typeof(string), typeof(BasicButton), new PropertyMetadata(null));
 
         public static readonly DependencyProperty ShowShortcutKeyProperty =
-            DependencyProperty.Register("ShowShortcutKey", typeof(Visibility), typeof(BasicButton), new PropertyMetadata(null));
+            DependencyProperty.Register("ShowShortcutKey", typeof(Visibility), typeof(BasicButton), new PropertyMetadata(Visibility.Visible));
         #endregion
 
         #region Constructors
