@@ -58,6 +58,13 @@ namespace Sms.Controls.MyUserControl
 
                     WavFilePath = WavFilePath.Replace(@"SavedWAVs\", "SavedWAVsNoise\\");
 
+                    if (player != null)
+                    {
+                        player.PlaybackEnded -= player_PlaybackEnded;
+                        if (player.IsPlaying)
+                            player.Stop();
+                    }
+
                     player = new AudioPlayer(WavFilePath, false);
 
                     player.PlaybackEnded += player_PlaybackEnded;
