@@ -80,6 +80,9 @@ namespace Sms.DAL
                 Isms.Disconnect();
             }
 
+            if (pComPort.Equals("com4", StringComparison.CurrentCultureIgnoreCase) && SmsObj != null)
+                return;
+
             if (pComPort.Equals("com4", StringComparison.CurrentCultureIgnoreCase) && SmsObj == null)
             {
                 SmsObj = new SMSBan();
@@ -179,7 +182,7 @@ namespace Sms.DAL
                 case "460800":
                     return (BaudRate)460800L;
                 case "256000":
-                    return (BaudRate)921600;
+                    return (BaudRate)256000L;
                 default:
                     return (BaudRate)9600;
             }
@@ -317,7 +320,7 @@ namespace Sms.DAL
 
             for (int j = 0; j < arrMessages.Length; j++)
             {
-                SendMessage(out arrResultSend[j], arrMessages[j], arrNumbers[j], false);
+                SendMessage(out arrResultSend[j], arrMessages[j], arrNumbers[j], multipart_message_status);
             }
         }
         public void SendMessage(out string ResultSend, string Message, string Number, bool multipart_message_status)
