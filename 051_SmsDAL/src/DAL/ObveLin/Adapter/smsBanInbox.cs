@@ -39,7 +39,7 @@ namespace Sms.DAL.ObveLin.Adapter {
                 return true;
             }
             Log.Instance.WriteNew(LogMesssageType.VERBOSE, "event : ", string.Format("new message index = {0}", index));
-            return Messages.TryUpdate(index, norleRiaMessage, norleRiaMessage);
+            return Messages.TryAdd(index, norleRiaMessage);
         }
         private NorleRiaMessage GetFromIndex(int c) {
             NorleRiaMessage NorleRiaMessage2 = null;
