@@ -18,6 +18,7 @@ namespace Sms.DAL
             using (entities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 SMSSecretary secretarySms = entities.SMSSecretaries.Where(s => s.ID.Equals(pSMSSecretaryId)).FirstOrDefault();
+                if (secretarySms == null) return flag;
                 if (pName != null) secretarySms.Name = pName;
                 if (pKeyPersian != null) secretarySms.KeyPersian = pKeyPersian;
                 if (pKeyEnglish != null) secretarySms.KeyEnglish = pKeyEnglish;
