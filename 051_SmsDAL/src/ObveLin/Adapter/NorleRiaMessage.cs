@@ -142,7 +142,7 @@ namespace Sms.DAL.ObveLin.Adapter
 			}
 			try
 			{
-				this.TimeStamp = DateTime.ParseExact(date.Substring(0, 19).Replace('-', ' '), "yy MM dd hh mm ss", CultureInfo.InvariantCulture);
+				this.TimeStamp = DateTime.ParseExact(date.Substring(0, 19).Replace('-', ' '), "yy MM dd HH mm ss", CultureInfo.InvariantCulture);
 			}
 			catch (Exception exception)
 			{
