@@ -164,6 +164,7 @@ namespace Sms.DAL
                 int PersonId = -1;
                 foreach (var item in list)
                 {
+                    OperationMode = enumSendMessageMode.Operation;
                     if (item.OriginalMode == (int)enumSendMessageMode.ScheduleEachDayMsgForAll)
                         OperationMode = enumSendMessageMode.ScheduleEachDayMsgForAll;
                     else if (item.OriginalMode == (int)enumSendMessageMode.ScheduleWeeklyMsgForAll)
@@ -175,6 +176,7 @@ namespace Sms.DAL
                     else if (item.OriginalMode == (int)enumSendMessageMode.ScheduleYearlyMsgForAll)
                         OperationMode = enumSendMessageMode.ScheduleYearlyMsgForAll;
 
+                    PersonId = -1;
                     if (item.PersonID == null || item.PersonID < 0)
                     {
                         Per = DataAccess.GetPerInfo(item.Number);
