@@ -18,6 +18,7 @@ namespace Sms.DAL
             {
                 SMSQueue objSMSQueue = db.SMSQueues.FirstOrDefault(m => m.id == SmsQueueID);
                 objSMSQueue.SMSStatus = 0;
+                objSMSQueue.ErrorBit = pErrorBit;
                 if (pErrorBit == false)
                 {
                     objSMSQueue.InsertDate = CommonFunc.MiladiToShamsi(DateTime.Now.Date);
