@@ -281,6 +281,7 @@ namespace Sms.DAL
                     }
 
                     db.SaveChanges();
+                    flag = true;
                 }
             }
             catch (Exception ex)
@@ -519,6 +520,7 @@ namespace Sms.DAL
                     }
 
                     db.SaveChanges();
+                    flag = true;
                 }
             }
             catch (Exception ex)
@@ -996,6 +998,7 @@ namespace Sms.DAL
                     }
 
                     db.SaveChanges();
+                    flag = true;
                 }
             }
             catch (Exception ex)
