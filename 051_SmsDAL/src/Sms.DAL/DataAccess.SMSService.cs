@@ -81,10 +81,10 @@ namespace Sms.DAL
             {
                 string sqlQuery = "select s.*, sx.Text as MessageText " +
                                   "  from dbo.SMSScheduling s  inner join dbo.SMSText sx on s.textID=sx.ID " +
-                                  " where Enabled='True' and CAST(getdate() as time(0)) between CAST(SendTime.ToTimeString() as time(0))  and dateadd(MINUTE, 2, CAST(SendTime.ToTimeString() as time(0))) " +
+                                  " where Enabled='True' and CAST(getdate() as time(0)) between CAST(SendTime as time(0))  and dateadd(MINUTE, 2, CAST(SendTime as time(0))) " +
                                   "                                                and CAST(ExpirationDate as Date) >= CAST(GETDATE() as Date) " +
-                                  "                                                and (   (DATEPART(dw, getdate()) in (select * from fn_Get_SchedulingWeekDays(SMSScheduling.DaysOfWeekOrMonth)) and Type = 1 and CAST(COALESCE(LastSendDateTime, DATEADD(day, -1, GETDATE())) AS date) != CAST(GETDATE() AS date)) " +
-                                  "                                                        or (DATEPART(day, getdate())  in (select * from fn_Get_SchedulingWeekDays(SMSScheduling.DaysOfWeekOrMonth)) and Type = 2 and CAST(COALESCE(LastSendDateTime, DATEADD(month, -1, GETDATE())) AS date) != CAST(GETDATE() AS date))) ";
+                                  "                                                and (   (DATEPART(dw, getdate()) in (select * from fn_Get_SchedulingWeekDays(s.DaysOfWeekOrMonth)) and Type = 1 and CAST(COALESCE(LastSendDateTime, DATEADD(day, -1, GETDATE())) AS date) != CAST(GETDATE() AS date)) " +
+                                  "                                                        or (DATEPART(day, getdate())  in (select * from fn_Get_SchedulingWeekDays(s.DaysOfWeekOrMonth)) and Type = 2 and CAST(COALESCE(LastSendDateTime, DATEADD(month, -1, GETDATE())) AS date) != CAST(GETDATE() AS date))) ";
 
                 var result = entity.Database.SqlQuery<SchedulingMessage>(sqlQuery).ToList();
                 return result;
