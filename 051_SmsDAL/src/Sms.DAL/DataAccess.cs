@@ -52,7 +52,7 @@ namespace Sms.DAL
 
             using (CalbevanEntities W = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
-                PerInf = W.PerInfs.Where(s => s.UserName.Equals(pUserName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                PerInf = W.PerInfs.Where(s => s.UserName.ToUpper() == pUserName.ToUpper()).FirstOrDefault();
                 return PerInf;
             }
         }
