@@ -201,7 +201,7 @@ namespace Sms.DAL
             {
                 try
                 {
-                    DataAccess.ExecuteSql("DELETE FROM SMSText ");
+                    DataAccess.ExecuteSql("DELETE FROM SMSText WHERE delete_bit=0");
 
                     return true;
                 }
@@ -285,7 +285,7 @@ namespace Sms.DAL
             {
                 try
                 {
-                    DataAccess.ExecuteSql("DELETE FROM SMSQueue ");
+                    DataAccess.ExecuteSql("DELETE FROM SMSQueue WHERE Send_bit=0");
 
                     return true;
                 }
@@ -571,6 +571,11 @@ namespace Sms.DAL
                     editsettings.EmailDisplayName = Common.Settings.GetInstance.EmailDisplayName;
                     editsettings.EmailPort = Common.Settings.GetInstance.EmailPort;
                     editsettings.EmailSSL = Common.Settings.GetInstance.EmailSSL;
+
+                    editsettings.UserVoice = Common.Settings.GetInstance.UserVoice;
+                    editsettings.PassVoice = Common.Settings.GetInstance.PassVoice;
+                    editsettings.httpsVoice = Common.Settings.GetInstance.httpsVoice;
+                    editsettings.VoiceServiceProviderName = Common.Settings.GetInstance.VoiceServiceProviderName;
 
                     editsettings.DivToEmail = Common.Settings.GetInstance.DivToEmail;
                     editsettings.DivToMobile = Common.Settings.GetInstance.DivToMobile;
