@@ -36,9 +36,8 @@ namespace Sms.DAL
             {
                 long ReturnValue = oDordeLio.VoiceWebServiceSendSms(out oMessageState, MessageTitle, NumberArray,
                     SendDate.TimeOfDay.ToString().Substring(0, 8), VoiceId, out ErrorMessage);
-                if (ReturnValue > 0)
                 {
-                    for (int i = 0; i < oMessageState.Length; i++)
+                    for (int i = 0; i < (ReturnValue > 0 ? oMessageState.Length : NumberArray.Length); i++)
                     {
                         if (ReturnValue <= 0)
                         {
