@@ -307,6 +307,8 @@ namespace Sms.DAL
                 int personid = -1;
                 foreach (Message eOperation in list)
                 {
+                    mode = enumSendMessageMode.Operation;
+                    personid = -1;
                     if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorBuy)) mode = enumSendMessageMode.FactorBuy;
                     else if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorSale)) mode = enumSendMessageMode.FactorSale;
                     else if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorReturnBuy)) mode = enumSendMessageMode.FactorReturnBuy;
