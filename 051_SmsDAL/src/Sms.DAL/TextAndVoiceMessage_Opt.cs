@@ -202,7 +202,7 @@ namespace Sms.DAL
                 if (result[3] == FormatSmsOrder.SecondOrderKey.Trim())
                 {
                     iStart = FormatSmsOrder.ParameterOrders.IndexOf(Convert.ToInt32(EnumFormatSmsOrder.Goodcode).ToString());
-                    if (iStart < 0 || iStart >= values.Length || !Vlide_MobileNumber(values[iStart]))
+                    if (iStart < 0 || iStart >= values.Length)
                     {
                         Response = GetMessageIncomplete();
                         return null;
@@ -210,7 +210,8 @@ namespace Sms.DAL
                     result[4] = values[iStart];
 
                     iStart = FormatSmsOrder.ParameterOrders.IndexOf(Convert.ToInt32(EnumFormatSmsOrder.Quantity).ToString());
-                    if (iStart < 0 || iStart >= values.Length || !Vlide_MobileNumber(values[iStart]) ||
+                    if (iStart < 0 || iStart >= values.Length ||
+                        !values[iStart].Split(',').All(q => q.Trim().Length > 0 && q.Trim().All(char.IsDigit)) ||
                         result[4].Split(',').Length != values[iStart].Split(',').Length)
                     {
                         Response = GetMessageIncomplete();
