@@ -28,6 +28,7 @@ namespace Sms.DAL.ObveLin.Adapter
             smsBan_SMS.Active_New_SMS_Event(true);
             m_objThread = new Thread(new ThreadStart(ListenSamsung));
             m_objThread.IsBackground = true;
+            m_objThread.Start();
         }
 
         public int Adapter_SMS_Count()
@@ -689,7 +690,7 @@ namespace Sms.DAL.ObveLin.Adapter
                     result = smsBan_SMS.S_SMS3(DestinationNumber, TextMessage, true, 15000, 5, 7, 0, "");
                 }
                 Log.Instance.WriteNew(LogMesssageType.Debug, result);
-                return ExtractSmsRefrenseNumbers(result);
+                return new List<int>(ExtractSmsRefrenseNumbers(result));
             }
             catch (Exception ex)
             {
