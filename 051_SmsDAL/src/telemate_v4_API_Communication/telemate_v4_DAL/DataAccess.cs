@@ -28,7 +28,7 @@ namespace Sms.DAL
             using (CalbevanEntities dbEntities = new CalbevanEntities(Settings.Default.CurrentConnectionString))
             {
                 var sql = "INSERT INTO [VoiceFile]([VoiceId],[FileName],[MainAddress],[CopyAddress]) VALUES({0}, {1}, {2}, {3}); ";
-                dbEntities.Database.ExecuteSqlCommand(sql, pVoiceId, pMainAddress, pCopyAddress, pName);
+                dbEntities.Database.ExecuteSqlCommand(sql, pVoiceId, pName, pMainAddress, pCopyAddress);
             }
 
             return result;
