@@ -44,6 +44,7 @@ namespace Sms.Tray
                 To = 0
             };
             this.fadeOut.Duration = new Duration(TimeSpan.FromSeconds(0));
+            this.fadeOut.Completed += new EventHandler(fade_Completed);
             ArrowImg = new ImageBrush();
 
             this.Messages = new List<SmsPopupMessageItem>();
