@@ -84,6 +84,7 @@ namespace SrvIdCaller.Classes
         private void Receive()
         {
             int cont = 0;
+            StreamReader strR = null;
             while (true)
             {
                 try
@@ -96,7 +97,8 @@ namespace SrvIdCaller.Classes
                     }
                     else
                     {
-                    StreamReader strR = new StreamReader(networkStr);
+                    if (strR == null)
+                        strR = new StreamReader(networkStr);
                         value = new MessageEventArgs(strR.ReadLine());
                     }
                     if (OnResive != null)
