@@ -133,6 +133,7 @@ namespace SrvIdCaller.Classes
             try
             {
                 procHandlertHid.Connect();
+                fIsAvailable = true;
             }
             catch (Exception ex)
             {
