@@ -66,6 +66,7 @@ namespace SrvIdCaller
                 DllCls.Enable_CallerID();
                 if (ThreadReadBuffer == null)
                 {
+                    Exit = false;
                     ThreadReadBuffer = new Thread(ThreadReadBuffer_Tick);
                     ThreadReadBuffer.Start();
                 }
@@ -85,7 +86,8 @@ namespace SrvIdCaller
 
             isConnected = false;
             Exit = true;
-            ThreadReadBuffer.Abort();
+            ThreadReadBuffer?.Abort();
+            ThreadReadBuffer = null;
             DllCls.Disable_CallerID();
 
 
