@@ -100,10 +100,12 @@ namespace SrvIdCaller
         private void Listener_Accept(IAsyncResult result)
         {
             TcpListener listener = (TcpListener)result.AsyncState;
+            bool accepting = false;
             try
             {
                 Socket socket = listener.EndAcceptSocket(result);
                 listener.BeginAcceptSocket(Listener_Accept, listener);
+                accepting = true;
                 ClsSocketClient client = new ClsSocketClient(socket, false);
                 lock (Clients)
                     Clients.Add(client);
@@ -118,7 +120,12 @@ namespace SrvIdCaller
             catch (Exception ex)
             {
                 if (listener == Listener && Started)
+                {
                     Program.addLog("Client: " + ex.Message, EventLogEntryType.Error, enLogEventID.ConnectDevice, LogCategory);
+                    if (!accepting)
+                        try { listener.BeginAcceptSocket(Listener_Accept, listener); }
+                        catch (Exception ex2) { Program.addLog("Port " + Port + ": " + ex2.Message, EventLogEntryType.Error, enLogEventID.ConnectDevice, LogCategory); }
+                }
             }
         }
 
