@@ -76,6 +76,15 @@ namespace Calbevan.Communication.Tests
         }
 
         [Fact]
+        public void Requests_MadeOneAfterAnother_HaveDistinctIDs()
+        {
+            var ids = new List<long>();
+            for (int i = 0; i < 100; i++)
+                ids.Add(Request(i).ID);
+            Assert.Equal(ids.Count, new HashSet<long>(ids).Count);
+        }
+
+        [Fact]
         public void SyncRequest_WithoutReply_EndsInMessageResponseDidNotResiveException()
         {
             var pipeName = NewPipeName();

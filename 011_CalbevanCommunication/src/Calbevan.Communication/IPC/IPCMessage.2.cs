@@ -30,8 +30,8 @@ namespace Calbevan.Communication.IPC
 
                 var dict = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-                foreach (var item in Bson.ToDictionary(item => item.Value))
-                    dict.Add(item.Key, item.Value);
+                foreach (var item in Bson)
+                    dict.Add(item.Key, item.Value.RawValue);
 
                 ExtractFromDictionary(dict);
 
@@ -39,7 +39,7 @@ namespace Calbevan.Communication.IPC
             }
             catch (Exception e)
             {
-                ID = Bson["ID"];
+                ID = Bson["_id"];
                 Message = Bson["Message"];
                 RefID = Bson["RefID"];
                 LastPart = Bson["LastPart"];
@@ -98,12 +98,16 @@ namespace Calbevan.Communication.IPC
         }
 
         static long last_id = 0;
+        static readonly object id_lock = new object();
         public IPCMessage(string messageIn, long RefIDIn, T parameterIn, bool LastPartIn = true)
         {
-            ID = DateTime.Now.Ticks * 10;
-            if (ID == last_id)
-                ID++;
-            last_id = ID;
+            lock (id_lock)
+            {
+                ID = DateTime.Now.Ticks * 10;
+                if (ID <= last_id)
+                    ID = last_id + 1;
+                last_id = ID;
+            }
 
 
 
@@ -190,10 +194,10 @@ namespace Calbevan.Communication.IPC
                 string content = "{";
                 foreach (var item in value)
                 {
-                    content += string.Format(@"{{""{0}"":{1}}}," , item.Key,ToString(item.Value));
+                    content += string.Format(@"""{0}"":{1}," , item.Key,ToString(item.Value));
                 }
 
-                content += "}";
+                content = (content.EndsWith(",") ? content.Remove(content.Length - 1) : content) + "}";
 
                 return content;
 
@@ -201,17 +205,17 @@ namespace Calbevan.Communication.IPC
             else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition().IsAssignableFrom(typeof(List<>)))
             {
                 string content = "[";
-                foreach (var item in value as List<dynamic>)
+                foreach (var item in (System.Collections.IEnumerable)value)
                 {
                     content += ToString(item) + ",";
                 }
 
-                content += "]";
+                content = (content.EndsWith(",") ? content.Remove(content.Length - 1) : content) + "]";
 
                 return content;
 
             }
-            else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition().IsAssignableFrom(typeof(string)))
+            else if (value is string)
             {
                 return string.Format("\"{0}\"", value);
 
