@@ -48,6 +48,17 @@ namespace Calbevan.Common.Tests
         }
 
         [Fact]
+        public void ObjectSerialise_KeepsAFileItCannotRead()
+        {
+            var path = TempFile("SettingService.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "{\"ServiceNetworkAddress\":\"127.0.0.1\",\"PortTcp\":\"x\"}");
+
+            Assert.Equal("default", new ObjectSerialise<SettingItem>(path).Data.ServiceNetworkAddress);
+            Assert.Equal("{\"ServiceNetworkAddress\":\"127.0.0.1\",\"PortTcp\":\"x\"}", File.ReadAllText(path));
+        }
+
+        [Fact]
         public void LiteDbList_TwoListsOnOneFileInOneProcess_SeeEachOthersItems()
         {
             var path = TempFile("GeneralData.db");

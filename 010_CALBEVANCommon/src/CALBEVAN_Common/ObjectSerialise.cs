@@ -24,7 +24,8 @@ namespace Calbevan.Common.Storage
                 try
                 {
                     Data = new T();
-                    File.WriteAllText(Path, javaScriptSerializer.Serialize(Data));
+                    if (!File.Exists(Path))
+                        File.WriteAllText(Path, javaScriptSerializer.Serialize(Data));
                 }
                 catch
                 {
