@@ -62,6 +62,22 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
         }
 
         [Fact]
+        public void Products_ListLongerThanOneRead_ComesWhole()
+        {
+            lock (scale.Products)
+            {
+                scale.Products.Clear();
+                for (var memory = 1; memory <= 40; memory++)
+                    scale.Products[memory] = $"[120000][نان][0][{memory}][2{memory}]";
+            }
+
+            feature.Call("GetProducts", new MessageArgumentNetworkScaleMemoryNumberSlice { MacAddress = feature.DeviceID, MemoryNumber = 1, Count = 40 });
+            var list = (object[])feature.Event(EnEvent.OnGetProducts)["Items"];
+            Assert.Equal(40, list.Length);
+            Assert.Equal("40", ((Dictionary<string, object>)list[39])["Code"]);
+        }
+
+        [Fact]
         public void Products_DeleteOne_FirstBlankMemory_ClearAll()
         {
             lock (scale.Products)

@@ -120,8 +120,8 @@ namespace DrabeRix
                         break;
                     try
                     {
-                        temp = System.Text.Encoding.GetEncoding(1256).GetString(readBuffer);
-                        BufferData += temp.Substring(0, temp.IndexOf("\0")).Replace("\r", "").Replace("\n", "");
+                        temp = System.Text.Encoding.GetEncoding(1256).GetString(readBuffer, 0, bytes);
+                        BufferData += (temp.IndexOf("\0") >= 0 ? temp.Substring(0, temp.IndexOf("\0")) : temp).Replace("\r", "").Replace("\n", "");
                         if (OnReciveDataFromClient != null && BufferData != null && BufferData.Contains("$"))
                         {
                             temp = BufferData;
@@ -155,7 +155,14 @@ namespace DrabeRix
         private void SendData(IAsyncResult iar)
         {
             System.Net.Sockets.Socket remote = (System.Net.Sockets.Socket)iar.AsyncState;
-            remote.EndSend(iar);
+            try
+            {
+                remote.EndSend(iar);
+            }
+            catch (Exception ex)
+            {
+                Log.Instance.WriteNew(ex);
+            }
         }
         private bool WaitForResponce(int count = 60)
         {
