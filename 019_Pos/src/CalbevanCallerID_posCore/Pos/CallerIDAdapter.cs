@@ -183,7 +183,7 @@ namespace Calbevan.Feature.CallerID.Pos
                     var Cols = infos[i].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     try
                     {
-                        UpdateDevice(Cols[0], Cols[1].Substring(1, (Cols[1].Length - 2)), Cols[2], Cols[3]);
+                        UpdateDevice(Cols[Cols.Length - 2], Cols[1].Substring(1, (Cols[1].Length - 2)), Cols[2], Cols[Cols.Length - 1]);
                     }
                     catch (Exception ex)
                     {
