@@ -8,6 +8,7 @@ using Calbevan.Feature.CallerID.Define.Interfaces;
 
 namespace Calbevan.Feature.CallerID.Define
 {
+    [Serializable]
     public class EventArgPhone : EventArgs
     {
         public IPhoneLine Line;
@@ -23,7 +24,7 @@ namespace Calbevan.Feature.CallerID.Define
         {
             try
             {
-                var serialzer = new DataContractJsonSerializer(this.GetType());
+                var serialzer = new DataContractJsonSerializer(this.GetType(), Line == null ? new Type[0] : new Type[] { Line.GetType() });
                 var ms = new MemoryStream();
 
                 serialzer.WriteObject(ms, this);
@@ -38,6 +39,7 @@ namespace Calbevan.Feature.CallerID.Define
         }
 
     }
+    [Serializable]
     public class EventArgPhoneKeyPress : EventArgPhone
     {
         public string Key;
@@ -57,7 +59,7 @@ namespace Calbevan.Feature.CallerID.Define
         {
             try
             {
-                var serialzer = new DataContractJsonSerializer(this.GetType());
+                var serialzer = new DataContractJsonSerializer(this.GetType(), Line == null ? new Type[0] : new Type[] { Line.GetType() });
                 var ms = new MemoryStream();
 
                 serialzer.WriteObject(ms, this);
@@ -88,7 +90,7 @@ namespace Calbevan.Feature.CallerID.Define
         {
             try
             {
-                var serialzer = new DataContractJsonSerializer(this.GetType());
+                var serialzer = new DataContractJsonSerializer(this.GetType(), Device == null ? new Type[0] : new Type[] { Device.GetType() });
                 var ms = new MemoryStream();
 
                 serialzer.WriteObject(ms, this);
