@@ -129,12 +129,12 @@ namespace SrvIdCaller
                                             case "CID":
                                                 phoneLine.PhoneRecive(Mess[1]);
                                                 Program.addLog(SerialNumber + phoneLine.ToString(), EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-                                                OnCallerIDRecive?.BeginInvoke(this, new EventArgPhone(phoneLine), null, null);
+                                                System.Threading.Tasks.Task.Run(() => OnCallerIDRecive?.Invoke(this, new EventArgPhone(phoneLine)));
                                                 break;
                                             case "Ring":
                                                 phoneLine.SetRings(Convert.ToInt16(Mess[1]));
                                                 Program.addLog(SerialNumber + phoneLine.ToString(), EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-                                                OnRing?.BeginInvoke(this, new EventArgPhone(phoneLine), null, null);
+                                                System.Threading.Tasks.Task.Run(() => OnRing?.Invoke(this, new EventArgPhone(phoneLine)));
                                                 break;
                                             default:
                                                 throw new Exception("Unknown message (" + Message + ")");
@@ -146,12 +146,12 @@ namespace SrvIdCaller
                                         case "Offhook":
                                             phoneLine.HookOff();
                                             Program.addLog(SerialNumber + phoneLine.ToString(), EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-                                            OnHookOff?.BeginInvoke(this, new EventArgPhone(phoneLine), null, null);
+                                            System.Threading.Tasks.Task.Run(() => OnHookOff?.Invoke(this, new EventArgPhone(phoneLine)));
                                             break;
                                         case "Onhook":
                                             phoneLine.HookOn();
                                                 Program.addLog(SerialNumber + phoneLine.ToString(), EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-                                                OnHookOn?.BeginInvoke(this, new EventArgPhone(phoneLine), null, null);
+                                                System.Threading.Tasks.Task.Run(() => OnHookOn?.Invoke(this, new EventArgPhone(phoneLine)));
                                             break;
                                     }
                                     break;

@@ -24,7 +24,7 @@ namespace SrvIdCaller
             thisLine.SetRings(rings);
             EventArgPhone PhoneArgs = new EventArgPhone(thisLine);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnRing?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnRing?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnCallerIDReciveRise(int line, string number, string datetime) 
@@ -34,7 +34,7 @@ namespace SrvIdCaller
             thisLine.SetDate(datetime);
             EventArgPhone PhoneArgs = new EventArgPhone(thisLine);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnCallerIDRecive?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnCallerIDRecive?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnLineDisconnectedRise(int line) 
@@ -43,7 +43,7 @@ namespace SrvIdCaller
             thisLine.Disconnect();
             EventArgPhone PhoneArgs = new EventArgPhone(thisLine);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnLineDisconnected?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnLineDisconnected?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnDeviceDisconnectedRise() 
@@ -51,7 +51,7 @@ namespace SrvIdCaller
             isConnected =false;
             EventArgDevice PhoneArgs = new EventArgDevice(this);
             Program.addLog(this.SerialNumber + " Disconnect", EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnDeviceDisconnected?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceDisconnected?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnDeviceConnectedRise() 
@@ -59,7 +59,7 @@ namespace SrvIdCaller
             isConnected = true;
             EventArgDevice PhoneArgs = new EventArgDevice(this);
             Program.addLog(this.SerialNumber + " Connected", EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnDeviceConnected?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceConnected?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnHookOffRise(int line) 
@@ -68,7 +68,7 @@ namespace SrvIdCaller
             thisLine.HookOff();
             EventArgPhone PhoneArgs = new EventArgPhone(thisLine);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnHookOff?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOff?.Invoke(this, PhoneArgs));
         }
         public virtual void OnHookOnRise(int line) 
         {
@@ -76,7 +76,7 @@ namespace SrvIdCaller
             thisLine.HookOn();
             EventArgPhone PhoneArgs = new EventArgPhone(thisLine);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnHookOn?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOn?.Invoke(this, PhoneArgs));
         }
 
         public virtual void OnKeyPressedRise(int line, string key) 
@@ -85,7 +85,7 @@ namespace SrvIdCaller
             thisLine.HookOff();
             EventArgPhoneKeyPress PhoneArgs = new EventArgPhoneKeyPress(thisLine, key);
             Program.addLog(this.SerialNumber + line, EventLogEntryType.Information, enLogEventID.LogDeviceEvent, LogCategory);
-            OnKeyPressed?.BeginInvoke(this, PhoneArgs, null, null);
+            System.Threading.Tasks.Task.Run(() => OnKeyPressed?.Invoke(this, PhoneArgs));
         }
 
 

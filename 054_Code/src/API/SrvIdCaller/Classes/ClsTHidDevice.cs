@@ -27,7 +27,8 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnRing?.BeginInvoke(this, arg, null, null);
+            var ringHandler = OnRing;
+            if (ringHandler != null) System.Threading.Tasks.Task.Run(() => ringHandler(this, arg));
         }
         public virtual void OnCallerIDReciveRise(int line, string number, string datetime)
         {
@@ -37,7 +38,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnCallerIDRecive?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnCallerIDRecive?.Invoke(this, arg));
         }
         public virtual void OnLineDisconnectedRise(int line)
         {
@@ -46,7 +47,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnLineDisconnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnLineDisconnected?.Invoke(this, arg));
         }
         public virtual void OnDeviceDisconnectedRise()
         {
@@ -54,14 +55,14 @@ namespace SrvIdCaller.Classes
             this.isConnected = false;
             EventArgDevice arg = new EventArgDevice(dev);
             Program.addLog(SerialNumber + " Disconnect", EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnDeviceDisconnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceDisconnected?.Invoke(this, arg));
         }
         public virtual void OnDeviceConnectedRise()
         {
             this.isConnected = true;
             EventArgDevice arg = new EventArgDevice(this);
             Program.addLog(SerialNumber + " Connected", EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnDeviceConnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceConnected?.Invoke(this, arg));
         }
         public virtual void OnHookOffRise(int line)
         {
@@ -70,7 +71,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnHookOff?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOff?.Invoke(this, arg));
         }
         public virtual void OnHookOnRise(int line)
         {
@@ -79,7 +80,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnHookOn?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOn?.Invoke(this, arg));
         }
         public virtual void OnKeyPressedRise(int line, string key)
         {
@@ -88,7 +89,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhoneKeyPress arg = new EventArgPhoneKeyPress(phoneline, key);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnKeyPressed?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnKeyPressed?.Invoke(this, arg));
         }
         #endregion
 

@@ -39,7 +39,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnRing?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnRing?.Invoke(this, arg));
         }
         public void OnCallerIDReciveRise(int line, string number, string datetime)
         {
@@ -49,7 +49,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnCallerIDRecive?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnCallerIDRecive?.Invoke(this, arg));
         }
         public void OnLineDisconnectedRise(int line)
         {
@@ -58,7 +58,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnLineDisconnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnLineDisconnected?.Invoke(this, arg));
         }
         public void OnDeviceDisconnectedRise()
         {
@@ -66,7 +66,7 @@ namespace SrvIdCaller.Classes
             this.isConnected = false;
             EventArgDevice arg = new EventArgDevice(dev);
             Program.addLog(SerialNumber + " Disconnect", EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnDeviceDisconnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceDisconnected?.Invoke(this, arg));
         }
         public void OnDeviceConnectedRise()
         {
@@ -74,7 +74,7 @@ namespace SrvIdCaller.Classes
 
             EventArgDevice arg = new EventArgDevice(this);
             Program.addLog(SerialNumber + " Connected", EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnDeviceConnected?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceConnected?.Invoke(this, arg));
         }
         public void OnHookOffRise(int line)
         {
@@ -83,7 +83,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnHookOff?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOff?.Invoke(this, arg));
         }
         public void OnHookOnRise(int line)
         {
@@ -92,7 +92,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnHookOn?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOn?.Invoke(this, arg));
         }
         public void OnKeyPressedRise(int line, string key)
         {
@@ -101,7 +101,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhoneKeyPress arg = new EventArgPhoneKeyPress(phoneline, key);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            OnKeyPressed?.BeginInvoke(this, arg, null, null);
+            System.Threading.Tasks.Task.Run(() => OnKeyPressed?.Invoke(this, arg));
         }
         #endregion
 
