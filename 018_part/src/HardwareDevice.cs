@@ -129,7 +129,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             ll.SetRings(rings);
             EventArgPhone args = new EventArgPhone(ll);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, string.Format("Rings {0}", rings));
-            OnRing?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnRing?.Invoke(this, args));
         }
 
         public virtual void OnCallerIDReciveRise(int line, string number, string datetime)
@@ -139,7 +139,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             ll.SetDate(datetime);
             EventArgPhone args = new EventArgPhone(ll);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Call " + number + " Datetime " + datetime);
-            OnCallerIDRecive?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnCallerIDRecive?.Invoke(this, args));
         }
 
         public virtual void OnLineDisconnectedRise(int line)
@@ -149,7 +149,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             EventArgPhone args = new EventArgPhone(ll);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Disconnect ");
-            OnLineDisconnected?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnLineDisconnected?.Invoke(this, args));
         }
 
         public virtual void OnDeviceDisconnectedRise()
@@ -158,7 +158,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             EventArgDevice args = new EventArgDevice(this);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, "Device Disconnect ");
-            OnDeviceDisconnected?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceDisconnected?.Invoke(this, args));
         }
 
         public virtual void OnDeviceConnectedRise()
@@ -167,7 +167,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             EventArgDevice args = new EventArgDevice(this);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, "Line Connect ");
-            OnDeviceConnected?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnDeviceConnected?.Invoke(this, args));
         }
 
         public virtual void OnHookOffRise(int line)
@@ -177,7 +177,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             EventArgPhone args = new EventArgPhone(ll);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook Off ");
-            OnHookOff?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOff?.Invoke(this, args));
         }
 
         public virtual void OnHookOnRise(int line)
@@ -187,7 +187,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             EventArgPhone args = new EventArgPhone(ll);
 
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Line Hook On ");
-            OnHookOn?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnHookOn?.Invoke(this, args));
         }
 
         public virtual void OnKeyPressedRise(int line, string key)
@@ -196,7 +196,7 @@ namespace Calbevan.Feature.CallerID.ObveLin
             ll.HookOff();
             EventArgPhoneKeyPress args = new EventArgPhoneKeyPress(ll, key);
             Log.Instance.WriteNew(LogMesssageType.Information, this.SerialNumber, line, "Key Pressed " + key + " ");
-            OnKeyPressed?.BeginInvoke(this, args, null, null);
+            System.Threading.Tasks.Task.Run(() => OnKeyPressed?.Invoke(this, args));
         }
         #endregion
 

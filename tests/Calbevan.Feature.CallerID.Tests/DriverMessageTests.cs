@@ -34,6 +34,22 @@ namespace Calbevan.Feature.CallerID.Tests
         }
 
         [Fact]
+        public void Danjeh_call_reaches_every_handler_of_the_device()
+        {
+            Engines.Get<Danjeh.DeviceEngine>(out var events);
+            Boxes.Write("DIS_CallerID.1");
+            ICallerIDDevice device = null;
+            for (int i = 0; i < 300 && (device = CallerID.Danjeh.CallerIDAdapter.Instance.Devices.FirstOrDefault()) == null; i++)
+                Thread.Sleep(100);
+            var seen = new ManualResetEventSlim();
+            device.OnCallerIDRecive += (sender, e) => seen.Set();
+
+            Boxes.Write("DIS_CallerID.1", "L3CID:09125556677@");
+            events.WaitFor<MessageArgumentCallerIDResivePhoneNumber>("OnCallResive", e => e.SerialNumber == "DIS001" && e.DeviceLine == 3 && e.PhoneNumber == "09125556677");
+            Assert.True(seen.Wait(30000));
+        }
+
+        [Fact]
         public void DanjehOld()
         {
             Engines.Get<DanjehOld.DeviceEngine>(out var events);

@@ -191,15 +191,14 @@ namespace Calbevan.Feature.CallerID.Danjeh
                                     Log.Instance.WriteNew(LogMesssageType.INFORMATION, SerialNumber,
                                                           CurrentLine.ToString());
                                     if (OnCallerIDRecive != null)
-                                        OnCallerIDRecive.BeginInvoke(this, new EventArgPhone(CurrentLine), null,
-                                                                     null);
+                                        RaiseAsync(OnCallerIDRecive, new EventArgPhone(CurrentLine));
                                     break;
                                 case "Ring":
                                     CurrentLine.SetRings(Convert.ToInt16(tmp[1]));
                                     Log.Instance.WriteNew(LogMesssageType.INFORMATION, SerialNumber,
                                                           CurrentLine.ToString());
                                     if (OnRing != null)
-                                        OnRing.BeginInvoke(this, new EventArgPhone(CurrentLine), null, null);
+                                        RaiseAsync(OnRing, new EventArgPhone(CurrentLine));
                                     break;
                                 default:
                                     throw new Exception("Unknown message (" + InpCode + ")");
@@ -214,14 +213,14 @@ namespace Calbevan.Feature.CallerID.Danjeh
                                     Log.Instance.WriteNew(LogMesssageType.INFORMATION, SerialNumber,
                                                           CurrentLine.ToString());
                                     if (OnHookOff != null)
-                                        OnHookOff.BeginInvoke(this, new EventArgPhone(CurrentLine), null, null);
+                                        RaiseAsync(OnHookOff, new EventArgPhone(CurrentLine));
                                     break;
                                 case "Onhook":
                                     CurrentLine.HookOn();
                                     Log.Instance.WriteNew(LogMesssageType.INFORMATION, SerialNumber,
                                                           CurrentLine.ToString());
                                     if (OnHookOn != null)
-                                        OnHookOn.BeginInvoke(this, new EventArgPhone(CurrentLine), null, null);
+                                        RaiseAsync(OnHookOn, new EventArgPhone(CurrentLine));
                                     break;
                             }
                         }
@@ -238,6 +237,13 @@ namespace Calbevan.Feature.CallerID.Danjeh
 
         private void DIS_Event()
         {
+        }
+
+        private void RaiseAsync(EventHandler<EventArgPhone> handler, EventArgPhone e)
+        {
+            if (handler == null) return;
+            foreach (EventHandler<EventArgPhone> h in handler.GetInvocationList())
+                h.BeginInvoke(this, e, null, null);
         }
     }
 }
