@@ -108,5 +108,15 @@ namespace Calbevan.Common.Tests
             Assert.Empty(factors.GetFactor("A", "1"));
             Assert.Single(factors.GetFactor("B", "1"));
         }
+
+        [Fact]
+        public void ListFactores_RemovesAFactorByItsMemoryNumber()
+        {
+            var factors = new ListFactores(TempFile("BufferScaleFactors.db"), EnScaleType.TozinLabel);
+            factors.UpsetFactor(new ScaleFactorBase { ScaleMac = "A", MemoryNumber = "7", Date = "1405/01/01", Items = new List<FactorItemBase> { new FactorItemBase() } });
+
+            Assert.Equal(1, factors.Remove("A", 7));
+            Assert.Empty(factors.GetFactor("A", "7"));
+        }
     }
 }

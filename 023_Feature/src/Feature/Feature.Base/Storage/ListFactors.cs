@@ -103,7 +103,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
             try
             {
                 return Collection.DeleteMany(Query.And(Query.EQ("ScaleMac", ScaleMac), Query.EQ("MemoryNumber",
-                             number)));
+                             number.ToString())));
             }
             catch (Exception exp)
             {

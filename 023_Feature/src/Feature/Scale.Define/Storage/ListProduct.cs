@@ -90,7 +90,7 @@ namespace Calbevan.Feature.Scale.Define.Storage
             try
             {
                 return Collection.DeleteMany(Query.And(Query.EQ("ScaleID", ScaleID), Query.EQ("MemoryNumber",
-                             number)));
+                             number.ToString())));
             }
             catch (Exception exp)
             {
