@@ -19,8 +19,8 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 		private bool _Connected;
 		private bool autoConnect;
 
-		private static List<ScaleFactor> FactorsQueue = new List<ScaleFactor>();
-		private static Thread FactorSenderThread;
+		private readonly List<ScaleFactor> FactorsQueue = new List<ScaleFactor>();
+		private Thread FactorSenderThread;
 
 		public event OnDisconnectDeviceDelegate OnDeviceDisconnect;
 
@@ -270,6 +270,8 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 							   {
 								   if (Device.ConnectToScale() == 0)
 								   {
+									   Device.DeviceDisconected -= Device_DeviceDisconected;
+									   Device.SaleRecordReceived -= Device_InvoiceReceived;
 									   Device.DeviceDisconected += Device_DeviceDisconected;
 									   Device.SaleRecordReceived += Device_InvoiceReceived;
 									   lock (Detail)
@@ -469,10 +471,13 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 					}
 					foreach (HotKeyItem item in hotKeys)
 					{
-						prdLink[item.PluNo.ToString()].Shortcut = new ScaleHotKey { Group = item.Group, KeyNumber = item.KeyNo, MemoryNumber = item.PluNo };
+						if (prdLink.TryGetValue(item.PluNo.ToString(), out IScaleProduct linked))
+						{
+							linked.Shortcut = new ScaleHotKey { Group = item.Group, KeyNumber = item.KeyNo, MemoryNumber = item.PluNo };
+						}
 					}
 					ProductStorage.Collection.Insert(products);
-					OnGetProductFromScale.Invoke(this, new List<IScaleProduct>(products));
+					OnGetProductFromScale?.Invoke(this, new List<IScaleProduct>(products));
 				}
 				finally
 				{
@@ -534,7 +539,9 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 				Thread.Sleep(1500);
 				try
 				{
+					int tmp = Detail.ID;
 					Detail = new ScaleDetail(Device);
+					Detail.ID = tmp;
 					OnDeviceInfo?.Invoke(this);
 				}
 				finally
