@@ -145,6 +145,22 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
         }
 
         [Fact]
+        public void GetProducts_ReadsThePlus_WhenAHotKeyPointsToAMissingPlu()
+        {
+            f.Scale.AddPlu(33, "2033", "73", 3, 9000, "Rice");
+            lock (f.Scale.HotKeys) f.Scale.HotKeys["2/9"] = 99;
+            try
+            {
+                f.Call("GetProducts", new MessageArgumentNetworkScaleMemoryNumberSlice { MacAddress = f.DeviceID, MemoryNumber = 0, Count = 0 });
+                Assert.NotNull(f.NextEvent(EnEvent.OnGetProducts, e => Items(e).Any(p => (string)p["MemoryNumber"] == "33")));
+            }
+            finally
+            {
+                lock (f.Scale.HotKeys) f.Scale.HotKeys.Remove("2/9");
+            }
+        }
+
+        [Fact]
         public void RemoveProductByMemoryNumber_DeletesOne_AndClearProducts_EmptiesTheScale()
         {
             f.Scale.AddPlu(41, "41", "41", 3, 1000, "A");

@@ -347,7 +347,11 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
                 }
                 foreach (var pItem in shortcuts)
                 {
-                    dic[pItem.PluNo.ToString()].Shortcut = new ScaleHotKey() { Group = pItem.Group, KeyNumber = pItem.KeyNo, MemoryNumber = pItem.PluNo, PageNumber = pItem.PageNo };
+                    IScaleProduct target;
+                    if (dic.TryGetValue(pItem.PluNo.ToString(), out target))
+                    {
+                        target.Shortcut = new ScaleHotKey() { Group = pItem.Group, KeyNumber = pItem.KeyNo, MemoryNumber = pItem.PluNo, PageNumber = pItem.PageNo };
+                    }
                 }
 
 
