@@ -30,21 +30,21 @@ namespace Calbevan.Feature.Scale.Dalbebex.Requires
         [DataMember]
         public override string WeightOrCount
         {
-            get { return ((double)(item.goodWeightOrCount / (item.goodWeightOrCountType == 0 ? 1000.00 : 1.00))).ToString(); }
+            get { return ((double)(item.goodWeightOrCount / (item.goodWeightOrCountType == 0 ? 1000.00 : 1.00))).ToString(CultureInfo.InvariantCulture); }
             set { item.goodWeightOrCount = Convert.ToDouble(value, CultureInfo.InvariantCulture.NumberFormat) * (item.goodWeightOrCountType == 0 ? 1000.00 : 1.00); }
         }
 
         [DataMember]
         public override string UnitPrice
         {
-            get { return item.goodUnitPrice.ToString(); }
+            get { return item.goodUnitPrice.ToString(CultureInfo.InvariantCulture); }
             set { item.goodUnitPrice = Convert.ToDouble(value, CultureInfo.InvariantCulture.NumberFormat); }
         }
 
         [DataMember]
         public override string Price
         {
-            get { return item.goodPrice.ToString(); }
+            get { return item.goodPrice.ToString(CultureInfo.InvariantCulture); }
             set { item.goodPrice = Convert.ToDouble(value, CultureInfo.InvariantCulture.NumberFormat); }
         }
 

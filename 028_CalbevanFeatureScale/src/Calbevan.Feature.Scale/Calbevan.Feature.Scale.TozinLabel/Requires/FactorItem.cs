@@ -22,10 +22,10 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
         public override string WeightOrCount { get => item.Amount.ToString(); set => item.Amount = Convert.ToInt32(value); }
 
         [DataMember]
-        public override string UnitPrice { get => item.UnitPrice.ToString(); set => item.UnitPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
+        public override string UnitPrice { get => item.UnitPrice.ToString(CultureInfo.InvariantCulture); set => item.UnitPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
 
         [DataMember]
-        public override string Price { get => item.TotalPrice.ToString(); set => item.TotalPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
+        public override string Price { get => item.TotalPrice.ToString(CultureInfo.InvariantCulture); set => item.TotalPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
 
         [DataMember]
         public override string ProductCode { get => item.SubID.ToString(); set => item.SubID = Convert.ToInt32(value); }

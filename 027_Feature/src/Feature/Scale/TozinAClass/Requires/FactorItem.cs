@@ -36,14 +36,14 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
         [DataMember]
         public override string UnitPrice
         {
-            get { return item.UnitPrice.ToString(); }
+            get { return item.UnitPrice.ToString(CultureInfo.InvariantCulture); }
             set { item.UnitPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
         }
 
         [DataMember]
         public override string Price
         {
-            get { return item.TotalPrice.ToString(); }
+            get { return item.TotalPrice.ToString(CultureInfo.InvariantCulture); }
             set { item.TotalPrice = Convert.ToDecimal(value, CultureInfo.InvariantCulture); }
         }
 
