@@ -189,7 +189,7 @@ namespace Calbevan.Feature.Scale.Calbevan.Requires
         {
             try
             {
-                DataContractJsonSerializer ser = new DataContractJsonSerializer(this.GetType());
+                DataContractJsonSerializer ser = new DataContractJsonSerializer(this.GetType(), new DataContractJsonSerializerSettings { SerializeReadOnlyTypes = true });
                 MemoryStream stream1 = new MemoryStream();
                 ser.WriteObject(stream1, this);
                 return Encoding.UTF8.GetString(stream1.ToArray());

@@ -99,7 +99,7 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
         {
             try
             {
-                var json = new System.Runtime.Serialization.Json.DataContractJsonSerializer(this.GetType());
+                var json = new System.Runtime.Serialization.Json.DataContractJsonSerializer(this.GetType(), new System.Runtime.Serialization.Json.DataContractJsonSerializerSettings { SerializeReadOnlyTypes = true });
                 MemoryStream ms = new MemoryStream();
                 json.WriteObject(ms, this);
                 return Encoding.UTF8.GetString(ms.ToArray());

@@ -78,7 +78,7 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 		{
 			try
 			{
-				DataContractJsonSerializer serializer = new DataContractJsonSerializer(GetType());
+				DataContractJsonSerializer serializer = new DataContractJsonSerializer(GetType(), new DataContractJsonSerializerSettings { SerializeReadOnlyTypes = true });
 				MemoryStream ms = new MemoryStream();
 				serializer.WriteObject(ms, this);
 				return Encoding.UTF8.GetString(ms.ToArray());
