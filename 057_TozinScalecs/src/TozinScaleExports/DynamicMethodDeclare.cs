@@ -208,14 +208,6 @@ namespace TozinScale
                 {
                     foreach (var item in _header)
                     {
-                        do
-                        {
-                            _result = SC.DeleteInvoice(item.FID);
-                        } while (_result != 0);
-
-
-                        SC.StartGetInvoice();
-
                         foreach (InvoiceDetails det in item.Details)
                         {
                             using (SqlConnection sqlCnn = new SqlConnection(TozinScaleManager.dbConnection))
@@ -288,6 +280,14 @@ namespace TozinScale
                                 }
                             }
                         }
+
+                        do
+                        {
+                            _result = SC.DeleteInvoice(item.FID);
+                        } while (_result != 0);
+
+
+                        SC.StartGetInvoice();
                     }
 
                     SC.StartGetInvoice();
@@ -336,11 +336,22 @@ namespace TozinScale
             ScaleConnector scale = (ScaleConnector)sender;
             scale.StopGetInvoice();
 
-            Thread Thr = new Thread(() => InsertInvoice(e.NewInvoice, scale.IP.ToString(), scale.Port));
-            Thr.Start();
-
             Thread Thr2 = new Thread(() => DeleteReceiveLogs(scale.IP.ToString(), scale.Port, e.NewInvoice));
-            Thr2.Start();
+
+            Thread Thr = new Thread(() =>
+            {
+                try
+                {
+                    InsertInvoice(e.NewInvoice, scale.IP.ToString(), scale.Port);
+                }
+                catch
+                {
+                    scale.StartGetInvoice();
+                    return;
+                }
+                Thr2.Start();
+            });
+            Thr.Start();
         }
 
         private static void InsertInvoice(List<InvoiceHeader> Header, string ip, int port)
@@ -431,6 +442,7 @@ namespace TozinScale
             catch (Exception e)
             {
                 ShowMessage("Insert Factor :: " + e.Message);
+                throw;
             }
         }
 
@@ -453,9 +465,13 @@ namespace TozinScale
             }
             if (SC != null)
             {
-                do
+                foreach (var item in Header)
                 {
-                } while (SC.DeleteInvoice(_id) != 0);
+                    while (SC.DeleteInvoice(item.FID) != 0)
+                    {
+                        Thread.Sleep(1500);
+                    }
+                }
                 SC.StartGetInvoice();
             }
         }
@@ -495,18 +511,18 @@ namespace TozinScale
                 sqlCnn.Open();
                 sqlComm.CommandText = "SELECT TOP 1 IP FROM Scales WHERE ipRange = @ScaleIP";
                 sqlComm.Parameters.AddWithValue("@ScaleIP", (object)ScaleIP ?? DBNull.Value);
-                TozinScaleManager.sqlReader = sqlComm.ExecuteReader();
+                SqlDataReader sqlReader = sqlComm.ExecuteReader();
                 string _scale;
-                if (TozinScaleManager.sqlReader.Read())
+                if (sqlReader.Read())
                 {
-                    _scale = TozinScaleManager.sqlReader.IsDBNull(0) ? "" :
-                        TozinScaleManager.sqlReader.GetInt32(0).ToString();
+                    _scale = sqlReader.IsDBNull(0) ? "" :
+                        sqlReader.GetInt32(0).ToString();
                 }
                 else
                 {
                     _scale = "";
                 }
-                TozinScaleManager.sqlReader.Close();
+                sqlReader.Close();
                 return _scale;
             }
 
@@ -536,18 +552,18 @@ namespace TozinScale
                                     " OR g.Scale20 = s.Number) , [Group-PLU] gp WHERE s.ipRange = @ScaleIP AND gp.PLU = @PLU";
                 sqlComm.Parameters.AddWithValue("@ScaleIP", (object)ScaleIP ?? DBNull.Value);
                 sqlComm.Parameters.AddWithValue("@PLU", (object)PLU ?? DBNull.Value);
-                TozinScaleManager.sqlReader = sqlComm.ExecuteReader();
+                SqlDataReader sqlReader = sqlComm.ExecuteReader();
                 string _productCode;
-                if (TozinScaleManager.sqlReader.Read())
+                if (sqlReader.Read())
                 {
-                    _productCode = TozinScaleManager.sqlReader.IsDBNull(0) ? "" :
-                        TozinScaleManager.sqlReader.GetInt32(0).ToString();
+                    _productCode = sqlReader.IsDBNull(0) ? "" :
+                        sqlReader.GetInt32(0).ToString();
                 }
                 else
                 {
                     _productCode = "";
                 }
-                TozinScaleManager.sqlReader.Close();
+                sqlReader.Close();
                 return _productCode;
             }
 
@@ -556,9 +572,9 @@ namespace TozinScale
         public static List<PluItems> StructToList_Plu(EnumTypes._PluItems[] _myItems)
         {
             List<PluItems> ListItems = new List<PluItems>();
-            PluItems item = new PluItems();
             foreach (EnumTypes._PluItems _item in _myItems)
             {
+                PluItems item = new PluItems();
                 #region  plu
                 item.BarFlags = 0;
                 item.BarFormat = 0;

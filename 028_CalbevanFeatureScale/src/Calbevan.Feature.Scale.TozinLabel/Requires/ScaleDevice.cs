@@ -90,26 +90,26 @@ namespace Calbevan.Feature.Scale.TozinLabel.Requires
         private static void DeleteReceiveLogs(ScaleConnector scale, List<InvoiceHeader> Header)
         {
             int FID = 0;
-            foreach (InvoiceHeader m in Header)
-            {
-                FID = m.FID;
-            }
-
             var d = scale;
             if (d != null)
             {
-                int i = 10;
-                do
+                foreach (InvoiceHeader m in Header)
                 {
-                    var removeMessage = d.DeleteInvoice(FID);
-                    if (removeMessage == 0)
+                    FID = m.FID;
+                    int i = 10;
+                    do
                     {
-                        return;
+                        var removeMessage = d.DeleteInvoice(FID);
+                        if (removeMessage == 0)
+                        {
+                            break;
+                        }
+                        i--;
                     }
-                    i--;
+                    while (i != 0);
+                    if (i == 0)
+                        Log.Instance.WriteNew(LogMesssageType.Error, $"Cant Remove InvoiceId {FID}!");
                 }
-                while (i != 0);
-                Log.Instance.WriteNew(LogMesssageType.Error, $"Cant Remove InvoiceId {FID}!");
             }
 
         }
