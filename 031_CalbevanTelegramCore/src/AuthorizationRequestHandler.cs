@@ -75,8 +75,9 @@ namespace Calbevan.Telegram.Core
         {
             if (@object is Error)
             {
-                if (OnAuthorizationStateChange != null)
-                    OnAuthorizationStateChange.BeginInvoke(this, null, delegate(IAsyncResult aRes) { }, null);
+                var ErrorHandler = OnAuthorizationStateChange;
+                if (ErrorHandler != null)
+                    ThreadPool.QueueUserWorkItem(delegate(object aState) { ErrorHandler(this, null); });
                 return;
             }
 
@@ -85,14 +86,16 @@ namespace Calbevan.Telegram.Core
                 return;
             }
 
-            AuthorizationResult = @object as UpdateAuthorizationState;
+            AuthorizationResult = new UpdateAuthorizationState(@object as AuthorizationState);
             GotResult.Set();
 
             if (OnAuthorizationStateChange != null)
             {
                 var AuthState = new EventArgTLAuthorizationState();
                 AuthState.AuthorizationState = AuthorizationResult != null ? AuthorizationResult.AuthorizationState : @object as AuthorizationState;
-                OnAuthorizationStateChange.BeginInvoke(this, AuthState, delegate(IAsyncResult aRes) { }, null);
+                var Handler = OnAuthorizationStateChange;
+                if (Handler != null)
+                    ThreadPool.QueueUserWorkItem(delegate(object aState) { Handler(this, AuthState); });
             }
         }
 

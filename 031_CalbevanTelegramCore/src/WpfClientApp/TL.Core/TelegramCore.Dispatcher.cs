@@ -56,7 +56,8 @@ namespace Calbevan.Telegram.Core
                     Log.Instance.WriteNew(LogMesssageType.Error, "Telegram", error.Code, error.Message);
                     var handler = OnError;
                     if (handler != null)
-                        handler.BeginInvoke(new EventArgTLError() { Error = error }, new AsyncCallback((r) => { }), null);
+                        foreach (OnErrorEvent item in handler.GetInvocationList())
+                            item.BeginInvoke(new EventArgTLError() { Error = error }, new AsyncCallback((r) => { }), null);
                 }
             }
         }

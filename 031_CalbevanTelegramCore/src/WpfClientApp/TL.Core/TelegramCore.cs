@@ -88,7 +88,8 @@ namespace Calbevan.Telegram.Core
                 var handler = OnAuthorizationStateChange;
                 if (handler != null)
                 {
-                    handler.BeginInvoke(
+                    foreach (OnAuthorizationStateChangeEvent item in handler.GetInvocationList())
+                    item.BeginInvoke(
                         new EventArgTLAuthorizationState() { AuthorizationState = _authorizationState, AuthorizationStatus = _AuthState },
                         new AsyncCallback((r) => { }),
                         null);
@@ -128,7 +129,8 @@ namespace Calbevan.Telegram.Core
                 var handler = OnConnectionStateChange;
                 if (handler != null)
                 {
-                    handler.BeginInvoke(
+                    foreach (OnConnectionStateChangeEvent item in handler.GetInvocationList())
+                    item.BeginInvoke(
                         new EventArgTLConnectionState() { ConnectionState = _connectionState, Status = _Status },
                         new AsyncCallback((r) => { }),
                         null);
