@@ -19,10 +19,13 @@ namespace Calbevan.Telegram.Core
 
         void ClientResultHandler.OnResult(BaseObject @object)
         {
-            if (OnChatResult != null)
+            UpdateResult = @object as Chat;
+            var chatResult = OnChatResult;
+            if (chatResult != null)
             {
-                OnChatResult.BeginInvoke(this,
-                    new EventArgTLUpdateChat { Chat = @object as Chat }, delegate { }, null);
+                var args = new EventArgTLUpdateChat { Chat = UpdateResult };
+                foreach (EventHandler<EventArgTLUpdateChat> handler in chatResult.GetInvocationList())
+                    handler.BeginInvoke(this, args, handler.EndInvoke, null);
             }
             GotResult.Set();
         }

@@ -336,7 +336,8 @@ namespace Calbevan.Telegram.Core
                 var handler = OnUpdateChat;
                 if (handler != null)
                 {
-                    handler.BeginInvoke(
+                    foreach (OnUpdateChatChangeEvent item in handler.GetInvocationList())
+                    item.BeginInvoke(
                         new EventArgTLUpdateChat() { Chat = chat, IsAdded = isAdding },
                         new AsyncCallback((r) => { }),
                         null);
