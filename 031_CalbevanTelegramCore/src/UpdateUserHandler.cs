@@ -16,12 +16,20 @@ namespace Calbevan.Telegram.Core
 
         void ClientResultHandler.OnResult(BaseObject @object)
         {
-            if (OnUserResult != null)
+            UpdateResult = @object as UpdateUser;
+            var handler = OnUserResult;
+            try
             {
-                OnUserResult.BeginInvoke(this,
-                    new EventArgTLUpdateUser { UpdateUser = @object as UpdateUser }, delegate { }, null);
+                if (handler != null)
+                {
+                    handler(this,
+                        new EventArgTLUpdateUser { UpdateUser = UpdateResult });
+                }
             }
-            GotResult.Set();
+            finally
+            {
+                GotResult.Set();
+            }
         }
         #endregion
         public UpdateUserHandler()

@@ -368,7 +368,8 @@ namespace Calbevan.Telegram.Core
                 var handler = OnUpdateUser;
                 if (handler != null)
                 {
-                    handler.BeginInvoke(
+                    foreach (OnUpdateUserChangeEvent item in handler.GetInvocationList())
+                    item.BeginInvoke(
                     new EventArgTLUpdateUser() { UpdateUser = updateUser, IsAdded = isAdding },
                     new AsyncCallback((r) => { }),
                     null);
