@@ -104,7 +104,8 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
             }
             finally
             {
-                CheckClientCommunicationTimer.Start();
+                if (!exit)
+                    CheckClientCommunicationTimer.Start();
             }
         }
         private void CheckClientCommunications()
@@ -172,15 +173,18 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
         {
             Log.Instance.WriteNew(LogMesssageType.Debug, "calbevanServicesByIP()", "start", index);
 
-            if (!_calbevanServicesByIP.ContainsKey(index) || _calbevanServicesByIP[index] == null || _calbevanServicesByIP[index].State != CommunicationState.Opened)
+            lock (_calbevanServicesByIP)
             {
-                AddConnectionStringToService(index, false);
+                if (!_calbevanServicesByIP.ContainsKey(index) || _calbevanServicesByIP[index] == null || _calbevanServicesByIP[index].State != CommunicationState.Opened)
+                {
+                    AddConnectionStringToService(index, false);
+                }
+                if (_calbevanServicesByIP[index] == null)
+                {
+                    throw new Exception($"Proxy object with data \"{index}\" didnt exist!");
+                }
+                return _calbevanServicesByIP[index];
             }
-            if (_calbevanServicesByIP[index] == null)
-            {
-                throw new Exception($"Proxy object with data \"{index}\" didnt exist!");
-            }
-            return _calbevanServicesByIP[index];
         }
         FeatureCallerIDClientClient calbevanServicesByDeviceID(string index)
         {
@@ -200,6 +204,8 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
             ConnectionString = connectionString;
             try
             {
+            exit = false;
+            CheckClientCommunicationTimer.Start();
                 StartServiceIfNeed();
                 if (ClientCalbevan == null)
                     ClientCalbevan = new Tray.Common.CalbevanDbAssistant(connectionString);
@@ -208,6 +214,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                     try
                     {
                         calbevanServiceIPByDeviceIDAdd(callerId.DeviceID, callerId.ServiceLocation);
+                        lock (_calbevanServicesByIP)
                         if (!_calbevanServicesByIP.ContainsKey(callerId.ServiceLocation) || calbevanServicesByIP(callerId.ServiceLocation).State != CommunicationState.Opened)
                         {
                             AddConnectionStringToService(callerId.ServiceLocation, false);
@@ -410,16 +417,19 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
         private void RemoveService(FeatureCallerIDClientClient service)
         {
             List<string> removedServices = new List<string>();
-            foreach (KeyValuePair<string, FeatureCallerIDClientClient> iservice in _calbevanServicesByIP)
+            lock (_calbevanServicesByIP)
             {
-                if (iservice.Value == service)
+                foreach (KeyValuePair<string, FeatureCallerIDClientClient> iservice in _calbevanServicesByIP)
                 {
-                    removedServices.Add(iservice.Key);
+                    if (iservice.Value == service)
+                    {
+                        removedServices.Add(iservice.Key);
+                    }
                 }
-            }
-            foreach (var item in removedServices)
-            {
-                _calbevanServicesByIP.Remove(item);
+                foreach (var item in removedServices)
+                {
+                    _calbevanServicesByIP.Remove(item);
+                }
             }
         }
 
@@ -527,6 +537,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
 
         private FeatureCallerIDClientClient AddConnectionStringToService(string serviceLocation, bool reConnectIfExist = false)
         {
+            lock (_calbevanServicesByIP)
             try
             {
                 Log.Instance.WriteNew(LogMesssageType.Debug, "AddConnectionStringToService()", "start", serviceLocation, reConnectIfExist);
@@ -699,6 +710,8 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
         public void Dispose()
         {
             exit = true;
+            CheckClientCommunicationTimer.Stop();
+            lock (_calbevanServicesByIP)
             foreach (var item in _calbevanServicesByIP)
             {
                 try
@@ -708,6 +721,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                 catch (ObjectDisposedException) { continue; }
                 // Abort has closed it: a Close after it waits out the close timeout under Mono
             }
+            sc.Dispose();
         }
     }
 }
