@@ -117,6 +117,7 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                 _calbevanServicesByIP = new Dictionary<string, FeatureCallerIDClientClient>(this._calbevanServicesByIP, StringComparer.OrdinalIgnoreCase);
             }
 
+            Exception firstError = null;
             foreach (var item in _calbevanServicesByIP)
             {
                 try
@@ -127,20 +128,22 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
                 {
                     Log.Instance.WriteNew(ex);
                     item.Value.Abort();
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
                 catch (CommunicationException ex)
                 {
                     Log.Instance.WriteNew(ex);
                     item.Value.Abort();
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
                 catch (Exception ex)
                 {
                     Log.Instance.WriteNew(ex);
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
             }
+            if (firstError != null)
+                throw firstError;
             Log.Instance.WriteNew(LogMesssageType.Debug, "CheckClientCommunications", "Done");
         }
         private void StartServiceIfNeed()
@@ -201,11 +204,11 @@ namespace Calbevan.Tray.Interop.CallerID.ActiveX
         public void Init(string connectionString)
         {
             Log.Instance.WriteNew(LogMesssageType.Debug, "Init()", "start");
+            exit = false;
+            CheckClientCommunicationTimer.Start();
             ConnectionString = connectionString;
             try
             {
-            exit = false;
-            CheckClientCommunicationTimer.Start();
                 StartServiceIfNeed();
                 if (ClientCalbevan == null)
                     ClientCalbevan = new Tray.Common.CalbevanDbAssistant(connectionString);

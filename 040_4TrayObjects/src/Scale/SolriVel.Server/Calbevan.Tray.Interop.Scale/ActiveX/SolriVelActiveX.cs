@@ -97,13 +97,16 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
             }
             finally
             {
-                CheckClientCommunicationTimer.Start();
+                if (!exit)
+                    CheckClientCommunicationTimer.Start();
             }
         }
         [DispId(3000)]
         public void Init(string connectionString, bool NewScale)
         {
             Log.Instance.WriteNew(LogMesssageType.Enter, "Init()", "start", connectionString, NewScale);
+            exit = false;
+            CheckClientCommunicationTimer.Start();
             try
             {
                 StartServiceIfNeed();
@@ -438,6 +441,7 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
             lock (_calbevanServicesByIP)
                 _calbevanServices = new Dictionary<string, FeatureScaleClientClient>(_calbevanServicesByIP, StringComparer.OrdinalIgnoreCase);
 
+            Exception firstError = null;
             foreach (var _calbevanService in _calbevanServices)
             {
                 try
@@ -448,20 +452,22 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
                 {
                     _calbevanService.Value.Abort();
                     Log.Instance.WriteNew(ex);
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
                 catch (CommunicationException ex)
                 {
                     _calbevanService.Value.Abort();
                     Log.Instance.WriteNew(ex);
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
                 catch (Exception ex)
                 {
                     Log.Instance.WriteNew(ex);
-                    throw ex;
+                    firstError = firstError ?? ex;
                 }
             }
+            if (firstError != null)
+                throw firstError;
             Log.Instance.WriteNew(LogMesssageType.Enter, "CheckClientCommunications", "Done");
         }
         private void RemoveService(FeatureScaleClientClient service)
@@ -1475,6 +1481,8 @@ namespace Calbevan.Tray.Interop.Scale.ActiveX
         public void Dispose()
         {
             exit = true;
+            CheckClientCommunicationTimer.Stop();
+            sc.Dispose();
             foreach (var item in _calbevanServicesByIP)
             {
                 item.Value.Abort();
