@@ -69,7 +69,7 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
         private CalbevanTrayService.FeatureCommunicationClientClient calbevanServicesByIP(string index)
         {
             Log.Instance.WriteNew(LogMesssageType.Debug, "calbevanServicesByIP()", "start", index);
-            if (!_calbevanServicesByIP.ContainsKey(index))
+            if (!_calbevanServicesByIP.ContainsKey(index) || _calbevanServicesByIP[index].State == CommunicationState.Faulted || _calbevanServicesByIP[index].State == CommunicationState.Closed)
                 return AddConnectionStringToService(index);
             return _calbevanServicesByIP[index];
         }
@@ -491,13 +491,13 @@ namespace Calbevan.Tray.Interop.Communication.ActiveX
                     {
                         if (reConnectIfExist)
                         {
-                            calbevanServicesByIP(serviceLocation).Close();
+                            _calbevanServicesByIP[serviceLocation].Close();
                         }
                         else
                         {
-                            if (calbevanServicesByIP(serviceLocation).State == CommunicationState.Opened)
-                                return calbevanServicesByIP(serviceLocation);
-                            calbevanServicesByIP(serviceLocation).Close();
+                            if (_calbevanServicesByIP[serviceLocation].State == CommunicationState.Opened)
+                                return _calbevanServicesByIP[serviceLocation];
+                            _calbevanServicesByIP[serviceLocation].Close();
                         }
                     }
                     catch (Exception ex)
