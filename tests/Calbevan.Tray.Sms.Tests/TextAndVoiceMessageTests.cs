@@ -49,6 +49,22 @@ namespace Calbevan.Tray.Sms.Tests
         }
 
         [Fact]
+        public void AutoAnswer_MatchesAnEnglishKeyWrittenInSmallLetters()
+        {
+            var any = EnumPhoneListType.DontCare;
+            Assert.True(AutoAnswers(0, any, "please send price list", "09121234567", "", "price"));
+            Assert.True(AutoAnswers(1, any, "Price list", "09121234567", "", "price"));
+            Assert.True(AutoAnswers(2, any, "send the Price", "09121234567", "", "price"));
+        }
+
+        [Fact]
+        public void AutoAnswer_TakesAShortNumberByItsPhoneList()
+        {
+            Assert.True(AutoAnswers(0, EnumPhoneListType.Ignore, "PRICE", "1000", "", "PRICE", "1000"));
+            Assert.True(AutoAnswers(0, EnumPhoneListType.CantIgnore, "PRICE", "09121234567", "", "PRICE", "1000"));
+        }
+
+        [Fact]
         public void OrderSms_IsReadByTheFormatOfTheSettings_AndAWrongOneIsAnsweredWithTheFormat()
         {
             var settings = Settings.Default;

@@ -110,7 +110,7 @@ namespace Calbevan.Tray.Sms.DAL
 
             IEnumerable<SmsNumber> Numbers = NumberList.Select(s => new SmsNumber { Number = s, PersonId = -1 }).ToList();
             
-            myOut = SaveMessageInQueue(currentConnectionString, Numbers, MessageText, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, Numbers, MessageText, SendDevice, Mode, ScheduleId);
 
             return myOut;
         }
@@ -119,7 +119,7 @@ namespace Calbevan.Tray.Sms.DAL
         {
             bool myOut = false;            
             IEnumerable<SmsNumber> NumberList = new List<SmsNumber>() { Number };            
-            myOut = SaveMessageInQueue(currentConnectionString, NumberList, MessageText, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, NumberList, MessageText, SendDevice, Mode, ScheduleId);
             return myOut;
         }
         public static bool SaveMessageInQueue(string currentConnectionString, string Number, string[] MessageText,
@@ -127,7 +127,7 @@ namespace Calbevan.Tray.Sms.DAL
         {
             bool myOut = false;
             IEnumerable<SmsNumber> NumberList = new List<SmsNumber>() { new SmsNumber() { Number = Number, PersonId = -1 } };
-            myOut = SaveMessageInQueue(currentConnectionString, NumberList, MessageText, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, NumberList, MessageText, SendDevice, Mode, ScheduleId);
             return myOut;
         }
 
@@ -136,7 +136,7 @@ namespace Calbevan.Tray.Sms.DAL
         {
             bool myOut = false;
 
-            myOut = SaveMessageInQueue(currentConnectionString, NumberList, new string[] { MessageText }, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, NumberList, new string[] { MessageText }, SendDevice, Mode, ScheduleId);
 
             return myOut;
         }
@@ -148,7 +148,7 @@ namespace Calbevan.Tray.Sms.DAL
 
             IEnumerable<SmsNumber> Numbers = NumberList.Select(s => new SmsNumber { Number = s, PersonId = -1 }).ToList();
             
-            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, ScheduleId);
 
             return myOut;
         }
@@ -158,7 +158,7 @@ namespace Calbevan.Tray.Sms.DAL
         {
             bool myOut = false;            
             IEnumerable<SmsNumber> Numbers = new List<SmsNumber>() { Number };          
-            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, ScheduleId);
             return myOut;
         }
 
@@ -167,11 +167,16 @@ namespace Calbevan.Tray.Sms.DAL
         {
             bool myOut = false;
             IEnumerable<SmsNumber> Numbers = new List<SmsNumber>() { new SmsNumber() { Number = Number, PersonId = -1 } };
-            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, 0);
+            myOut = SaveMessageInQueue(currentConnectionString, Numbers, new string[] { MessageText }, SendDevice, Mode, ScheduleId);
             return myOut;
         }
 
         #endregion
+
+        private static string LastTenDigits(string number)
+        {
+            return number.Length > 10 ? number.Substring(number.Length - 10, 10) : number;
+        }
 
         private string get_inner_Error_messages(Exception ex)
         {
@@ -196,21 +201,21 @@ namespace Calbevan.Tray.Sms.DAL
                     case 0:
                         if (pRecieveMessage != ""
                             && (
-                            (pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().Contains(pPersianKey))
-                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().Contains(pEnglishKey))))
+                            (pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().Contains(pPersianKey.ToUpper()))
+                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().Contains(pEnglishKey.ToUpper()))))
                             myOut = true;
 
                         break;
                     case 1:
                         if (pRecieveMessage != ""
-                            && ((pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().StartsWith(pPersianKey))
-                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().StartsWith(pEnglishKey))))
+                            && ((pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().StartsWith(pPersianKey.ToUpper()))
+                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().StartsWith(pEnglishKey.ToUpper()))))
                             myOut = true;
                         break;
                     case 2:
                         if (pRecieveMessage != ""
-                            && ((pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().EndsWith(pPersianKey))
-                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().EndsWith(pEnglishKey))))
+                            && ((pPersianKey.ToUpper() != "" && pRecieveMessage.ToUpper().EndsWith(pPersianKey.ToUpper()))
+                            || (pEnglishKey.ToUpper() != "" && pRecieveMessage.ToUpper().EndsWith(pEnglishKey.ToUpper()))))
                             myOut = true;
                         break;
                     case 3:
@@ -227,7 +232,7 @@ namespace Calbevan.Tray.Sms.DAL
 
                 if (!myOut) return myOut;
                 myOut = false;
-                list = pMobilelist.Where(w => w.MobileNumber.Substring(w.MobileNumber.Length - 10, 10) == pNumber.Substring(pNumber.Length - 10, 10));
+                list = pMobilelist.Where(w => LastTenDigits(w.MobileNumber) == LastTenDigits(pNumber));
                 switch (AutoAnswerSetting.PhoneListType)
                 {
                     case (byte)EnumPhoneListType.Ignore:
@@ -637,6 +642,7 @@ namespace Calbevan.Tray.Sms.DAL
                 int personid = -1;
                 foreach (Message eOperation in list)
                 {
+                    mode = enumSendMessageMode.Operation;
                     if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorBuy)) mode = enumSendMessageMode.FactorBuy;
                     else if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorSale)) mode = enumSendMessageMode.FactorSale;
                     else if (eOperation.OperationTypeID == Convert.ToInt32(enumSendMessageMode.FactorReturnBuy)) mode = enumSendMessageMode.FactorReturnBuy;
@@ -645,8 +651,7 @@ namespace Calbevan.Tray.Sms.DAL
                     if (eOperation.PersonID == null || eOperation.PersonID < 0)
                     {
                         p = DataAccess.ExistPersonWithMobile(currentConnectionString, eOperation.PhoneNumber);
-                        if (p != null)
-                            personid = p.code;
+                        personid = p != null ? p.code : -1;
                     }
                     else
                         personid = Convert.ToInt32(eOperation.PersonID);
