@@ -37,7 +37,7 @@ namespace Calbevan.Tray.Sms.DAL
 
         public override int GetHashCode()
         {
-            int hCode = Mobile == null ? 0 : Mobile.GetHashCode();
+            int hCode = CommonFunc.NormalMobileNumber(Mobile).GetHashCode();
             return hCode;
         }
 
