@@ -55,7 +55,7 @@ namespace Calbevan.Tray.Check.Tests
 
             var values = File.ReadAllText(Path.Combine(work, "registry", "LocalMachine", "software", "microsoft", "windows", "currentversion", "run", "values.xml"));
             Assert.Contains("name=\"CalbevanTray\"", values);
-            Assert.Contains(Path.Combine(work, "Calbevan.Tray.exe") + "</value>", values);
+            Assert.Contains(Path.Combine(bin, "Calbevan.Tray.exe") + "</value>", values);
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace Calbevan.Tray.Check.Register
             }
         }
         private static readonly RegisterFieldItem[] Items = new RegisterFieldItem[]{
-            new RegisterFieldItem{Root=RegistryHive.LocalMachine,SubKey=@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run" ,Key="CalbevanTray"    ,Value=Path.Combine(Environment.CurrentDirectory,"Calbevan.Tray.exe")         },
+            new RegisterFieldItem{Root=RegistryHive.LocalMachine,SubKey=@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run" ,Key="CalbevanTray"    ,Value=Path.Combine(AppDomain.CurrentDomain.BaseDirectory,"Calbevan.Tray.exe")         },
         };
         private static string section = "Register";
 
