@@ -1,9 +1,10 @@
 #!/bin/sh
 # Simulated InstallUtil (test helper): the service counts as installed while "service.installed" is in the working folder.
+# With "uninstall.fails" there, an uninstall leaves it installed (a service still marked for deletion).
 # It answers with the lines of InstallUtil that Calbevan.Tray.Check reads, and notes each call's arguments in InstallUtil.calls.
 echo "$*" >> InstallUtil.calls
 case "$*" in
-  *" /u") rm -f service.installed; echo "The uninstall has completed."; exit 0;;
+  *" /u") [ -e uninstall.fails ] || rm -f service.installed; echo "The uninstall has completed."; exit 0;;
 esac
 if [ -e service.installed ]; then
   echo "An exception occurred during the Install phase."

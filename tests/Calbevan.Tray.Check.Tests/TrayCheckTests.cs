@@ -36,10 +36,13 @@ namespace Calbevan.Tray.Check.Tests
             using (var check = Process.Start(info))
             {
                 check.StandardInput.Close();
-                var output = check.StandardOutput.ReadToEnd();
-                Assert.True(check.WaitForExit(60000));
-                Assert.Contains("[END]", output);
-                return output;
+                var output = check.StandardOutput.ReadToEndAsync();
+                var exited = check.WaitForExit(60000);
+                if (!exited)
+                    check.Kill();
+                Assert.True(exited);
+                Assert.Contains("[END]", output.Result);
+                return output.Result;
             }
         }
 
@@ -58,8 +61,7 @@ namespace Calbevan.Tray.Check.Tests
             Assert.Contains(Path.Combine(bin, "Calbevan.Tray.exe") + "</value>", values);
         }
 
-        [Fact]
-        public void AnInstalledServiceIsUninstalledAndInstalledAgain()
+        private void UseInstallUtil()
         {
             var script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstallUtil.sh");
             File.Copy(script, Path.Combine(work, InstallUtil));
@@ -74,12 +76,31 @@ namespace Calbevan.Tray.Check.Tests
                 Process.Start("chmod", $"+x \"{copy}\"").WaitForExit();
                 Process.Start("mv", $"-f \"{copy}\" \"{started}\"").WaitForExit();
             }
+        }
+
+        [Fact]
+        public void AnInstalledServiceIsUninstalledAndInstalledAgain()
+        {
+            UseInstallUtil();
             File.WriteAllText(Path.Combine(work, "service.installed"), "");
 
             var output = RunCheck();
 
             Assert.Contains("\tInstall service Calbevan.Tray.Service\t\tErrorService exists,unistall processed.", output);
             Assert.Contains("\tInstall service Calbevan.Tray.Service\t\tDone", output);
+            var service = bin + @"\Calbevan.Tray.Service.exe";
+            Assert.Equal(new[] { service, service + " /u", service }, File.ReadAllLines(Path.Combine(work, "InstallUtil.calls")));
+        }
+
+        [Fact]
+        public void AServiceStillThereAfterItsUninstallIsUninstalledOnceOnly()
+        {
+            UseInstallUtil();
+            File.WriteAllText(Path.Combine(work, "service.installed"), "");
+            File.WriteAllText(Path.Combine(work, "uninstall.fails"), "");
+
+            RunCheck();
+
             var service = bin + @"\Calbevan.Tray.Service.exe";
             Assert.Equal(new[] { service, service + " /u", service }, File.ReadAllLines(Path.Combine(work, "InstallUtil.calls")));
         }

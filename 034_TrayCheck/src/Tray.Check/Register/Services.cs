@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace Calbevan.Tray.Check.Register
 {
@@ -44,6 +45,7 @@ namespace Calbevan.Tray.Check.Register
                 foreach (string item in Items)
                 {
                     bool tryagain = true;
+                    bool uninstalled = false;
                     while (tryagain)
                     {
                         try
@@ -64,6 +66,8 @@ namespace Calbevan.Tray.Check.Register
                                         break;
                                     case "System.ComponentModel.Win32Exception: The specified service already exists":
                                         Console.WriteLine("Service exists,unistall processed.");
+                                        if (uninstalled) break;
+                                        uninstalled = true;
                                         InstallServiceCommand(item, out output, out error, true);
                                         continue;
                                     default:
@@ -115,8 +119,9 @@ namespace Calbevan.Tray.Check.Register
             proc.StartInfo.FileName = regasmfile;
             proc.StartInfo.Arguments = "\"" + path + "\\" + item + ".exe\" " + (uninstall ? "/u" : "");
             proc.Start();
+            Task<string> errorTask = Task.Factory.StartNew(() => proc.StandardError.ReadToEnd());
             output = proc.StandardOutput.ReadToEnd();
-            error = proc.StandardError.ReadToEnd();
+            error = errorTask.Result;
         }
     }
 }
