@@ -99,7 +99,8 @@ namespace Sms.Design.Views
                 if (!char.IsDigit(o.Text, o.Text.Length - 1)) o.Handled = true;
 
                 char[] enteredTime = mtxtSendTime.Text.ToArray();
-                enteredTime[mtxtSendTime.Text.IndexOf('_')] = Convert.ToChar(o.Text);
+                int slot = mtxtSendTime.Text.IndexOf('_');
+                enteredTime[slot < 0 ? mtxtSendTime.SelectionStart : slot] = Convert.ToChar(o.Text);
                 string[] time = string.Join("", enteredTime).Replace(P8t309kfPED8Poi1qp.d8Jyh9eEO6ASfbkjp3.WTSCnJg8xc(1426), "").Split(':');
                 int h = 0, m = 0;
 
@@ -124,7 +125,7 @@ namespace Sms.Design.Views
             catch (Exception ex)
             {
                 Log.Instance.WriteNew(Calbevan.Loger.LogMesssageType.Error, ex);
-
+                o.Handled = true;
             }
 
         }
