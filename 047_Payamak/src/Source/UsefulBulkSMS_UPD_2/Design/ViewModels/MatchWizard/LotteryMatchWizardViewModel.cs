@@ -57,8 +57,8 @@ namespace Sms.Design.ViewModels.MatchWizard
 
             if (_currentMatch != null)
             {
-                _selLotteryTime = objSmsMatch.LotteryTime;
-                _selLotteryMode = objSmsMatch.LotteryMode;
+                SelLotteryTimeList = Convert.ToInt32(objSmsMatch.LotteryTime);
+                SelLotteryModeList = Convert.ToInt32(objSmsMatch.LotteryMode);
                 _selSwitchList = objSmsMatchAnswers.Where(w => w.Correct == true).Select(s => s.Text).FirstOrDefault();
                 _numberOfWinner = objSmsMatch.NumberOfWinner;
                 _percent = objSmsMatch.Precent.Equals(null) ? 0 : objSmsMatch.Precent.Value;
