@@ -125,7 +125,7 @@ namespace Sms.Design.ViewModels
             var persian = new System.Globalization.PersianCalendar();
 
             DateTime datFromDate = sender.datFromDate.DateTime;
-            bool dtStrFromDate = datFromDate.ToString() != String.Empty;
+            bool dtStrFromDate = sender.datFromDate.SelectedDate != null;
             if (dtStrFromDate)
             {
                 participants = participants.Where(
@@ -138,7 +138,7 @@ namespace Sms.Design.ViewModels
             }
 
             DateTime datToDate = sender.datToDate.DateTime;
-            bool dtStrToDate = datToDate.ToString() != String.Empty;
+            bool dtStrToDate = sender.datToDate.SelectedDate != null;
             if (dtStrToDate)
             {
                 participants = participants.Where(

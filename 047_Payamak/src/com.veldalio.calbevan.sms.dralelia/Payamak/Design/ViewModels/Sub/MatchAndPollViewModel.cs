@@ -429,19 +429,19 @@ namespace Sms.Design.ViewModels
             }
 
             var persian = new PersianCalendar();
-            if (vwMatchList.datFromMatchStartDate.DateTime.ToString() != string.Empty)
+            if (vwMatchList.datFromMatchStartDate.SelectedDate != null)
             {
                 LstAll = LstAll.Where(s => s.StartDate != "" && persian.ToDateTime(int.Parse(s.StartDate.Substring(0, 4)), int.Parse(s.StartDate.Substring(5, 2)), int.Parse(s.StartDate.Substring(8, 2)), 0, 0, 0, 0) >= vwMatchList.datFromMatchStartDate.DateTime.Date).ToList();
             }
-            if (vwMatchList.datToMatchStartDate.DateTime.ToString() != string.Empty)
+            if (vwMatchList.datToMatchStartDate.SelectedDate != null)
             {
                 LstAll = LstAll.Where(s => s.StartDate != "" && persian.ToDateTime(int.Parse(s.StartDate.Substring(0, 4)), int.Parse(s.StartDate.Substring(5, 2)), int.Parse(s.StartDate.Substring(8, 2)), 0, 0, 0, 0) <= vwMatchList.datToMatchStartDate.DateTime.Date).ToList();
             }
-            if (vwMatchList.datFromMatchEndDate.DateTime.ToString() != string.Empty)
+            if (vwMatchList.datFromMatchEndDate.SelectedDate != null)
             {
                 LstAll = LstAll.Where(s => s.EndDate != "" && persian.ToDateTime(int.Parse(s.EndDate.Substring(0, 4)), int.Parse(s.EndDate.Substring(5, 2)), int.Parse(s.EndDate.Substring(8, 2)), 0, 0, 0, 0) >= vwMatchList.datFromMatchEndDate.DateTime.Date).ToList();
             }
-            if (vwMatchList.datToMatchEndDate.DateTime.ToString() != string.Empty)
+            if (vwMatchList.datToMatchEndDate.SelectedDate != null)
             {
                 LstAll = LstAll.Where(s => s.EndDate != "" && persian.ToDateTime(int.Parse(s.EndDate.Substring(0, 4)), int.Parse(s.EndDate.Substring(5, 2)), int.Parse(s.EndDate.Substring(8, 2)), 0, 0, 0, 0) <= vwMatchList.datToMatchEndDate.DateTime.Date).ToList();
             }
