@@ -89,14 +89,14 @@ namespace Sms.Design.ViewModels
             if (((Sms.Design.NavigationService.FrameNavigationService)sender).CurrentViewKey == Sms.Design.NavigationService.Views.OutputMessages)
             {
                 QueueSearchText = "";
-                GetQueueRecords();
+                QueueList = new List<TextAndVoiceMessage>(GetQueueRecords());
                 SentSearchText = "";
                 SelRemTypeList = 0;
                 FromMobileSent = "";
                 ToMobileSent = "";
                 FromSentDate = DateTime.Now;
                 ToSentDate = DateTime.Now;
-                GetSentRecords();
+                SentList = new List<TextAndVoiceMessage>(GetSentRecords());
             }
         }
 
@@ -328,7 +328,7 @@ namespace Sms.Design.ViewModels
                     switch ((int)SelQueueSearchTypeList)
                     {
                         case 1: //Text
-                            msgList = msgList.Where(e => e.MessageText.ToString().Contains(QueueSearchText)).ToList();
+                            msgList = msgList.Where(e => e.MessageText != null && e.MessageText.ToString().Contains(QueueSearchText)).ToList();
                             queueReportFilter += (string)Application.Current.FindResource("Text") + "=" + QueueSearchText + " ";
                             break;
                         case 2: //MobileNumber
@@ -518,7 +518,7 @@ namespace Sms.Design.ViewModels
                     switch ((int)SelSentSearchTypeList)
                     {
                         case 1: //Text
-                            msgList = msgList.Where(e => e.MessageText.ToString().Contains(SentSearchText)).ToList();
+                            msgList = msgList.Where(e => e.MessageText != null && e.MessageText.ToString().Contains(SentSearchText)).ToList();
                             sentReportFilter += (string)Application.Current.FindResource("Text") + "=" + SentSearchText + " ";
                             break;
                         case 2: //MobileNumber
