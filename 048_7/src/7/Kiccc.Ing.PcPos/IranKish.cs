@@ -174,6 +174,11 @@ namespace Pos
                     returnCode = int.Parse(xmlText);
                 }
             }
+            else
+            {
+                responseCode = "-999";
+                returnCode = -999;
+            }
         }
 
         void ClearFields()

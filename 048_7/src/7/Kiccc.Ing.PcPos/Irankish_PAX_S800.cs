@@ -178,6 +178,11 @@ namespace Pos
                     returnCode = int.Parse(xmlText);
                 }
             }
+            else
+            {
+                responseCode = "-999";
+                returnCode = -999;
+            }
         }
 
         void ClearFields()
