@@ -80,6 +80,14 @@ namespace Pos.Tests
         }
 
         [Fact]
+        public void ParsianV1PayThatCannotBeSentIsNotStartedAndIsAnError()
+        {
+            var pos = Create(PosType.Parsian_Lan, "127.0.0.1:port");
+            Assert.Equal(0, pos.Pay(150000, ""));
+            Assert.NotEqual(0, pos.HaveError());
+        }
+
+        [Fact]
         public void AsanPardakhtPaysAndReadsApprovedAndDeclinedResponses()
         {
             var pos = Create(PosType.AsanPardakht_VX520, "127.0.0.1:17000");

@@ -283,7 +283,7 @@ namespace Pos
                 {
                     returnCode = 502;
                 }
-                return returnCode;
+                return returnCode != 0 ? returnCode : -999;
             }
             return 0;
         }

@@ -310,7 +310,7 @@ namespace Pos
 		public int HaveError()
 		{
             if (systemError != "" || returnCode != 0)
-                return returnCode;
+                return returnCode != 0 ? returnCode : -1;
             return 0;
 		}
 		public string GetBatchNumber()
@@ -371,6 +371,7 @@ namespace Pos
             {
                 systemError = ex.Message;
                 busy = false;
+                return 0;
             }            
             return 1;            
         }
