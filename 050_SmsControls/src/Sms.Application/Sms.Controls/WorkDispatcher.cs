@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Calbevan.Loger;
 
 namespace Dispatching
 {
@@ -66,10 +67,20 @@ namespace Dispatching
                     }
                     else
                     {
-                        InvokeDelegate(x.Handler, x.Arguments);
-                        if (x.Completion != null)
+                        try
                         {
-                            SignalEvent(x.Completion);
+                            InvokeDelegate(x.Handler, x.Arguments);
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Instance.WriteNew(ex);
+                        }
+                        finally
+                        {
+                            if (x.Completion != null)
+                            {
+                                SignalEvent(x.Completion);
+                            }
                         }
                     }
                 }
