@@ -296,9 +296,9 @@ namespace Sms.DAL
 
                        return command.ExecuteScalar()?.ToString();
                    }
-                   catch (Exception ex)
+                   catch (Exception)
                    {
-                       return ex.Message; // خطا
+                       throw; // خطا
                    }
                });
             }
@@ -579,7 +579,7 @@ namespace Sms.DAL
 
                     var query = dm.Database.SqlQuery<int?>("SELECT dbo.EditLinkFactorAndTaskEnd (@pEditPlanStatus, @pEditDocToLink, @pSMSFormType, @pRefrenceFactor, @pSMSQueueID)",
                         new SqlParameter("pEditPlanStatus", queue.IsScheduled ? 1 : 0),
-                        new SqlParameter("pEditDocToLink", queue.SMSConfigMessages.EditDocToLink ? 1 : 0),
+                        new SqlParameter("pEditDocToLink", queue.SMSConfigMessages?.EditDocToLink == true ? 1 : 0),
                         new SqlParameter("pSMSFormType", queue.SMSFormType ?? 0),
                         new SqlParameter("pRefrenceFactor", queue.ReferenceID is null ? (object)0 : queue.ReferenceID),
                         new SqlParameter("pSMSQueueID", queue.id));
@@ -742,7 +742,7 @@ MobileNumber = "021-55500",
 
                 }
 
-                dm.Database.ExecuteSqlCommand("EXEC dbo.ExceptionHandelling",
+                dm.Database.ExecuteSqlCommand("EXEC dbo.ExceptionHandelling @pSMSQueueID, @pSMSStatus, @pSMSFormType, @pRefrenceCode",
                     new SqlParameter("pSMSQueueID", SMSQueuAction.id),
                     new SqlParameter("pSMSStatus", (int)pStatus),
                     new SqlParameter("pSMSFormType", SMSQueuAction.SMSFormType ?? 0),
@@ -915,9 +915,9 @@ MobileNumber = "021-55500",
                 {
 
                     return dm.Database.ExecuteSqlCommand("EXEC dbo.InsertToUserTelegram @pManagerType, @pPriority0, @pPriority1, @pNotifica",
-                       new SqlParameter("pNotifica", pNotifica),
-                       new SqlParameter("pPriority0", pPriority0),
-                       new SqlParameter("pPriority1", pPriority1),
+                       new SqlParameter("pNotifica", (object)pNotifica ?? DBNull.Value),
+                       new SqlParameter("pPriority0", (object)pPriority0 ?? DBNull.Value),
+                       new SqlParameter("pPriority1", (object)pPriority1 ?? DBNull.Value),
                        new SqlParameter("pManagerType", pManagerType == null ? DBNull.Value : (object)pManagerType));
 
                 }
