@@ -63,7 +63,7 @@ namespace Sms.DAL
                 catch (System.Data.Entity.Validation.DbEntityValidationException ex)
                 {
                     Log.Instance.WriteNew(LogMesssageType.Error, ex.EntityValidationErrors);
-
+                    return NewId;
                 }
                 NewId = ent.id;
             }
