@@ -3,6 +3,7 @@ using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
+using System.Linq;
 using Sms.Common;
 using Xunit;
 
@@ -33,6 +34,15 @@ namespace Sms.DAL.Tests
             Settings.Default.CurrentConnectionString = "Data Source=127.0.0.1,1;Initial Catalog=Calbevan;Connect Timeout=5";
             AssertReachedServer(Record.Exception(() => DataAccess.GetApplicationInfo()));
             AssertReachedServer(Record.Exception(() => DataAccess.GetMessageQueue(false)));
+        }
+
+        /// <summary>A number list from the phone book is sent once per mobile: two persons whose mobile is written two ways
+        /// are one recipient (047's AddNumberRange takes the Distinct persons).</summary>
+        [Fact]
+        public void OneMobileWrittenTwoWaysIsOneRecipient()
+        {
+            var persons = new[] { new Person { Mobile = "09121234567" }, new Person { Mobile = "+98 912 123 4567" } };
+            Assert.Single(persons.Distinct());
         }
 
         private static void AssertReachedServer(Exception error)

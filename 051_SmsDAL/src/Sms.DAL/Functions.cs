@@ -42,7 +42,8 @@ namespace Sms.DAL
 
 		public override int GetHashCode()
 		{
-			int hashMobile = Mobile == null ? 0 : Mobile.GetHashCode();
+			string normalMobile = CommonFunc.NormalMobileNumber(Mobile);
+			int hashMobile = normalMobile == null ? 0 : normalMobile.GetHashCode();
 			return hashMobile;
 		}
 	}
