@@ -558,7 +558,7 @@ namespace SolriVel
             byte midlw = 0;
             byte half;
             string CZ;
-            for (int i = 1; i < 48; i++)
+            for (int i = 0; i < 48; i++)
                 Words[i] = " ";
             LastWords = Str;
             ind = 0;
@@ -576,10 +576,10 @@ namespace SolriVel
             {
                 CZ = Words[ind].ToString();
                 if (CZ == " " || CZ == "" || CZ == null) break;
-                if (int.Parse(Words[ind]) >= 0 && int.Parse(Words[ind]) <= 9)
+                if (Words[ind][0] >= '0' && Words[ind][0] <= '9')
                 {
                     lw = ind;
-                    while (int.Parse(Words[ind]) >= 0 & int.Parse(Words[ind]) <= 9 & ind < 47)
+                    while (Words[ind][0] >= '0' & Words[ind][0] <= '9' & ind < 47)
                     {
                         cw = ind;
                         ind += 1;
@@ -622,7 +622,7 @@ namespace SolriVel
             string LetTow = "";
 
             string IntLetter = "";
-            if (int.Parse(str1.Substring(0, 1)) >= 0 && int.Parse(str1.Substring(0, 1)) <= 9)
+            if (str1[0] >= '0' && str1[0] <= '9')
             {
                 while (str1.Length > 0)
                 {
@@ -676,7 +676,8 @@ namespace SolriVel
                 {
                     STR = _Words[Loop_4];
 
-                    if (int.Parse(_Words[Loop_4]) != -1)
+                    int parsedWord;
+                    if (!int.TryParse(_Words[Loop_4], out parsedWord) || parsedWord != -1)
                     {
                         if ((Loop_4 + 1) <= 48) Loop_2 = (byte)(Loop_4 + 1); else Loop_2 = Loop_4;
                         if ((Loop_4 - 1) > 0) Loop_3 = (byte)(Loop_4 - 1); else Loop_3 = Loop_4;
