@@ -566,8 +566,8 @@ namespace SolriVel
                 bool rs = false;
 
                 // check date is in range
-                if ((CurrentMin > 0 && CurrentMin < 60) && ((CurrentHour >= 0) || CurrentHour < 24) ||
-                 (CurrentMin == 0 && (CurrentHour > 0 || CurrentHour <= 24))
+                if ((CurrentMin > 0 && CurrentMin < 60) && ((CurrentHour >= 0) && CurrentHour < 24) ||
+                 (CurrentMin == 0 && (CurrentHour >= 0 && CurrentHour <= 24))
               && (CurrentDay <= Month2Day(CurrentMonth, CurrentYear)) && CurrentMonth < 13 && CurrentYear < 1402
               && CurrentYear >= 1386)
                 {
