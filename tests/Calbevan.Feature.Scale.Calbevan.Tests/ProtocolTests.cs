@@ -68,6 +68,18 @@ namespace Calbevan.Feature.Scale.Calbevan.Tests
         }
 
         [Fact]
+        public void ABusyStatusAnsweringANewProtocolWeightRequest_IsTakenAsBusy()
+        {
+            var weighing = new System.Threading.Tasks.Task<bool>(() => driver._GetWeight());
+            weighing.Start();
+            var request = Request(4);
+            Reply(SimulatedScale.NewProtocol(request[0], 7, 0x55));
+            Assert.False(weighing.Result);
+            Assert.Equal(new object[] { "ترازو مشغول است" }, driver.Answer);
+            Assert.True(driver.SAnswered);
+        }
+
+        [Fact]
         public void ACommandTheScaleDoesNotAnswer_TimesOut()
         {
             var watch = Stopwatch.StartNew();

@@ -480,9 +480,13 @@ namespace SolriVel
                 switch (command)
                 {
                     case 7: // _GetWeight: grams
+                        if (data.Length == 1)
+                            break;
                         Answer.Add(BitConverter.ToInt32(data, 0));
                         return;
                     case 12: // _GetFirmwareVersion
+                        if (data.Length == 1)
+                            break;
                         Version1 = data[0];
                         Version2 = data[1];
                         Version = Version1 + "." + Version2;
@@ -501,6 +505,8 @@ namespace SolriVel
                         Answer.Add(SerialNumber);
                         return;
                     case 59: // _GetKala: the _SetKala record
+                        if (data.Length == 1)
+                            break;
                         Answer.Add((int)BitConverter.ToInt16(data, 0));
                         Answer.Add(data[2] == 0xAA);
                         Answer.Add(Encoding.GetEncoding(1256).GetString(data, 3, 30).Trim('\0', ' '));
