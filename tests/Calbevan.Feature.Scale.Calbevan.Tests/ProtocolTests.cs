@@ -80,6 +80,18 @@ namespace Calbevan.Feature.Scale.Calbevan.Tests
         }
 
         [Fact]
+        public void AScaleLastHeardOnAnEarlierDay_IsNoLongerAvailable()
+        {
+            driver.lastOnlineCheck = DateTime.Now.AddDays(-1);
+            driver.isActive = true;
+            var watch = Stopwatch.StartNew();
+            while (driver.isActive && watch.ElapsedMilliseconds < 10000)
+                System.Threading.Thread.Sleep(100);
+            Assert.False(driver.isActive);
+            Assert.False(driver.isAvailable);
+        }
+
+        [Fact]
         public void ACommandTheScaleDoesNotAnswer_TimesOut()
         {
             var watch = Stopwatch.StartNew();

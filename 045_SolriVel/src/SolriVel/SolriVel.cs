@@ -15,12 +15,7 @@ namespace SolriVel
 					try
 					{
 						DateTime now = DateTime.Now;
-						tempScaleOnlineCheckInterval = ((now.Hour * 60 * 60)
-													+ (now.Minute * 60)
-													+ (now.Second))
-													- ((lastOnlineCheck.Hour * 60 * 60)
-													+ (lastOnlineCheck.Minute * 60)
-													+ (lastOnlineCheck.Second));
+						tempScaleOnlineCheckInterval = (int)Math.Min((now - lastOnlineCheck).TotalSeconds, int.MaxValue);
 						if (addressIP.Length > 0)
 							isAvailable = isActiveIPport;
 						else
