@@ -30,7 +30,7 @@ namespace Sms.Design.Tests
             { "BelsaNoLast/Sms.Design/Views/PersonList.xaml", "PersonListViewModel" },
             { "phonebook/PhoneBook.xaml", "PhoneBookViewModel" },
             { "Design/Design.Views.Messages/SendMessageScheduling.xaml", null },
-            { "05_Since_6.6.7.0/01_CALLCENTER_PRO/650_Modified/09_Final_25/187.xaml", "CustomSchedulingViewModel" },
+            { "05_Since_6.6.7.0/01_CALLCENTER_PRO/650_Modified/09_Final_25/CustomScheduling.xaml", "CustomSchedulingViewModel" },
             { "SP.Business.UI/Views/Scheduling/SchedulingMessageList.xaml", "SchedulingMessageListViewModel" },
             { "Module/4-MessageSending/SMS/Design/Views/19-InputMessages.xaml", null },
             { "DS/Design/Views/OutputMessages.xaml", null },
