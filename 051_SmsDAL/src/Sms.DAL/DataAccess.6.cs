@@ -1,6 +1,0 @@
-namespace Sms.DAL
-{
-    public partial class DataAccess
-    {
-    }
-}
