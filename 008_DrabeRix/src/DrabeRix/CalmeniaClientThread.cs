@@ -121,7 +121,8 @@ namespace DrabeRix
                     try
                     {
                         temp = System.Text.Encoding.GetEncoding(1256).GetString(readBuffer, 0, bytes);
-                        BufferData += (temp.IndexOf("\0") >= 0 ? temp.Substring(0, temp.IndexOf("\0")) : temp).Replace("\r", "").Replace("\n", "");
+                        int end = temp.IndexOf("\0");
+                        BufferData += (end >= 0 ? temp.Substring(0, end) : temp).Replace("\r", "").Replace("\n", "");
                         if (OnReciveDataFromClient != null && BufferData != null && BufferData.Contains("$"))
                         {
                             temp = BufferData;

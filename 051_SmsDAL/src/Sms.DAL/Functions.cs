@@ -42,8 +42,7 @@ namespace Sms.DAL
 
 		public override int GetHashCode()
 		{
-			string normalMobile = CommonFunc.NormalMobileNumber(Mobile);
-			int hashMobile = normalMobile == null ? 0 : normalMobile.GetHashCode();
+			int hashMobile = CommonFunc.NormalMobileNumber(Mobile).GetHashCode();
 			return hashMobile;
 		}
 	}

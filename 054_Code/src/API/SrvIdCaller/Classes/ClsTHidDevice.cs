@@ -27,8 +27,7 @@ namespace SrvIdCaller.Classes
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
-            var ringHandler = OnRing;
-            if (ringHandler != null) System.Threading.Tasks.Task.Run(() => ringHandler(this, arg));
+            System.Threading.Tasks.Task.Run(() => OnRing?.Invoke(this, arg));
         }
         public virtual void OnCallerIDReciveRise(int line, string number, string datetime)
         {
