@@ -1,4 +1,4 @@
-// Jobs of the settings, match, auto-answer, reminder, operation-message and request-SMS screens run through their view models where these load under Mono (a view model whose fields or
+// Jobs of the Payamak screens run through their view models where these load under Mono (a view model whose fields or
 // constructor hold WPF types doesn't; ScreenTests covers those screens' joins). The data layer is the real Sms.DAL: with
 // no SQL Server here (127.0.0.1 port 1 refuses) a job that reaches it ends at the server's connection error.
 using System;
