@@ -93,6 +93,7 @@ namespace SrvIdCaller.Classes
                     if (SendComponent)
                     {
                         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                        bf.Binder = new MessageBinder();
                         value = (MessageEventArgs)bf.Deserialize(networkStr);
                     }
                     else
@@ -123,6 +124,21 @@ namespace SrvIdCaller.Classes
         {
             m_socket.Disconnect(false);
             m_socket.Close();
+        }
+
+        /// <summary> Lets the binary formatter make only the types a MessageEventArgs of the peer holds </summary>
+        class MessageBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            static readonly Type[] MessageTypes = { typeof(MessageEventArgs), typeof(enMessageWork), typeof(CallerIDMessagePackage), typeof(enLineEvent),
+                typeof(ClsPhoneLine), typeof(enLineState), typeof(enSaveState), typeof(System.Collections.Generic.List<object>) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (Type type in MessageTypes)
+                    if (type.FullName == typeName && type.Assembly.GetName().Name == new System.Reflection.AssemblyName(assemblyName).Name)
+                        return type;
+                throw new System.Runtime.Serialization.SerializationException(typeName + " is not in a message");
+            }
         }
     }
 }
