@@ -19,5 +19,16 @@ namespace SrvIdCaller.Tests
             }
         }
 
+        [Fact]
+        public void Hook_on_puts_the_caller_id_line_back_on_hook()
+        {
+            using (new ProgramRun())
+            {
+                var device = new ClsTHidDevice(enDeviceMode.CIDMd, "THID1");
+                device.OnHookOffRise(1);
+                device.OnHookOnRise(1);
+                Assert.Equal(enLineState.HookOn, device.Lines.Single().TelState);
+            }
+        }
     }
 }

@@ -75,7 +75,7 @@ namespace SrvIdCaller.Classes
         public virtual void OnHookOnRise(int line)
         {
             IPhoneLine phoneline = getLine(line);
-            phoneline.HookOff();
+            phoneline.HookOn();
 
             EventArgPhone arg = new EventArgPhone(phoneline);
             Program.addLog(SerialNumber + line, EventLogEntryType.Information, enLogEventID.NormalEvent, LogCategory, null);
