@@ -274,7 +274,7 @@ namespace Calbevan.UnhandledExceptionHandler
                         formData.Add(c, "params");
                         formData.Add(d, "files", "FirstFile");
                         HttpResponseMessage response;
-                        response = await httpClient.PostAsync("http://update.example/Controller/UpdateSoftware.ashx", formData);
+                        response = await httpClient.PostAsync("https://update.example/Controller/UpdateSoftware.ashx", formData);
                         if (!response.IsSuccessStatusCode)
                             return;
                         var result = await response.Content.ReadAsStringAsync();
