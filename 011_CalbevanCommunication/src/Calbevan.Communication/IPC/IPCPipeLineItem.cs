@@ -148,14 +148,13 @@ namespace Calbevan.Communication.IPC
             try
             {
 
-                connection.PushMessage(message);
-
                 var stuff = new AutoResetEvent(false);
                 IIPCMessage<object> result;
 
                 lock (SyncEvents)
                     SyncEvents.Add(message.ID, stuff);
 
+                connection.PushMessage(message);
 
 
                 stuff.WaitOne(5000, true);
