@@ -15,8 +15,6 @@ namespace Sms.Design.Views.Widgets
         public StepDisplay()
         {
             InitializeComponent();
-            StepsChanged += (e, o) => RenderSteps();
-            StepChanged += (e, o) => SetCheckes();
         }
 
         public static readonly DependencyProperty StepsProperty = DependencyProperty.Register("Steps",
@@ -59,6 +57,7 @@ namespace Sms.Design.Views.Widgets
             {
                 if (ReferenceEquals(o.NewValue, o.OldValue)) return;
             }
+            ((StepDisplay)e).RenderSteps();
             StepsChange("Steps");
         }
 
@@ -68,6 +67,7 @@ namespace Sms.Design.Views.Widgets
             {
                 if (Convert.ToInt32(o.OldValue) == Convert.ToInt32(o.NewValue)) return;
             }
+            ((StepDisplay)e).SetCheckes();
             step("CurrentStep");
         }
 
