@@ -107,6 +107,17 @@ namespace Calbevan.Feature.Scale.TozinAClass.Tests
         }
 
         [Fact]
+        public void RemoveProductByMemoryNumber_ClearsThatOneOnly()
+        {
+            SetProducts(Product(24, "1024", "Milk", "7000", EnProductType.Number, 9), Product(25, "1025", "Rice", "60000", EnProductType.Weight, 10));
+            f.Call("RemoveProductByMemoryNumber", new MessageArgumentNetworkScaleMemoryNumber { MacAddress = f.DeviceID, MemoryNumber = 24 });
+
+            var all = GetProducts();
+            Assert.Equal(new[] { "25" }, all.Select(p => (string)p["MemoryNumber"]));
+            Assert.Equal(10, ((Dictionary<string, object>)all[0]["Shortcut"])["KeyNumber"]);
+        }
+
+        [Fact]
         public void SaleRecords_BecomeInvoicesByReceipt_WithTheProductCodes_AndAreReadAgainFromTheCache()
         {
             SetProducts(Product(31, "1031", "Meat", "80000", EnProductType.Weight, 8));

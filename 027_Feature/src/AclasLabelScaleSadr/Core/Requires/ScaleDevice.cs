@@ -331,6 +331,15 @@ namespace Calbevan.Feature.Scale.TozinAClass.Requires
 		{
 			List<PluItems> items = new List<PluItems>();
 			List<HotKeyItem> hotKeys = new List<HotKeyItem>();
+			if (MemoryNumber != "0")
+			{
+				// the scale only takes whole tables: send back what it holds but this memory number
+				lock (Device)
+				{
+					items = Device.GetPLU().FindAll(plu => plu.PluNo != Convert.ToInt32(MemoryNumber));
+					hotKeys = Device.GetHotKey().FindAll(key => key.PluNo != Convert.ToInt32(MemoryNumber));
+				}
+			}
 			SendProducts(items, true);
 			SendHotKeys(hotKeys, true);
 		}
