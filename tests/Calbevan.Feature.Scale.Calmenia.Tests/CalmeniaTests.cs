@@ -151,6 +151,24 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
         }
 
         [Fact]
+        public void Invoice_ByDate_IsThatDaysOne_AfterTheScaleReusedItsMemory()
+        {
+            var invoice = new SimulatedCalmeniaScale.Invoice { Memory = 11, Data = Invoice };
+            lock (scale.Products)
+            {
+                scale.Invoices.Clear();
+                scale.Invoices.Add(invoice);
+            }
+            feature.Call("GetFactor", Memory(11));
+            Assert.NotNull(feature.Event(EnEvent.OnGetFactor));
+            lock (scale.Products)
+                invoice.Data = Invoice.Replace("[1405/02/27]", "[1405/02/28]");
+
+            feature.Call("GetFactorByDate", new MessageArgumentNetworkScaleMemoryNumberDate { MacAddress = feature.DeviceID, MemoryNumber = 11, Date = "1405/02/27" });
+            Assert.Equal("1405/02/27", Item(feature.Event(EnEvent.OnGetFactor))["Date"]);
+        }
+
+        [Fact]
         public void Replies_MalformedOneIsSkipped_SilenceTimesOut_ThenTheScaleAnswersAgain()
         {
             lock (scale.Products)

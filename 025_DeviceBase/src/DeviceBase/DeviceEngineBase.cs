@@ -732,7 +732,7 @@ namespace Calbevan.Feature.Scale.Calmenia
         }
 
         /// <summary>
-        /// Get Factor From Scale With Date
+        /// Get Factor With Date: the one read before with that date, else the scale's by its memory number
         /// </summary>
         public virtual void GetFactorByDate(DeviceBaseInfo owner, MessageParameterItem<MessageArgumentNetworkScaleMemoryNumberDate> e)
         {
@@ -740,7 +740,11 @@ namespace Calbevan.Feature.Scale.Calmenia
             var mac = owner.UniqueDeviceParameters[0].ToString();
             var ScaleName = owner.UniqueDeviceParameters[1].ToString();
             var unique = IPs.Instance.GetUniqueRecordByUniqueAddressAll(mac);
-            calmenia.GetFactor(ScaleName, unique.DestAddress, DeviceList[mac], e.Item.MemoryNumber.ToString());
+            var factor = FactorStorage.GetFactor(mac, e.Item.MemoryNumber.ToString(), e.Item.Date);
+            if (factor != null)
+                SendEvent(GetUnigueArray(mac), new MessageArgumentEventItem<MessageArgumentNetworkScaleInfoItem<ScaleFactorBase>> { Name = EnEvent.OnFactorReaded.ToString(), Item = new MessageArgumentNetworkScaleInfoItem<ScaleFactorBase> { MacAddress = mac, Item = factor } });
+            else
+                calmenia.GetFactor(ScaleName, unique.DestAddress, DeviceList[mac], e.Item.MemoryNumber.ToString());
         }
         /// <summary>
         /// Set DateTime To Scale
