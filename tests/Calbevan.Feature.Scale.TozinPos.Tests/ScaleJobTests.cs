@@ -90,6 +90,17 @@ namespace Calbevan.Feature.Scale.TozinPos.Tests
         }
 
         [Fact]
+        public void GetDateTime_OfTheClocklessScale_ReportsNoWeight()
+        {
+            // asked of the device, as its Adapter asks it (the engine's GetDateTime only logs)
+            var device = new Requires.ScaleDevice(f.DeviceID, 9600);
+            var weights = new List<double>();
+            device.OnGetWeight += (sender, weight) => weights.Add(weight);
+            Assert.Throws<NotSupportedException>(() => device.GetDateTime());
+            Assert.Empty(weights);
+        }
+
+        [Fact]
         public void ClearProducts_FindsTheScaleByItsComNumber()
         {
             Assert.Equal("Response", f.Call("ClearProducts"));

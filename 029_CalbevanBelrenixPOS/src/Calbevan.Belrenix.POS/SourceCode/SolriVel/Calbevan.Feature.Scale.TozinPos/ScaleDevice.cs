@@ -215,7 +215,7 @@ namespace Calbevan.Feature.Scale.TozinPos.Requires
 
         public void GetDateTime()
         {
-            this.OnGetWeight?.Invoke(this, 1.2039);
+            throw new NotSupportedException();
         }
 
         public void GetProductByMemoryNumber(string memoryNumber)
