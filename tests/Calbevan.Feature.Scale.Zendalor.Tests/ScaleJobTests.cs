@@ -41,14 +41,15 @@ namespace Calbevan.Feature.Scale.Zendalor.Tests
         }
 
         /// <summary> The Item of the next event with this EnEvent value (names that are aliases of one value are one event), or null </summary>
-        public Dictionary<string, object> NextEvent(EnEvent name, int timeoutMilliseconds = 20000)
+        public Dictionary<string, object> NextEvent(EnEvent name, int timeoutMilliseconds = 20000, Func<Dictionary<string, object>, bool> match = null)
         {
             Dictionary<string, object> message;
             while ((message = Host.WaitFor(Requester, "Event", timeoutMilliseconds)) != null)
             {
                 var e = (Dictionary<string, object>)((Dictionary<string, object>)message["Argument"])["Item"];
-                if ((EnEvent)Enum.Parse(typeof(EnEvent), (string)e["Name"]) == name)
-                    return (Dictionary<string, object>)e["Item"];
+                var item = e["Item"] as Dictionary<string, object>;
+                if ((EnEvent)Enum.Parse(typeof(EnEvent), (string)e["Name"]) == name && (match == null || match(item)))
+                    return item;
             }
             return null;
         }
@@ -73,7 +74,8 @@ namespace Calbevan.Feature.Scale.Zendalor.Tests
         public void LiveWeight_ReachesTheRequester_AndTheScaleIsReady()
         {
             f.Show("12.500\r\n");
-            var weight = f.NextEvent(EnEvent.OnGetWeight);
+            // the scale also repeats its last weight every 10 s
+            var weight = f.NextEvent(EnEvent.OnGetWeight, match: w => Convert.ToDouble(w["Weight"]) == 12.5);
             Assert.Equal(12.5, Convert.ToDouble(weight["Weight"]));
             Assert.Equal(f.Port.Number.ToString(), weight["MacAddress"]);
             Assert.True((bool)FeatureHostProcess.Call(f.Requester, "IsDeviceReady").Argument.Item.Parameter);
@@ -82,10 +84,20 @@ namespace Calbevan.Feature.Scale.Zendalor.Tests
         [Fact]
         public void AReadingThatIsNoNumber_IsSkipped_AndTheNextWeightIsRead()
         {
+            f.Show("4.000\r\n");
+            Assert.NotNull(f.NextEvent(EnEvent.OnGetWeight, match: w => Convert.ToDouble(w["Weight"]) == 4));
             f.Show("ST,GS\r\n");
-            Assert.Null(f.NextEvent(EnEvent.OnGetWeight, 1500));
+            Assert.Null(f.NextEvent(EnEvent.OnGetWeight, 1500, w => Convert.ToDouble(w["Weight"]) != 4));
             f.Port.Write(" 0.750\r\n");
-            Assert.Equal(0.75, Convert.ToDouble(f.NextEvent(EnEvent.OnGetWeight)["Weight"]));
+            Assert.Equal(0.75, Convert.ToDouble(f.NextEvent(EnEvent.OnGetWeight, match: w => Convert.ToDouble(w["Weight"]) != 4)["Weight"]));
+        }
+
+        [Fact]
+        public void WhileConnected_TheLastWeightIsRepeatedEvery10s()
+        {
+            f.Show("7.250\r\n");
+            Assert.NotNull(f.NextEvent(EnEvent.OnGetWeight, match: w => Convert.ToDouble(w["Weight"]) == 7.25));
+            Assert.Equal(7.25, Convert.ToDouble(f.NextEvent(EnEvent.OnGetWeight, 12000)["Weight"]));
         }
     }
 }

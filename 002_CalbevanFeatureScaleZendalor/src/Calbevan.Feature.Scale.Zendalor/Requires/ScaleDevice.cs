@@ -157,14 +157,14 @@ namespace Calbevan.Feature.Scale.Zendalor.Requires
         {
 
             _Connected = true;
-            TimerSendWeight.Enabled = false;
+            TimerSendWeight.Enabled = true;
             OnDeviceConnected?.Invoke(this);
         }
 
         private void Device_DeviceDisconected(object sender, EventArgs e)
         {
             _Connected = false;
-            TimerSendWeight.Enabled = true;
+            TimerSendWeight.Enabled = false;
             OnDeviceDisconnect?.Invoke(this);
 
             if (autoConnect && CanConnect)
