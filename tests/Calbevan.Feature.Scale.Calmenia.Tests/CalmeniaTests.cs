@@ -230,4 +230,16 @@ namespace Calbevan.Feature.Scale.Calmenia.Tests
             Assert.Equal(0.875m, feature.Event(EnEvent.OnGetWeight)["Weight"]);
         }
     }
+
+    /// <summary> The Calmenia driver itself </summary>
+    public class DriverTests
+    {
+        [Fact]
+        public void InvoiceRequests_ToAScaleThatIsNotConnected_ReportFailure()
+        {
+            var calmenia = new DrabeRix.Calmenia();
+            Assert.False(calmenia.GetFactor("1", "127.0.0.9", "8080", "7"));
+            Assert.False(calmenia.DeliveredFactor("1", "7", "127.0.0.9", "8080"));
+        }
+    }
 }

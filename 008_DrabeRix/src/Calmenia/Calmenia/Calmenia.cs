@@ -487,8 +487,7 @@ namespace DrabeRix
             try
             {
                 string commandSend = "@S" + ScaleName + ",I200,A" + MemoryNumber + ",D0,$";
-                SendData(commandSend, ScaleAddress);
-                return true;
+                return SendData(commandSend, ScaleAddress);
             }
             catch
             {
@@ -502,8 +501,7 @@ namespace DrabeRix
             try
             {
                 string commandSend = "@S" + ScaleName + ",I204,A" + MemoryNumber + ",D0,$";
-                SendData(commandSend, ScaleAddress);
-                return true;
+                return SendData(commandSend, ScaleAddress);
 
             }
             catch
