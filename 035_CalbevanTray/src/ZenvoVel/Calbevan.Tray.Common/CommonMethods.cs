@@ -809,7 +809,7 @@ namespace Calbevan.Tray.Common
         {
             List<int> factors = new List<int>();
 
-            SqlConnection sqlConnection = ConnectToDb();
+            using SqlConnection sqlConnection = ConnectToDb();
 
             if (sqlConnection.State != ConnectionState.Closed)
                 sqlConnection.Close();
