@@ -827,8 +827,8 @@ namespace Calbevan.Tray.Common
             int memoryNumber = 0;
             using (SqlDataReader reader = sqlCommand.ExecuteReader())
             {
-                reader.Read();
-                memoryNumber = (Convert.ToInt32(reader["MemoryNumber"]));
+                if (reader.Read())
+                    memoryNumber = (Convert.ToInt32(reader["MemoryNumber"]));
             }
 
             int min = 0;
