@@ -175,6 +175,7 @@ namespace TozinScale
                             return true;
                         }
                     }
+                    scaleItem.StartGetInvoice();
                 }
 
                 return returnValue;
