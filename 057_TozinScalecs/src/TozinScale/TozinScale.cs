@@ -78,9 +78,9 @@ namespace TozinScale
                 {
                     scaleItem.StopGetInvoice();
                     int result = scaleItem.SendPLU(myItems);
+                    scaleItem.StartGetInvoice();
                     if (result == 0)
                     {
-                        scaleItem.StartGetInvoice();
                         returnValue = true;
                     }
                 }
