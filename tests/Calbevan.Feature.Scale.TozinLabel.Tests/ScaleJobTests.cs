@@ -222,6 +222,19 @@ namespace Calbevan.Feature.Scale.TozinLabel.Tests
         }
 
         [Fact]
+        public void InvoiceByDate_IsThatDaysOne_WhenTheScaleReusedItsMemoryNumber()
+        {
+            for (var day = 17; day <= 18; day++)
+            {
+                f.Scale.AddInvoice(14, day, new DateTime(2024, 5, day, 10, 30, 0), new[] { 31, 1000, 80000 });
+                f.NextEvent(EnEvent.OnGetFactor, e => Item(e)["MemoryNumber"] as string == "14");
+            }
+
+            f.Call("GetFactorByDate", new MessageArgumentNetworkScaleMemoryNumberDate { MacAddress = f.DeviceID, MemoryNumber = 14, Date = "03/02/29" });
+            Assert.Equal("18", Item(f.NextEvent(EnEvent.OnGetFactor, e => Item(e)["MemoryNumber"] as string == "14"))["Number"]);
+        }
+
+        [Fact]
         public void SetDateTime_SetsTheScaleClock()
         {
             f.Call("SetDateTime", new MessageArgumentNetworkScaleDateTime { MacAddress = f.DeviceID, DateTime = new DateTime(2025, 3, 4, 13, 45, 0) });

@@ -487,7 +487,7 @@ namespace Calbevan.Feature.Scale.TozinLabel
         {
             Log.Instance.WriteNew(LogMesssageType.Information, "GetFactorByDate()",e.ToString(), "Request Done");
             string scaleIP = owner.UniqueDeviceParameters[0].ToString();
-            this.Adapter.GetFactor(scaleIP, e.Item.MemoryNumber.ToString());
+            this.Adapter.GetFactor(scaleIP, e.Item.MemoryNumber.ToString(), e.Item.Date);
         }
 
         public void SetDateTime(DeviceBaseInfo owner, MessageParameterItem<MessageArgumentNetworkScaleDateTime> e)

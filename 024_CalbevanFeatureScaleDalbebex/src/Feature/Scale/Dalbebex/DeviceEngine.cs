@@ -362,7 +362,7 @@ namespace Calbevan.Feature.Scale.Dalbebex
 
                 string iP = owner.UniqueDeviceParameters[0].ToString();
 
-                this.Adapter.GetFactor(iP, e.Item.MemoryNumber.ToString());
+                this.Adapter.GetFactor(iP, e.Item.MemoryNumber.ToString(), e.Item.Date);
             }
             catch (Exception ex)
             {

@@ -213,7 +213,7 @@ namespace Calbevan.Feature.Scale.TozinAClass
         public void GetFactorByDate(DeviceBaseInfo owner, MessageParameterItem<MessageArgumentNetworkScaleMemoryNumberDate> e)
         {
             Log.Instance.WriteNew(LogMesssageType.Information, "GetFactorByDate()", e.ToString(), "Request Done");
-            Adapter.GetFactor(ScaleMac(owner), e.Item.MemoryNumber.ToString());
+            Adapter.GetFactor(ScaleMac(owner), e.Item.MemoryNumber.ToString(), e.Item.Date);
         }
 
         public void SetProducts(DeviceBaseInfo owner, MessageParameterItem<MessageArgumentNetworkScaleInfoItems<ScaleProductBase>> e)

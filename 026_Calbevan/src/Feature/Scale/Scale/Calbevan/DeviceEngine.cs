@@ -484,7 +484,7 @@ namespace Calbevan.Feature.Scale.Calbevan
         {
             Log.Instance.WriteNew(LogMesssageType.Debug, "GetFactorByDate()", e.ToString(), "Request Done");
             var device = owner.UniqueDeviceParameters[0].ToString();
-            Adapter.GetFactor(device, e.Item.MemoryNumber.ToString());
+            Adapter.GetFactor(device, e.Item.MemoryNumber.ToString(), e.Item.Date);
         }
 
         public void SetDateTime(DeviceBaseInfo owner, MessageParameterItem<MessageArgumentNetworkScaleDateTime> e)
