@@ -265,7 +265,7 @@ namespace Calbevan.Feature.Scale.Zendalor.Requires
 
         public void GetDateTime()
         {
-            OnGetWeight?.Invoke(this, 1.2039);
+            throw new NotSupportedException();
         }
 
         public void GetPassword()
