@@ -161,18 +161,18 @@ namespace TozinScale
                 if (SC != null && items.Count() != 0)
                 {
                     ShowMessage("1");
-                    int _r;
+                    int _r, _try = 0;
                     do
                     {
                         SC.StopGetInvoice();
                         _r = SC.SendPLU(items);
                         ShowMessage(_r.ToString());
                     }
-                    while (_r != 0);
+                    while (_r != 0 && ++_try <= 10);
 
 
                     SC.StartGetInvoice();
-                    _result = true;
+                    _result = _r == 0;
                 }
                 return _result;
             }
