@@ -28,13 +28,14 @@ namespace Sms.Design
 
 namespace Sms.Design.Resources
 {
-    /// <summary>Reminder: resource keys of the send devices and units.</summary>
+    /// <summary>Reminder: resource keys of the reminder types, send devices and units.</summary>
     public static class ResourceString
     {
+        public const string BirthDayReminderString = "BirthDayReminderString";
+        public const string LoanReminderString = "LoanReminderString";
+        public const string FactorReminderString = "FactorReminderString";
+        public const string ChequeReminderString = "ChequeReminderString";
         public const string SMSLocalString = "SMSLocalString";
-        public const string SMSOperatorString = "SMSOperatorString";
-        public const string SMSFilterString = "SMSFilterString";
-        public const string TelegramString = "TelegramString";
         public const string SMSLocalAndOperatorString = "SMSLocalAndOperatorString";
         public const string Day = "Day";
         public const string Minute = "Minute";

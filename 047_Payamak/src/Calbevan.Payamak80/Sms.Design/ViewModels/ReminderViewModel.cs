@@ -67,7 +67,7 @@ public ReminderViewModel(IMessageBoxService messageBoxService, FrameNavigationSe
     if (Features.CheckAccess(Common.Lock.enumFeatures.CanUse_BirthDayReminder))
     {
 
-        string text = (string)((Application)Application.Current).FindResource(ResourceString.SMSLocalString);
+        string text = (string)((Application)Application.Current).FindResource(ResourceString.BirthDayReminderString);
         item = new ListItem();
         item.Content = text;
         item.Tag = 1;
@@ -75,7 +75,7 @@ public ReminderViewModel(IMessageBoxService messageBoxService, FrameNavigationSe
     }
     if (Features.CheckAccess(Common.Lock.enumFeatures.CanUse_LoanReminder))
     {
-        string text2 = (string)((Application)Application.Current).FindResource(ResourceString.SMSOperatorString);
+        string text2 = (string)((Application)Application.Current).FindResource(ResourceString.LoanReminderString);
         item = new ListItem();
         item.Content = text2;
         item.Tag = 2;
@@ -83,7 +83,7 @@ public ReminderViewModel(IMessageBoxService messageBoxService, FrameNavigationSe
     }
     if (Features.CheckAccess(Common.Lock.enumFeatures.CanUse_FactorReminder))
     {
-        string text3 = (string)((Application)Application.Current).FindResource(ResourceString.SMSFilterString);
+        string text3 = (string)((Application)Application.Current).FindResource(ResourceString.FactorReminderString);
         item = new ListItem();
         item.Content = text3;
         item.Tag = 3;
@@ -91,7 +91,7 @@ public ReminderViewModel(IMessageBoxService messageBoxService, FrameNavigationSe
     }
     if (Features.CheckAccess(Common.Lock.enumFeatures.CanUse_ChequeReminder))
     {
-        string text4 = (string)((Application)Application.Current).FindResource(ResourceString.TelegramString);
+        string text4 = (string)((Application)Application.Current).FindResource(ResourceString.ChequeReminderString);
         item = new ListItem();
         item.Content = text4;
         item.Tag = 4;
