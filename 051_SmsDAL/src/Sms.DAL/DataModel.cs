@@ -157,6 +157,7 @@ namespace Sms.DAL
 
                     Template.GroupID = groupid;
                     Template.Title = title;
+                    Template.Text = body;
                     Database.SMSTemplate.Add(Template);
                     Database.SaveChanges();
                     return true;
